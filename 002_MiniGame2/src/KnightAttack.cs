@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class KnightAttack : MonoBehaviour {
+	void OnTriggerEnter2D (Collider2D other) {
+		// Only colliders carrying Enemy are hit and anything else is ignored.
+		if ( other.gameObject.GetComponent<Enemy>() != null ) {
+			other.gameObject.GetComponent<Enemy>().Hit();
+		}
+	}
+}

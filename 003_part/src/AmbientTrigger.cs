@@ -1,0 +1,31 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class AmbientTrigger : MonoBehaviour
+{
+	public MusicControlApartment musicControl;
+	private bool flag;
+
+	/// <summary>
+	/// Any collider starts the ambient sound, but only once until it is stopped. Leaving stops it
+	/// only when the collider exits below this trigger's origin.
+	/// </summary>
+	public virtual void OnTriggerEnter2D(Collider2D col)
+	{
+		if (!flag)
+		{
+			flag = true;
+			musicControl.StartThunderAmbient();
+		}
+	}
+
+	public virtual void OnTriggerExit2D(Collider2D col)
+	{
+		if (flag && !(((Component)col).transform.position.y >= ((Component)this).transform.position.y))
+		{
+			flag = false;
+			musicControl.StopThunderAmbient();
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no members; SlashHitboxSwapComponent derives from it.
+/// </summary>
+public class SlashHitboxComponent : MonoBehaviour {
+}
