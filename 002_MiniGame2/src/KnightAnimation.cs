@@ -1,5 +1,7 @@
 using UnityEngine;
 
+namespace MiniGame2 {
+
 /// <summary>
 /// Drives the knight's Animator; these parameter names must match the Animator controller exactly.
 /// </summary>
@@ -14,7 +16,7 @@ public class KnightAnimation : MonoBehaviour {
 	private const string ANIM_TRIGGER_DIE = "die";
 	private const string ANIM_BOOL_ISDEAD = "isDead";
 
-	public Knight knight;
+	public KnightVertical knight;
 
 	private Animator animator; //This holds the reference to animator that controls knight
 
@@ -69,4 +71,5 @@ public class KnightAnimation : MonoBehaviour {
 		animator.ResetTrigger(ANIM_TRIGGER_DIE);
 		animator.SetBool(ANIM_BOOL_ISATTACKING, false);
 	}
+}
 }

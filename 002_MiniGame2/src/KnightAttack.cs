@@ -1,10 +1,13 @@
 using UnityEngine;
 
+namespace MiniGame2 {
+
 public class KnightAttack : MonoBehaviour {
 	void OnTriggerEnter2D (Collider2D other) {
 		// Only colliders carrying Enemy are hit and anything else is ignored.
-		if ( other.gameObject.GetComponent<Enemy>() != null ) {
-			other.gameObject.GetComponent<Enemy>().Hit();
+		if ( other.gameObject.GetComponent<EnemyVertical>() != null ) {
+			other.gameObject.GetComponent<EnemyVertical>().Hit();
 		}
 	}
+}
 }

@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class KnightBody : MonoBehaviour {
 
-	private Knight knight;
+	private KnightVertical knight;
 
 	void Awake () {
-		knight = GetComponentInParent<Knight>();
+		knight = GetComponentInParent<KnightVertical>();
 	}
 
 	void OnTriggerStay2D (Collider2D other) {

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Spike : EnemyBase {
+public class Spike : EnemyBaseVertical {
 
 	public float speed;
 

@@ -43,17 +43,17 @@ public class BossHand : BossBase, ICombatable
 	private bool smashHandOnPosition;
 	public float damage;
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		animator = GetComponent ( typeof ( Animator ) ) as Animator;
 	}
 
-	public override void Start()
+	public virtual void Start()
 	{
 		healthCurrent = health;
 	}
 
-	public override void Grab()
+	public virtual void Grab()
 	{
 		DebugMessage ( "Grab");
 
@@ -63,7 +63,7 @@ public class BossHand : BossBase, ICombatable
 	/// <summary>
 	/// já acabou o Grab
 	/// </summary>
-	public override void GrabDone()
+	public virtual void GrabDone()
 	{
 		DebugMessage ( "Grab Done" );
 
@@ -76,7 +76,7 @@ public class BossHand : BossBase, ICombatable
 	/// o tempo do grab need to be started // ou cancelado
 	/// </summary>
 	/// <param name="start">If set to <c>true</c> start.</param>
-	public override void StartTimer( bool start )
+	public virtual void StartTimer( bool start )
 	{
 		if ( start )
 			grabInitialTime = Time.time;
@@ -84,7 +84,7 @@ public class BossHand : BossBase, ICombatable
 			grabInitialTime = -1;
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		// The timer is reset first so the crush and scene restart happen once per grab.
 		if ( grabInitialTime != -1 && Time.time > grabInitialTime + grabDuration )
@@ -125,7 +125,7 @@ public class BossHand : BossBase, ICombatable
 	/// <summary>
 	/// Execute a quebrada de mão
 	/// </summary>
-	public override void Smash(bool left)
+	public virtual void Smash(bool left)
 	{
 		DebugMessage ( "Smash" );
 
@@ -149,7 +149,7 @@ public class BossHand : BossBase, ICombatable
 	/// <summary>
 	/// chamado quando o frame 0 da animação da mão termina
 	/// </summary>
-	public override void SmashPause()
+	public virtual void SmashPause()
 	{
 		DebugMessage ( "Smash Pause" );
 
@@ -190,7 +190,7 @@ public class BossHand : BossBase, ICombatable
 		animator.speed = 1;
 	}
 
-	public override void SmashDone()
+	public virtual void SmashDone()
 	{
 		DebugMessage ( "Smash Animation is Done" );
 
@@ -220,7 +220,7 @@ public class BossHand : BossBase, ICombatable
 	/// <summary>
 	/// animation hit, por ray
 	/// </summary>
-	public override void WasHit(GameObject opponent, int damage, bool isHeavy)
+	public virtual void WasHit(GameObject opponent, int damage, bool isHeavy)
 	{
 		DebugMessage ( "Hit" );
 
@@ -267,13 +267,13 @@ public class BossHand : BossBase, ICombatable
 	/// <summary>
 	/// Some old Attack dude...
 	/// </summary>
-	public override void HitOpponent(GameObject opponent)
+	public virtual void HitOpponent(GameObject opponent)
 	{
 		if ( opponent.transform.GetComponentInParent ( typeof ( ICombatable ) ) as ICombatable != null )
 			( opponent.transform.GetComponentInParent ( typeof ( ICombatable ) ) as ICombatable ).WasHit ( gameObject, (int)damage, false );
 	}
 
-	public override void BreakDone()
+	public virtual void BreakDone()
 	{
 		DebugMessage ( "Break Done" );
 
@@ -291,7 +291,7 @@ public class BossHand : BossBase, ICombatable
 		}
 	}
 
-	public override void Sweep()
+	public virtual void Sweep()
 	{
 		animator.SetTrigger ( ANIM_TRIGGER_SWEEP );
 
@@ -300,12 +300,12 @@ public class BossHand : BossBase, ICombatable
 		SweepDone ();
 	}
 
-	public override void AreaSweepCallback()
+	public virtual void AreaSweepCallback()
 	{
 		boss.RocksAreaSweep ();
 	}
 
-	public override void SweepDone()
+	public virtual void SweepDone()
 	{
 		boss.Idle ();
 	}

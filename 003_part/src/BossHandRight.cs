@@ -11,22 +11,22 @@ public class BossHandRight : BossBase
 	private bool isAttacking;
 	public bool doingDamage;
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		animator = GetComponent ( typeof ( Animator ) ) as Animator;
 	}
 
-	public override void AnimationAttack()
+	public virtual void AnimationAttack()
 	{
 		isAttacking = true;
 	}
 
-	public override void AnimationDone()
+	public virtual void AnimationDone()
 	{
 		isAttacking = false;
 	}
 
-	public override void OnTriggerEnter2D ( Collider2D other )
+	public virtual void OnTriggerEnter2D ( Collider2D other )
 	{
 		if ( doingDamage )
 		{

@@ -32,16 +32,16 @@ public class BossHead : BossBase, ICombatable {
     /// <summary>
     /// Cached once; every trigger and speed change below goes through this Animator.
     /// </summary>
-    public override void Awake() {
+    public virtual void Awake() {
         animator = (Animator)GetComponent(typeof(Animator));
     }
 
-    public override void Idle() {
+    public virtual void Idle() {
         DebugMessage("Idle");
         animator.SetTrigger(ANIM_TRIGGER_BACK_TO_IDLE);
     }
 
-    public override void Angry() {
+    public virtual void Angry() {
         DebugMessage("Angry");
         animator.SetTrigger(ANIM_TRIGGER_ANGRY);
     }
@@ -50,7 +50,7 @@ public class BossHead : BossBase, ICombatable {
     /// Clearing playerHit here means a hit from an earlier ray cannot suppress this ray's crystal
     /// rays.
     /// </summary>
-    public override System.Collections.IEnumerator AngryRay(bool left) {
+    public virtual System.Collections.IEnumerator AngryRay(bool left) {
         DebugMessage("Angry Ray");
         this.left = left;
         playerHit = false;
@@ -61,7 +61,7 @@ public class BossHead : BossBase, ICombatable {
         rayCharge.Charge();
     }
 
-    public override void ChargeDone() {
+    public virtual void ChargeDone() {
         rayCharge.gameObject.SetActive(false);
         ray.gameObject.SetActive(true);
         ray.Ray();
@@ -71,7 +71,7 @@ public class BossHead : BossBase, ICombatable {
     /// Crystal rays fire on the stored side only when the ray missed. A hit is consumed here, so it
     /// affects one ray only.
     /// </summary>
-    public override void RayDone() {
+    public virtual void RayDone() {
         ray.gameObject.SetActive(false);
         DebugMessage("Ray Done");
         animator.SetTrigger(ANIM_TRIGGER_BACK_TO_IDLE);
@@ -84,13 +84,13 @@ public class BossHead : BossBase, ICombatable {
         }
     }
 
-    public override void Hit() {
+    public virtual void Hit() {
         DebugMessage("Hit");
         animator.SetTrigger(ANIM_TRIGGER_HIT);
         boss.HeadHitByRay();
     }
 
-    public override void DropGround() {
+    public virtual void DropGround() {
         animator.SetTrigger(ANIM_TRIGGER_DOWN);
     }
     
@@ -98,7 +98,7 @@ public class BossHead : BossBase, ICombatable {
     /// Animator speed 0 freezes the head on the ground. groundInitialTime starts the window in
     /// which it can be struck.
     /// </summary>
-    public override void HeadGround() {
+    public virtual void HeadGround() {
         DebugMessage("Head Ground");
         animator.speed = 0;
         groundInitialTime = Time.time;
@@ -109,7 +109,7 @@ public class BossHead : BossBase, ICombatable {
     /// After groundMaxTime seconds the head unfreezes, reports to the boss and plays "up". Example:
     /// grounded at 10 s with groundMaxTime 4, it rises on the first frame after 14 s.
     /// </summary>
-    public override void Update() {
+    public virtual void Update() {
         if (isGrounded) {
             if (Time.time > groundInitialTime + groundMaxTime) {
                 DebugMessage("Ground Time is Up");
@@ -121,12 +121,12 @@ public class BossHead : BossBase, ICombatable {
         }
     }
 
-    public override void RaySky() {
+    public virtual void RaySky() {
         DebugMessage("Ray Sky");
         animator.SetTrigger(ANIM_TRIGGER_RAY_SKY);
     }
 
-    public override void RaySkyDone() {
+    public virtual void RaySkyDone() {
         DebugMessage("Ray Sky Done. Throwing rocks");
         boss.ThrowRocks();
     }
@@ -134,7 +134,7 @@ public class BossHead : BossBase, ICombatable {
     /// <summary>
     /// The left flag is always cleared. The hit result is kept for RayDone.
     /// </summary>
-    public override void PlayerHit(bool hit) {
+    public virtual void PlayerHit(bool hit) {
         DebugMessage("Player Hit");
         animator.SetBool(ANIM_BOOLEAN_LEFT, false);
         playerHit = hit;
@@ -146,7 +146,7 @@ public class BossHead : BossBase, ICombatable {
     /// (strictly greater) while the boss is alive, grounding ends early and the counter restarts
     /// from 0.
     /// </summary>
-    public override void WasHit(GameObject opponent, int damage, bool isHeavy) {
+    public virtual void WasHit(GameObject opponent, int damage, bool isHeavy) {
         DebugMessage("Hit by player with damage of " + damage);
         boss.TakeDamage(damage);
         groundCurrentDamage += damage;
@@ -159,22 +159,22 @@ public class BossHead : BossBase, ICombatable {
         }
     }
 
-    public override void Death() {
+    public virtual void Death() {
         Up();
     }
 
-    public override void Up() {
+    public virtual void Up() {
         Debug.Log("up head");
         animator.SetTrigger(ANIM_TRIGGER_UP);
     }
 
-    public override void HitOpponent(GameObject opponent) {
+    public virtual void HitOpponent(GameObject opponent) {
     }
 
     /// <summary>
     /// Weapon contact is reported back to the attacker only while the head is grounded.
     /// </summary>
-    public override void OnTriggerEnter2D(Collider2D other) {
+    public virtual void OnTriggerEnter2D(Collider2D other) {
         if (other.tag == "Weapon" && isGrounded) {
             var combatable =  other.GetComponentInParent(typeof(ICombatable));
             if (combatable != null) {

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 public partial class EnemyAnimation : EnemyBase {
+	public EnemyController enemy;
 	
 	// Mecanim ANIM_TRIGGERs
 	private readonly string ANIM_TRIGGER_IDLE = "idle";

@@ -3,6 +3,52 @@ using System.Collections;
 
 [System.Serializable]
 public class EnemyArcher : EnemyBase, ICombatable {
+	public enum EnemyState { NONE, PATROL, LOAD, SHOOT, SEARCH }
+	public enum EnemyDirection { LEFT, RIGHT }
+	public EnemyArcherAnimation enemyAnimation;
+	public AudioEffectsComponent audioController;
+	public GameObject[] waypoints;
+	public bool isSentinel;
+	public EnemyDirection sentinelDirection;
+	public float health = 100;
+	public float damage = 10;
+	public float patrolSpeed = 1;
+	public float runSpeed = 3;
+	public float walkBackwardsSpeed = 1;
+	public Vector2 shootRange = new Vector2(10, 2);
+	public Vector2 closeRange = new Vector2(3, 2);
+	public Vector2 heightRange = new Vector2(2, 2);
+	public Vector2 heightRangePosition = new Vector2(0, 3);
+	public float patrolWaitMin = 1;
+	public float patrolWaitMax = 3;
+	public float searchWaitMin = 1;
+	public float searchWaitMax = 3;
+	public float shootWaitMin = 1;
+	public float shootWaitMax = 2;
+	public float hitEffectAmount = 0.3f;
+	public float hitEffectDuration = 0.2f;
+	public GameObject arrow;
+	public GameObject arrowOrigin;
+	public float arrowForce = 1;
+	public BoxCollider2D bodyCollider;
+	private float MIN_REACH_DISTANCE;
+	private GameObject player;
+	private GameObject playerBody;
+	private EnemyHealth enemyHealthSprite;
+	private EnemyState currentState;
+	private int currentWaypoint;
+	private Vector2 currentTargetPosition;
+	private Vector2 initialPosition;
+	private Vector2 playerLastSeenPosition;
+	private float currentSpeed;
+	private bool playerSeen;
+	private bool isPatrolWaiting;
+	private bool isSearchWaiting;
+	private bool isShootWaiting;
+	private bool isShooting;
+	private bool isHit;
+	private bool isDead;
+	private bool isGone;
 	
 	// Constructor
 	public EnemyArcher() {
@@ -10,12 +56,12 @@ public class EnemyArcher : EnemyBase, ICombatable {
 	}
 	
 	// Unity Functions
-	public override void Awake() {
+	public virtual void Awake() {
 		player = GameObject.FindGameObjectWithTag("Player");
 		playerBody = player.transform.Find("PlayerCollision").gameObject;
 	}
 	
-	public override void Start () {
+	public virtual void Start () {
 		enemyHealthSprite = (EnemyHealth)GetComponentInChildren(typeof(EnemyHealth));
 		if(enemyHealthSprite != null) {
 			enemyHealthSprite.Show(false);
@@ -25,7 +71,7 @@ public class EnemyArcher : EnemyBase, ICombatable {
 		EnterPatrol();
 	}
 	
-	public override void Update () {
+	public virtual void Update () {
 		UpdateSpeed();
 		switch(currentState) {
 		case EnemyState.NONE: break;
@@ -39,7 +85,7 @@ public class EnemyArcher : EnemyBase, ICombatable {
 	// State Functions:
 	
 	// PATROL State
-	public override void EnterPatrol() {
+	public virtual void EnterPatrol() {
 		DebugMessage("Enter Patrol");
 		enemyAnimation.Idle();
 		enemyAnimation.Run(false);
@@ -165,7 +211,7 @@ public class EnemyArcher : EnemyBase, ICombatable {
 		enemyAnimation.Load();
 	}
 	
-	public override void LoadDone() {
+	public virtual void LoadDone() {
 		DebugMessage("Load Done");
 		EnterShoot();
 	}
@@ -238,7 +284,7 @@ public class EnemyArcher : EnemyBase, ICombatable {
 		bulletRigidbody.AddForce(shootVector * arrowForce, ForceMode.Impulse);
 	}
 	
-	public override void ShootDone() {
+	public virtual void ShootDone() {
 		DebugMessage("Shoot Done");
 		// The wait starts before SHOOT is re-entered, so isShootWaiting is already true and
 		// ShootUpdate holds fire until the random delay ends.
@@ -304,7 +350,7 @@ public class EnemyArcher : EnemyBase, ICombatable {
 		EnterPatrol();
 	}
 	
-	public override void WasHit(GameObject opponent, int damage, bool isHeavy) {
+	public virtual void WasHit(GameObject opponent, int damage, bool isHeavy) {
 	if(!isDead && !isGone) {
 		DebugMessage("I was hit by " + opponent.name + " with " + damage + " of damage");
 		if(!playerSeen) playerSeen = true;
@@ -339,7 +385,7 @@ public class EnemyArcher : EnemyBase, ICombatable {
 		}
 	}
 	
-	public override void HitDone() {
+	public virtual void HitDone() {
 		DebugMessage("Hit Done");
 		isHit = false;
 		// Death waits for the hit animation to end before disappearing; isGone makes a repeat
@@ -351,13 +397,13 @@ public class EnemyArcher : EnemyBase, ICombatable {
 		}
 	}
 	
-	public override void HitOpponent(GameObject opponent) {
+	public virtual void HitOpponent(GameObject opponent) {
 		Debug.Log(opponent.name + " " + gameObject);
 		ICombatable o = (ICombatable)opponent.GetComponentInParent(typeof(ICombatable));
 		o.WasHit(gameObject, (int)damage, false);
 	}
 	
-	public override void Disappear() {
+	public virtual void Disappear() {
 		DebugMessage("Disappear");
 		isGone = true;
 		SetSpeed(0);
@@ -368,7 +414,7 @@ public class EnemyArcher : EnemyBase, ICombatable {
 		if(enemyHealthSprite != null) enemyHealthSprite.Show(false);
 	}
 	
-	public override IEnumerator WaitToDisappear(float duration) {
+	public virtual IEnumerator WaitToDisappear(float duration) {
 		yield return new WaitForSeconds(duration);
 		gameObject.SetActive(false);
 	}
@@ -379,13 +425,13 @@ public class EnemyArcher : EnemyBase, ICombatable {
 		if(!isDead && enemyHealthSprite != null) enemyHealthSprite.Show(locked);
 	}
 	
-	public override void SetSpeed(float speed) {
+	public virtual void SetSpeed(float speed) {
 		currentSpeed = speed;
 		// The animator only gets the magnitude, since the sign carries the travel direction.
 		enemyAnimation.SetSpeed(Mathf.Abs(speed));
 	}
 	
-	public override void UpdateSpeed() {
+	public virtual void UpdateSpeed() {
 		EnemyDirection currentDirection = GetDirection();
 		if(((currentTargetPosition.x >= transform.position.x) && Mathf.Sign(currentSpeed) == 1) // Moving to the right
 			|| ((currentTargetPosition.x <= transform.position.x) && Mathf.Sign(currentSpeed) == -1)) { // Moving to the left
@@ -397,7 +443,7 @@ public class EnemyArcher : EnemyBase, ICombatable {
 		}
 	}
 	
-	public override void SetDirection(EnemyDirection direction) {
+	public virtual void SetDirection(EnemyDirection direction) {
 		Vector3 tempScale = transform.localScale;
         if(direction == EnemyDirection.LEFT) {
 			transform.localScale = new Vector3(1, tempScale.y, tempScale.z);
@@ -406,7 +452,7 @@ public class EnemyArcher : EnemyBase, ICombatable {
 		}
 	}
 	
-	public override void UpdateDirection(bool backwards) {
+	public virtual void UpdateDirection(bool backwards) {
 		Vector3 tempScale = transform.localScale;
 		// Scale x of 1 faces left and -1 faces right, matching GetDirection and SetDirection.
 		int x = 1; // WILL KEEP THIS AS THE DEFAULT
@@ -420,14 +466,14 @@ public class EnemyArcher : EnemyBase, ICombatable {
 		transform.localScale = new Vector3(x, tempScale.y, tempScale.z);
     }
 	
-	public override EnemyDirection GetDirection() {
+	public virtual EnemyDirection GetDirection() {
 		EnemyDirection currentDirection = EnemyDirection.LEFT;
 		// Only an exact -1 counts as right, so any other scale x (for example 2) reads as left.
 		if(transform.localScale.x == -1) currentDirection = EnemyDirection.RIGHT;
 		return currentDirection;
 	}
 	
-	public override void SetTargetAwayFromPlayer() {
+	public virtual void SetTargetAwayFromPlayer() {
 		// The retreat target is one unit from the archer itself, not from the player, so it moves
 		// each frame and the archer keeps retreating while in close range.
 		float playerXOffset = transform.position.x;
@@ -439,7 +485,7 @@ public class EnemyArcher : EnemyBase, ICombatable {
         currentTargetPosition = new Vector3(playerXOffset, transform.position.y, transform.position.z);   
 	}
 	
-	public override bool IsPlayerWithinRange(Vector2 range) {
+	public virtual bool IsPlayerWithinRange(Vector2 range) {
 		bool playerIsWithinRange = false;
 		// Ranges are full box sizes centred on the archer; a shootRange of (10, 4) reaches 5 units
 		// sideways and 2 up or down.
@@ -481,7 +527,7 @@ public class EnemyArcher : EnemyBase, ICombatable {
 		return playerIsInside;
 	}
 	
-	public override bool IsPlayerLeft() {
+	public virtual bool IsPlayerLeft() {
 		bool isLeft = false;
 		if(player.transform.position.x < transform.position.x) {
 			isLeft = true;
@@ -489,11 +535,11 @@ public class EnemyArcher : EnemyBase, ICombatable {
 		return isLeft;
 	}
 	
-	public override void Displace(float amount, float duration, bool inReverse, bool wasHit) {
+	public virtual void Displace(float amount, float duration, bool inReverse, bool wasHit) {
 		StartCoroutine(DoDisplacement(amount,duration, inReverse, wasHit));
 	}
 	
-	public override IEnumerator DoDisplacement(float amount, float duration, bool inReverse, bool wasHit) {
+	public virtual IEnumerator DoDisplacement(float amount, float duration, bool inReverse, bool wasHit) {
 		// Constant speed over the duration; an amount of 2 over 0.5 s moves 4 units per second. A
 		// duration of zero gives an infinite delta, but the loop body never runs.
 		float delta = amount / duration;
@@ -518,7 +564,7 @@ public class EnemyArcher : EnemyBase, ICombatable {
 	}
 	
 	// Miscelanous
-	public override void OnDrawGizmosSelected() {
+	public virtual void OnDrawGizmosSelected() {
 		// Shoot range
 		Gizmos.color = Color.yellow;
    		Gizmos.DrawWireCube (transform.position, new Vector3(shootRange.x, shootRange.y, 0));

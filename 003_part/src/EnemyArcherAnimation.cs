@@ -1,6 +1,7 @@
 using UnityEngine;
 
 public partial class EnemyArcherAnimation : EnemyBase {
+	public EnemyArcher enemy;
 	
 	// Mecanim ANIM_TRIGGERs
 	private readonly string ANIM_TRIGGER_IDLE = "idle";

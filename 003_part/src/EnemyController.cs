@@ -4,23 +4,70 @@ using UnityEngine;
 [Serializable]
 public class EnemyController : EnemyBase, ICombatable
 {
+	public enum EnemyState { NONE, PATROL, CHASE, SEARCH }
+	public enum EnemyDirection { LEFT, RIGHT }
+	public EnemyAnimation enemyAnimation;
+	public AudioEffectsComponent audioController;
+	public GameObject[] waypoints;
+	public float health = 100;
+	public float damage = 10;
+	public float patrolSpeed = 1;
+	public float chaseSpeed = 3;
+	public Vector2 viewRange = new Vector2(6, 2);
+	public Vector2 attackRange = new Vector2(1.5f, 2);
+	public float evadeRange = 1;
+	public float patrolWaitMin = 1;
+	public float patrolWaitMax = 3;
+	public float searchWaitMin = 1;
+	public float searchWaitMax = 3;
+	public float chaseWaitTime = 1;
+	public int chaseWaitChance = 30;
+	public float attackComboChance = 50;
+	public float attackStepBackChance = 30;
+	public float attackPauseWaitTime = 0.5f;
+	public float attackDisplacementAmount = 0.5f;
+	public float attackDisplacementDuration = 0.2f;
+	public float stepBackAmount = 1;
+	public float stepBackDuration = 0.3f;
+	public float hitEffectAmount = 0.3f;
+	public float hitEffectDuration = 0.2f;
+	public GameObject broadcastDestination;
+	public string broadcastFunction;
+	public string broadcastMessage;
+	private float MIN_REACH_DISTANCE;
+	private GameObject player;
+	private EnemyHealth enemyHealthSprite;
+	private EnemyState currentState;
+	private int currentWaypoint;
+	private Vector2 currentTargetPosition;
+	private Vector2 playerLastSeenPosition;
+	private float currentSpeed;
+	private bool playerSeen;
+	private bool isPatrolWaiting;
+	private bool isSearchWaiting;
+	private bool isChaseWaiting;
+	private bool chaseWaitUsed;
+	private bool isSteppingBack;
+	private bool isHit;
+	private bool isDead;
+	private bool isGone;
 	/// <summary>
 	/// MIN_REACH_DISTANCE is the x tolerance used for reaching waypoints and search targets.
 	/// </summary>
 	public EnemyController() {
 		MIN_REACH_DISTANCE = 0.1f;
 	}
-	public override void Awake() {
+	public virtual void Awake() {
 		player = GameObject.FindGameObjectWithTag("Player");
 	}
-	public override void Start() {
+	public virtual void Start() {
 		enemyHealthSprite = (EnemyHealth) GetComponentInChildren(typeof(EnemyHealth));
 		if((UnityEngine.Object) enemyHealthSprite != (UnityEngine.Object) null) {
 			enemyHealthSprite.Show(false);
 			enemyHealthSprite.SetMaxHealth(health);
 		}
 	}
-	public override void Update() {
+	public virtual void Update() {
 		EnemyController self_ = this;
 		UpdateSpeed();
 		switch (currentState) {
@@ -37,7 +84,7 @@ public class EnemyController : EnemyBase, ICombatable
 				break;
 		}
 	}
-	public override void EnterPatrol() {
+	public virtual void EnterPatrol() {
 		DebugMessage("Enter Patrol");
 		enemyAnimation.AttackMode(false);
 		chaseWaitUsed = false;
@@ -96,10 +143,10 @@ public class EnemyController : EnemyBase, ICombatable
 		enemyAnimation.AttackMode(true);
 		enemyAnimation.Alert();
 	}
-	public override void AlertDone() {
+	public virtual void AlertDone() {
 		EnterChase();
 	}
-	public override void EnterChase() {
+	public virtual void EnterChase() {
 		DebugMessage("Enter Chase");
 		enemyAnimation.AttackMode(true);
 		this.SetSpeed(this.chaseSpeed);
@@ -187,7 +234,7 @@ public class EnemyController : EnemyBase, ICombatable
 		isSearchWaiting = false;
 		EnterPatrol();
 	}
-	public override void EnterAttack() {
+	public virtual void EnterAttack() {
 		EnemyController self_ = this;
 		DebugMessage("Enter Attack");
 		SetSpeed(0);
@@ -226,13 +273,13 @@ public class EnemyController : EnemyBase, ICombatable
 			enemyAnimation.Attack();
 		}
 	}
-	public override void AttackDisplace() {
+	public virtual void AttackDisplace() {
 		DebugMessage("Attack Displace");
 		Displace(this.attackDisplacementAmount, this.attackDisplacementDuration, false, false);
 		audioController.PlayAttackVocals();
 		audioController.PlayAttackSword();
 	}
-	public override void AttackPaused() {
+	public virtual void AttackPaused() {
 		EnemyController self_ = this;
 		StartCoroutine(self_.CoAttackPaused());
 	}
@@ -240,7 +287,7 @@ public class EnemyController : EnemyBase, ICombatable
 		yield return new WaitForSeconds(attackPauseWaitTime);
 		enemyAnimation.AttackResume();
 	}
-	public override void AttackDone() {
+	public virtual void AttackDone() {
 		EnemyController self_ = this;
 		if(IsPlayerWithinRange(attackRange) && IsPlayerAttacking() && TakeTheChance(this.attackStepBackChance)) {
 			isSteppingBack = true;
@@ -249,7 +296,7 @@ public class EnemyController : EnemyBase, ICombatable
 			self_.Attack();
 		}
 	}
-	public override void StartStepBack() {
+	public virtual void StartStepBack() {
 		EnemyController self_ = this;
 		StartCoroutine(self_.CoStepBack(stepBackAmount, stepBackDuration));
 	}
@@ -278,13 +325,13 @@ public class EnemyController : EnemyBase, ICombatable
 			}
 		}
 	}
-	public override void StepBackDone() {
+	public virtual void StepBackDone() {
 		EnemyController self_ = this;
 		DebugMessage("Step Back is Done");
 		isSteppingBack = false;
 		self_.Attack();
 	}
-	public override void WasHit(GameObject opponent, int damage, bool isHeavy) {
+	public virtual void WasHit(GameObject opponent, int damage, bool isHeavy) {
 		if(!isDead && !isGone) {
 			DebugMessage("I was hit by " + opponent.name + " with " + damage + " of damage");
 			// A hit cancels every coroutine, including step back, waits and displacement. Each
@@ -328,7 +375,7 @@ public class EnemyController : EnemyBase, ICombatable
 			}
 		}
 	}
-	public override void HitDone() {
+	public virtual void HitDone() {
 		isHit = false;
 		// isGone guards against Disappear running twice if HitDone repeats.
 		if(isDead && !isGone) {
@@ -337,10 +384,10 @@ public class EnemyController : EnemyBase, ICombatable
 			EnterAttack();
 		}
 	}
-	public override void HitOpponent(GameObject opponent) {
+	public virtual void HitOpponent(GameObject opponent) {
 		((ICombatable) opponent.GetComponent(typeof(ICombatable))).WasHit(this.gameObject, (int) damage, false);
 	}
-	public override void Disappear() {
+	public virtual void Disappear() {
 		DebugMessage("Disappear");
 		isGone = true;
 		SetSpeed(0);
@@ -354,7 +401,7 @@ public class EnemyController : EnemyBase, ICombatable
 			enemyHealthSprite.Show(false);
 		}
 	}
-	public override IEnumerator WaitToDisappear(float duration) {
+	public virtual IEnumerator WaitToDisappear(float duration) {
 		yield return new WaitForSeconds(duration);
 		// With both a message and a function set, the message is sent as the argument. With only a
 		// function set, it is called with no argument. Without a destination or function, nothing
@@ -372,11 +419,11 @@ public class EnemyController : EnemyBase, ICombatable
 			this.enemyHealthSprite.Show(locked);
 		}
 	}
-	public override void SetSpeed(float speed) {
+	public virtual void SetSpeed(float speed) {
 		this.currentSpeed = speed;
 		this.enemyAnimation.SetSpeed(Mathf.Abs(speed));
 	}
-	public override void UpdateSpeed() {
+	public virtual void UpdateSpeed() {
 		// Facing comes only from the sprite's x scale, so speed's sign is flipped to match it each
 		// frame. SetSpeed can therefore take a positive magnitude, and Update runs this before any
 		// state logic moves the enemy.
@@ -385,7 +432,7 @@ public class EnemyController : EnemyBase, ICombatable
 			this.currentSpeed *= -1;
 		}
 	}
-	public override void UpdateDirection() {
+	public virtual void UpdateDirection() {
 		Vector3 scale = this.transform.localScale;
 		// Scale 1 faces left and -1 faces right. A target at exactly the enemy's x counts as
 		// right.
@@ -395,7 +442,7 @@ public class EnemyController : EnemyBase, ICombatable
 			this.transform.localScale = new Vector3(-1, scale.y, scale.z);
 		}
 	}
-	public override EnemyController.EnemyDirection GetDirection() {
+	public virtual EnemyController.EnemyDirection GetDirection() {
 		EnemyController.EnemyDirection direction = EnemyController.EnemyDirection.LEFT;
 		// An exact compare against -1 is used, so any scale other than exactly -1, including a
 		// flipped one like -2, reads as LEFT.
@@ -404,7 +451,7 @@ public class EnemyController : EnemyBase, ICombatable
 		}
 		return direction;
 	}
-	public override bool TakeTheChance(float chance) {
+	public virtual bool TakeTheChance(float chance) {
 		bool take = false;
 		// Range(0, 100) on ints yields 0..99 and the test is <=. So chance 0 still passes 1 in
 		// 100, chance 50 passes for 0..50 (51%), and 99 or more always passes.
@@ -414,7 +461,7 @@ public class EnemyController : EnemyBase, ICombatable
 		}
 		return take;
 	}
-	public override bool IsPlayerWithinRange(Vector2 range) {
+	public virtual bool IsPlayerWithinRange(Vector2 range) {
 		bool withinRange = false;
 		// The range is a full box width and height centred on the enemy. For a view range of (10,
 		// 4) the player must be within 5 horizontally and 2 vertically, with strict limits.
@@ -435,7 +482,7 @@ public class EnemyController : EnemyBase, ICombatable
 		}
 		return withinRange;
 	}
-	public override bool IsPlayerAttacking() {
+	public virtual bool IsPlayerAttacking() {
 		bool attacking = false;
 		Knight script = (Knight) player.GetComponent(typeof(Knight));
 		KnightDirection direction = script.currentDirection;
@@ -446,7 +493,7 @@ public class EnemyController : EnemyBase, ICombatable
 		}
 		return attacking;
 	}
-	public override bool IsPlayerApproaching() {
+	public virtual bool IsPlayerApproaching() {
 		bool approaching = false;
 		Knight script = (Knight) player.GetComponent(typeof(Knight));
 		KnightDirection direction = script.currentDirection;
@@ -473,10 +520,10 @@ public class EnemyController : EnemyBase, ICombatable
 		}
 		return playerTooClose;
 	}
-	public override void Displace(float amount, float duration, bool inReverse, bool wasHit) {
+	public virtual void Displace(float amount, float duration, bool inReverse, bool wasHit) {
 		StartCoroutine(DoDisplacement(amount, duration, inReverse, wasHit));
 	}
-	public override IEnumerator DoDisplacement(float amount, float duration, bool inReverse, bool wasHit) {
+	public virtual IEnumerator DoDisplacement(float amount, float duration, bool inReverse, bool wasHit) {
 		EnemyController self_ = this;
 		float delta = amount / duration;
 		float currentPosition = this.transform.position.x;
@@ -499,7 +546,7 @@ public class EnemyController : EnemyBase, ICombatable
 			}
 		}
 	}
-	public override void OnDrawGizmosSelected() {
+	public virtual void OnDrawGizmosSelected() {
 		Gizmos.color = Color.yellow;
 		Gizmos.DrawWireCube(this.transform.position, new Vector3(this.viewRange.x, this.viewRange.y, 0));
 		Gizmos.color = Color.red;

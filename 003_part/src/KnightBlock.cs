@@ -11,7 +11,7 @@ public class KnightBlock : KnightBase
     private KnightEnergy energy;
     public float blockIsReadyOnFrame;
 
-    public override void Awake()
+    public virtual void Awake()
     {
         anim = (KnightAnimation) GetComponent(typeof (KnightAnimation));
         if (anim == null) DebugError("Animation not found!");
@@ -21,7 +21,7 @@ public class KnightBlock : KnightBase
         if (energy == null) DebugError("Energy not found!");
     }
 
-    public override void EnterBlock()
+    public virtual void EnterBlock()
     {
         DebugMessage("Enter Block");
         knight.SetIsBusy(true);
@@ -30,7 +30,7 @@ public class KnightBlock : KnightBase
         StartCoroutine(WaitForBlockEnter());
     }
 
-    public override IEnumerator WaitForBlockEnter()
+    public virtual IEnumerator WaitForBlockEnter()
     {
         // Loops until the current frame is at least blockIsReadyOnFrame and no more than 1, so a
         // value above 1 never ends the wait.
@@ -43,7 +43,7 @@ public class KnightBlock : KnightBase
         knight.SetIsBusy(false);
     }
 
-    public override void ExitBlock()
+    public virtual void ExitBlock()
     {
         DebugMessage("Exit Block");
         // Cancels a pending WaitForBlockEnter, which could otherwise turn damage blocking back on
@@ -57,7 +57,7 @@ public class KnightBlock : KnightBase
         StartCoroutine(WaitForBlockExit());
     }
 
-    public override IEnumerator WaitForBlockExit()
+    public virtual IEnumerator WaitForBlockExit()
     {
         // Waits to the end of the frame so the length is read after the block animation was
         // changed.
@@ -68,7 +68,7 @@ public class KnightBlock : KnightBase
         Reset();
     }
 
-    public override void EnterBlockFocus()
+    public virtual void EnterBlockFocus()
     {
         DebugMessage("Enter Block Focus");
         // Stops any running enter or exit coroutine so two cannot change the flags at the same
@@ -77,7 +77,7 @@ public class KnightBlock : KnightBase
         StartCoroutine(PlayEnterAnimation());
     }
 
-    public override IEnumerator PlayEnterAnimation()
+    public virtual IEnumerator PlayEnterAnimation()
     {
         knight.SetIsBusy(true);
         knight.SetIsBlocking(true);
@@ -90,14 +90,14 @@ public class KnightBlock : KnightBase
         knight.SetIsBusy(false);
     }
 
-    public override void ExitBlockFocus()
+    public virtual void ExitBlockFocus()
     {
         DebugMessage("Exit Block Focus");
         StopAllCoroutines();
         StartCoroutine(PlayExitAnimation());
     }
 
-    public override IEnumerator PlayExitAnimation()
+    public virtual IEnumerator PlayExitAnimation()
     {
         knight.SetIsBusy(true);
         knight.SetIsBlockingDamage(false);

@@ -13,11 +13,11 @@ public class KnightEnergy : KnightBase {
     private bool isRecovering = true;
     private float energyLevel;
     
-    public override void Start () {
+    public virtual void Start () {
     	energyLevel = energyMax;
 	}
 	
-    public override void Update () {
+    public virtual void Update () {
         if(isRecovering && energyLevel < energyMax)
 	    	energyLevel += energyIncrement * Time.deltaTime;
         // Clamp after the refill so a spend that overshoots never leaves the level below 0, and a
@@ -25,38 +25,38 @@ public class KnightEnergy : KnightBase {
         energyLevel = Mathf.Clamp(energyLevel, 0, energyMax);
 	}
 
-	public override bool EnoughEnergyToBlock() {
+	public virtual bool EnoughEnergyToBlock() {
 		return EnoughEnergy(energyBlockImpact);
 	}
 
-	public override void BlockedDamage() {
+	public virtual void BlockedDamage() {
 		energyLevel -= energyBlockImpact;
 	}
 
-	public override bool EnoughEnergyToAttack(int comboNumber) {
+	public virtual bool EnoughEnergyToAttack(int comboNumber) {
 		// Cost grows with the combo step: with energyAttack 10, combo 0 needs more than 10 and
 		// combo 2 needs more than 30.
 		return EnoughEnergy(energyAttack * (comboNumber + 1));
 	}
 
-	public override void AttackDone(int comboNumber) {
+	public virtual void AttackDone(int comboNumber) {
 		float subtractEnergy = (comboNumber + 1) * energyAttack;
 		energyLevel -= subtractEnergy;
 	}
 
-	public override bool EnoughEnergyToCharge() {
+	public virtual bool EnoughEnergyToCharge() {
 		return EnoughEnergy(energyAttackCharged);
 	}
 
-	public override void ChargedAttackDone() {
+	public virtual void ChargedAttackDone() {
 		energyLevel -= energyAttackCharged;
 	}
 	
-	public override bool EnoughEnergyToRoll() {
+	public virtual bool EnoughEnergyToRoll() {
 		return EnoughEnergy(energyRoll);
 	}
 
-	public override void RollDone() {
+	public virtual void RollDone() {
 		energyLevel -= energyRoll;
 	}
 
@@ -68,11 +68,11 @@ public class KnightEnergy : KnightBase {
 		return enough;
 	}
 
-	public override void SetRecovering (bool recover) {
+	public virtual void SetRecovering (bool recover) {
 		isRecovering = recover;
 	}
 
-	public override float GetEnergyLevel () {
+	public virtual float GetEnergyLevel () {
 		return energyLevel;
 	}
 }

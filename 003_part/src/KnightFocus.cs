@@ -16,7 +16,7 @@ public class KnightFocus : KnightBase {
     public float cameraTargetYOffset;
     private Vector3 cameraTargetInitialPosition;
 	
-	public override void Awake () {
+	public virtual void Awake () {
 		anim = GetComponent(typeof(KnightAnimation)) as KnightAnimation;
 		if(anim == null)
 			DebugError("Animation not found!");
@@ -25,11 +25,11 @@ public class KnightFocus : KnightBase {
 			DebugError("Knight not found!");
 	}
 	
-	public override void Start () {
+	public virtual void Start () {
 		cameraTargetInitialPosition = cameraTarget.transform.localPosition;
 	}
 
-	public override bool EnterFocusMode () {
+	public virtual bool EnterFocusMode () {
 		bool canFocus = false;
 		knight.SetIsTryingToFocus(true);
 		Camera.main.GetComponent<CameraZoom>().ZoomIn();
@@ -49,7 +49,7 @@ public class KnightFocus : KnightBase {
 		return canFocus;
 	}
 
-	public override IEnumerator PlayEnterAnimation() {
+	public virtual IEnumerator PlayEnterAnimation() {
 		knight.SetIsBusy(true);
 		anim.IdleFocusEnter();
 		// Wait one frame so GetAnimationLength reads the newly started focus clip, not the
@@ -60,7 +60,7 @@ public class KnightFocus : KnightBase {
 		knight.SetIsBusy(false);
 	}
 
-	public override void ExitFocusMode () {
+	public virtual void ExitFocusMode () {
 		DebugMessage("Exit Focus!");
 		if(currentEnemy != null) {
 			if(currentEnemy.active && currentEnemy.GetComponentInParent(typeof(EnemyBase)) != null) {
@@ -76,7 +76,7 @@ public class KnightFocus : KnightBase {
 		ResetCameraTarget();
 	}
 
-	public override IEnumerator PlayExitAnimation() {
+	public virtual IEnumerator PlayExitAnimation() {
 		knight.SetIsBusy(true);
 		anim.IdleFocusExit();
 		yield return new WaitForEndOfFrame();
@@ -85,7 +85,7 @@ public class KnightFocus : KnightBase {
 		knight.SetIsBusy(false);
 	}
 
-	public override GameObject GetCurrentEnemy () {
+	public virtual GameObject GetCurrentEnemy () {
 		// Callers set enemyIndex and clear currentEnemy first; an empty focusableEnemies list
 		// makes the index lookup throw.
 		if(currentEnemy == null && focusableEnemies[enemyIndex] != null) {
@@ -100,7 +100,7 @@ public class KnightFocus : KnightBase {
 		return currentEnemy;
 	}
 
-	public override void MoveToNextEnemy (float sign) {
+	public virtual void MoveToNextEnemy (float sign) {
 		UpdateFocusableEnemies();
 		if(currentEnemy != null) {
 			// The list was rebuilt, so the old index may point elsewhere; re-find the current
@@ -119,13 +119,13 @@ public class KnightFocus : KnightBase {
 		currentEnemy = GetCurrentEnemy();
 	}
 
-	public override void UpdateFocusableEnemies () {
+	public virtual void UpdateFocusableEnemies () {
 		enemies = GameObject.FindGameObjectsWithTag("Enemy");
         focusableEnemies = GetFocusableEnemies();
         OrderEnemiesByDistance();
 	}
 
-	public override bool IsFocusedEnemyValid () {
+	public virtual bool IsFocusedEnemyValid () {
 		bool isValid = true;
 		if(currentEnemy == null)
 			isValid = false;
@@ -139,21 +139,21 @@ public class KnightFocus : KnightBase {
 		return isValid;
 	}
 
-	public override bool IsFocusedEnemyWithinRange () {
+	public virtual bool IsFocusedEnemyWithinRange () {
 		bool withinRange = true;
 		if(!IsWithinRange(currentEnemy))
 			withinRange = false;
 		return withinRange;
 	}
 
-	public override bool IsFocusedEnemyAlive () {
+	public virtual bool IsFocusedEnemyAlive () {
 		bool isAlive = false;
 		if(currentEnemy != null)
 			isAlive = currentEnemy.active;
 		return isAlive;
 	}
 
-	public override bool IsNewEnemyAvailable () {
+	public virtual bool IsNewEnemyAvailable () {
 		bool isAvailable = false;
 		if(currentEnemy != null) {
 			if(currentEnemy.active && currentEnemy.GetComponentInParent(typeof(EnemyBase)) != null) {
@@ -236,7 +236,7 @@ public class KnightFocus : KnightBase {
         return nextEnemyIndex;
 	}
 
-	public override KnightDirection GetFocusDirection () {
+	public virtual KnightDirection GetFocusDirection () {
 		KnightDirection direction = KnightDirection.Left;
 		if(currentEnemy != null)
 			if(transform.position.x < currentEnemy.transform.position.x)
@@ -244,7 +244,7 @@ public class KnightFocus : KnightBase {
 		return direction;
 	}
 
-	public override void UpdateCameraTarget () {
+	public virtual void UpdateCameraTarget () {
 		// Unparent so the camera target stays midway between player and enemy instead of following
 		// the player; ResetCameraTarget reparents it.
 		cameraTarget.transform.parent = null;
@@ -260,7 +260,7 @@ public class KnightFocus : KnightBase {
 			cameraTarget.transform.localPosition = cameraTargetInitialPosition;
 	}
 
-	public override void OnDrawGizmosSelected () {
+	public virtual void OnDrawGizmosSelected () {
 		Gizmos.color = Color.yellow;
 		Gizmos.DrawWireCube (transform.position + (Vector3)focusCenter, new Vector3(focusRange.x, focusRange.y, 0)); 
 	}

@@ -28,7 +28,7 @@ public class KnightHit : KnightBase, ICombatable {
 
 	public bool DontUseAchivement = false;
 	
-	public override void Awake() {
+	public virtual void Awake() {
 		knight = GetComponentInChildren(typeof(Knight)) as Knight;
 		if(knight == null)
 			DebugError("Knight not found!");
@@ -49,7 +49,7 @@ public class KnightHit : KnightBase, ICombatable {
             DebugError("Movement not found!");
 	}
 	
-	public override void Start () {
+	public virtual void Start () {
 		currentHealth = playerHealth;
 		initialPosition = transform.position;
 
@@ -59,12 +59,12 @@ public class KnightHit : KnightBase, ICombatable {
 		}
 	}
 
-	public override void Update () {
+	public virtual void Update () {
 		if(healthSprite != null)
 			healthSprite.Show(knight.isFocused);
 	}
 	
-	public override void InsideAreaDamage (GameObject opponent, int damage, float distance, bool toLeft) {
+	public virtual void InsideAreaDamage (GameObject opponent, int damage, float distance, bool toLeft) {
 		isAreaDamage = true;
 		areaDamageAmount = hitEffectAmount;
 		// -1 means use the default push distance hitEffectAmount.
@@ -76,7 +76,7 @@ public class KnightHit : KnightBase, ICombatable {
 		WasHit(opponent, damage, true);
 	}
 
-	public override void WasHit (GameObject opponent, int damage, bool isHeavy) {
+	public virtual void WasHit (GameObject opponent, int damage, bool isHeavy) {
 		bool canBeTouched = false;
 
 		if(!DontUseAchivement)
@@ -130,23 +130,23 @@ public class KnightHit : KnightBase, ICombatable {
 		}
 	}
 
-	public override IEnumerator WaitForHitToEnd () {
+	public virtual IEnumerator WaitForHitToEnd () {
 		yield return new WaitForSeconds(hitEffectDuration);
 		knight.SetIsBusy(false);
 		knight.SetIsBeingHit(false);
 	}
 
-	public override void HitOpponent (GameObject opponent) {
+	public virtual void HitOpponent (GameObject opponent) {
 		attack.HitOpponent(opponent);
 	}
 
-	public override void RespawnAndLoadScene (string scene) {
+	public virtual void RespawnAndLoadScene (string scene) {
 		sceneToLoad = scene;
 		loadScene = true;
 		Respawn();
 	}
 
-	public override void Respawn () {
+	public virtual void Respawn () {
 		DebugMessage("I'm dead!");
 		knight.SetIsDying(true);
 		knight.SetIsBusy(true);
@@ -157,7 +157,7 @@ public class KnightHit : KnightBase, ICombatable {
 		StartCoroutine(WaitForRespawnToEnd());
 	}	
 	
-	public override IEnumerator WaitForRespawnToEnd () {
+	public virtual IEnumerator WaitForRespawnToEnd () {
 		// Wait one frame so the death clip is current before its length is read.
 		yield return new WaitForEndOfFrame();
 		yield return new WaitForSeconds(anim.GetAnimationLength());
@@ -171,7 +171,7 @@ public class KnightHit : KnightBase, ICombatable {
 	/// <summary>
 	/// Unlike WasHit, ignores blocking and never sets the being-hit flag.
 	/// </summary>
-	public override void Damage (float damage) {
+	public virtual void Damage (float damage) {
 		DebugMessage("Hit! Damage of " + damage);
 		knight.SetIsBusy(true);
 		currentHealth -= damage;

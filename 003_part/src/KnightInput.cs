@@ -21,7 +21,7 @@ public class KnightInput : KnightBase {
 
 	private bool blockIsPressed;
 	
-	public override void Awake () {
+	public virtual void Awake () {
 		knight = GetComponent(typeof(Knight)) as Knight;
 		focusState = false;
 		fromJoystick = false;
@@ -29,7 +29,7 @@ public class KnightInput : KnightBase {
 			DebugError("Knight not found!");
 	}
 	
-    public override void Update () {
+    public virtual void Update () {
 		// Read each frame because the input source can switch between joystick and keyboard at
 		// runtime.
 		fromJoystick = (GetComponent(typeof(KnightControls)) as KnightControls).fromJoystick;

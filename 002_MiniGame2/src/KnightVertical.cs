@@ -4,12 +4,12 @@ using UnityEngine;
 /// Input is read in Update and physics is applied in FixedUpdate. While isDead or isAttacking is
 /// set, no input is read at all.
 /// </summary>
-public class Knight : MonoBehaviour {
+public class KnightVertical : MonoBehaviour {
 
 	#region Variables
-	private KnightAnimation knightAnimation; // -> Animation for Knight (Scripted)
+	private KnightAnimationVertical knightAnimation; // -> Animation for Knight (Scripted)
 
-	public GameController gameController;
+	public GameControllerVertical gameController;
 
 	// Buttons and input
 	public string buttonWalk;
@@ -50,12 +50,12 @@ public class Knight : MonoBehaviour {
 	#region Mono
 	void Awake () {
 		// Get KnightAnimation component (if not added it will be null)
-		knightAnimation = GetComponentInChildren<KnightAnimation>();
+		knightAnimation = GetComponentInChildren<KnightAnimationVertical>();
 		boxCollider = GetComponent<BoxCollider2D>();
 	}
 
 	void Start () {
-		gameController = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>();
+		gameController = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameControllerVertical>();
 		StartGame();
 	}
 	#endregion
@@ -235,7 +235,7 @@ public class Knight : MonoBehaviour {
 
 		// Looked up again in case Start has not yet set the controller.
 		if ( !gameController ) {
-			gameController = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>();
+			gameController = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameControllerVertical>();
 		}
 
 		gameController.PlayerDied();

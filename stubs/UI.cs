@@ -1,0 +1,110 @@
+// Stand-in for UnityEngine.UI and UnityEngine.EventSystems: the widgets keep their values, a
+// button's onClick runs its listeners, and ExecuteEvents calls a handler interface on an object.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction ();
+
+	public class UnityEvent
+	{
+		List<UnityAction> listeners = new List<UnityAction> ();
+		List<string> persistent = new List<string> ();
+
+		public void AddListener (UnityAction call) { listeners.Add (call); }
+
+		public void RemoveAllListeners () { listeners.Clear (); }
+
+		public void Invoke ()
+		{
+			foreach (UnityAction a in listeners.ToArray ())
+				a ();
+		}
+
+		public int GetPersistentEventCount () { return persistent.Count; }
+
+		public string GetPersistentMethodName (int index) { return persistent [index]; }
+
+		/// <summary>Host call: a listener set in the inspector, named by its method.</summary>
+		public void AddPersistentListener (string methodName) { persistent.Add (methodName); }
+
+		internal UnityEvent Copy ()
+		{
+			return new UnityEvent { listeners = new List<UnityAction> (listeners), persistent = new List<string> (persistent) };
+		}
+	}
+}
+
+namespace UnityEngine.EventSystems
+{
+	public interface IEventSystemHandler { }
+
+	public class BaseEventData { }
+
+	public static class ExecuteEvents
+	{
+		public delegate void EventFunction<T> (T handler, BaseEventData eventData);
+
+		public static bool Execute<T> (GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+		{
+			if (target == null || !target.activeInHierarchy)
+				return false;
+			bool any = false;
+			foreach (T handler in target.GetComponents<T> ())
+				if (!(handler is Behaviour b) || b.enabled) {
+					functor (handler, eventData);
+					any = true;
+				}
+			return any;
+		}
+	}
+}
+
+namespace UnityEngine.UI
+{
+	public class Graphic : Behaviour
+	{
+		public Color color = Color.white;
+	}
+
+	public class Image : Graphic
+	{
+		public Sprite sprite;
+		public float fillAmount = 1f;
+	}
+
+	public class Text : Graphic
+	{
+		public string text = "";
+		public int fontSize = 14;
+	}
+
+	public class Selectable : Behaviour
+	{
+		public bool interactable = true;
+
+		/// <summary>The last selected widget, as the event system would hold it.</summary>
+		public static Selectable selected { get; private set; }
+
+		public void Select () { selected = this; }
+	}
+
+	public class Button : Selectable
+	{
+		public class ButtonClickedEvent : UnityEvent { }
+
+		public UnityEvent onClick = new UnityEvent ();
+
+		internal override void AfterClone () { onClick = onClick.Copy (); }
+	}
+
+	public class Slider : Selectable
+	{
+		public float minValue, maxValue = 1f;
+		float current;
+
+		public float value { get { return current; } set { current = Mathf.Clamp (value, minValue, maxValue); } }
+	}
+}
