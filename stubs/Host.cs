@@ -30,6 +30,7 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>> ();
 		static readonly HashSet<Component> awoken = new HashSet<Component> ();
 		static readonly HashSet<Component> started = new HashSet<Component> ();
+		static readonly HashSet<Component> enabledNow = new HashSet<Component> ();
 		static readonly Dictionary<(Type, string), MethodInfo[]> methodCache = new Dictionary<(Type, string), MethodInfo[]> ();
 		static bool endOfFrame;
 
@@ -44,6 +45,7 @@ namespace UnityEngine
 			pendingDestroy.Clear ();
 			awoken.Clear ();
 			started.Clear ();
+			enabledNow.Clear ();
 			Log.Clear ();
 			Time.ResetClock ();
 			Input.ResetInput ();
@@ -130,8 +132,14 @@ namespace UnityEngine
 		{
 			if (awoken.Add (c))
 				Call (c, "Awake");
-			if (c is Behaviour b && b.enabled && !c.destroyed && c.gameObject.activeInHierarchy)
+			if (c is Behaviour b && b.enabled && !c.destroyed && c.gameObject.activeInHierarchy && enabledNow.Add (c))
 				Call (c, "OnEnable");
+		}
+
+		static void Disable (Component c)
+		{
+			if (enabledNow.Remove (c))
+				Call (c, "OnDisable");
 		}
 
 		internal static void ActivationChanged (GameObject go, bool was)
@@ -147,9 +155,8 @@ namespace UnityEngine
 						Wake (c);
 				} else if (!now) {
 					foreach (Component c in g.components.ToArray ())
-						if (c is Behaviour b && b.enabled && awoken.Contains (c))
-							Call (c, "OnDisable");
-					coroutines.RemoveAll (co => co.owner.gameObject == g);
+						Disable (c);
+					StopCoroutines (g);
 				}
 			}
 		}
@@ -160,8 +167,8 @@ namespace UnityEngine
 				return;
 			if (b.enabled)
 				Wake (b);
-			else if (awoken.Contains (b))
-				Call (b, "OnDisable");
+			else
+				Disable (b);
 		}
 
 		// ---- coroutines ----
@@ -190,6 +197,14 @@ namespace UnityEngine
 		internal static void StopCoroutines (MonoBehaviour owner, Func<Coroutine, bool> which)
 		{
 			foreach (Coroutine co in coroutines.Where (c => c.owner == owner && which (c)).ToList ()) {
+				co.done = true;
+				coroutines.Remove (co);
+			}
+		}
+
+		static void StopCoroutines (GameObject g)
+		{
+			foreach (Coroutine co in coroutines.Where (c => c.owner.gameObject == g).ToList ()) {
 				co.done = true;
 				coroutines.Remove (co);
 			}
@@ -329,8 +344,7 @@ namespace UnityEngine
 			if (obj == null)
 				return;
 			if (obj is Component c && !(c is Transform)) {
-				if (c is Behaviour b && b.enabled && c.gameObject.activeInHierarchy && awoken.Contains (c))
-					Call (c, "OnDisable");
+				Disable (c);
 				if (awoken.Contains (c))
 					Call (c, "OnDestroy");
 				c.gameObject.components.Remove (c);
@@ -344,18 +358,16 @@ namespace UnityEngine
 				obj.destroyed = true;
 				return;
 			}
-			if (go.activeInHierarchy)
-				foreach (GameObject g in go.Subtree (false).ToList ())
-					foreach (Component k in g.components.ToArray ())
-						if (k is Behaviour b && b.enabled && awoken.Contains (k))
-							Call (k, "OnDisable");
+			foreach (GameObject g in go.Subtree (false).ToList ())
+				foreach (Component k in g.components.ToArray ())
+					Disable (k);
 			foreach (GameObject g in go.Subtree (true).ToList ()) {
 				foreach (Component k in g.components.ToArray ()) {
 					if (awoken.Contains (k))
 						Call (k, "OnDestroy");
 					k.destroyed = true;
 				}
-				coroutines.RemoveAll (co => co.owner.gameObject == g);
+				StopCoroutines (g);
 				g.destroyed = true;
 			}
 			go.transform.parent?.children.Remove (go.transform);
