@@ -59,7 +59,7 @@ public static class Program
 
 	static GameObject Named (string name)
 	{
-		return Resources.FindObjectsOfTypeAll (typeof(GameObject)).Cast<GameObject> ().FirstOrDefault (g => g.name == name);
+		return Resources.FindObjectsOfTypeAll (typeof(GameObject)).Cast<GameObject> ().Where (g => g.name == name).OrderBy (g => !g.activeInHierarchy).FirstOrDefault ();
 	}
 
 	static void Send (string[] words)
