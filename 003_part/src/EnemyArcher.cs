@@ -8,7 +8,7 @@ public class EnemyArcher : EnemyBase, ICombatable {
 	public EnemyArcherAnimation enemyAnimation;
 	public AudioEffectsComponent audioController;
 	public GameObject[] waypoints;
-	public bool isSentinel;
+	private bool isSentinel;
 	public EnemyDirection sentinelDirection;
 	public float health = 100;
 	public float damage = 10;
