@@ -51,15 +51,12 @@ public class MusicControlHighschool : MonoBehaviour {
 		soundSource.Play();
 	}
 
-	public virtual AudioSource CameraShootSound(GameObject parentObj) {
-		return PlayOn(parentObj, cameraShoot);
+	public virtual void CameraShootSound(GameObject parentObj) {
+		StartCoroutine(PlayOn(parentObj, cameraShoot));
 	}
 
 	public virtual IEnumerator CameraLostSound(GameObject parentObj) {
-		AudioSource source = PlayOn(parentObj, cameraLost);
-		while (source.isPlaying)
-			yield return null;
-		Object.Destroy(source);
+		return PlayOn(parentObj, cameraLost);
 	}
 
 	public virtual void StartCameraGirlMusic() {
@@ -74,10 +71,15 @@ public class MusicControlHighschool : MonoBehaviour {
 		yield return StartCoroutine(Fade(musicSource, musicSource.volume, 0));
 	}
 
-	AudioSource PlayOn(GameObject parentObj, AudioClip clip) {
+	/// <summary>
+	/// Plays the clip once on a source added to parentObj and removes the source when it ends.
+	/// </summary>
+	IEnumerator PlayOn(GameObject parentObj, AudioClip clip) {
 		var source = parentObj.AddComponent(typeof(AudioSource)) as AudioSource;
 		source.clip = clip;
 		source.Play();
-		return source;
+		while (source.isPlaying)
+			yield return null;
+		Object.Destroy(source);
 	}
 }
