@@ -19,7 +19,7 @@ public class KnightAttack : KnightBase
 	public float comboMax;
 	public float fastForwardSpeed;
 	private int attackNumber;
-	private bool isComboAllowed;
+	private bool isComboAllowed = true;
 	public float glideAmount;
 	public float glideDuration;
 	public ParticleSystem glideEffect;

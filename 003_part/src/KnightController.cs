@@ -96,7 +96,7 @@ public class KnightController : MonoBehaviour, ICombatable {
 	public float deathAnimationDuration;
 
 	// Helper Variables
-	private 	bool isComboAllowed;
+	private 	bool isComboAllowed = true;
 
 	private 	Vector3 initialPosition;
 	private 	float currentHealth;
@@ -443,6 +443,7 @@ public class KnightController : MonoBehaviour, ICombatable {
 		ShowDebug("Charging...");
 
 		currentState = KnightState.CHARGING;
+		chargeIsSet = true;
 
 		knight.Attack(lastDirection, 2);
 		sword.Attack(lastDirection, 2);
@@ -650,11 +651,11 @@ public class KnightController : MonoBehaviour, ICombatable {
 			damage = chargeCurrentDamage;
 			isHeavy = true;
 		}
-		else if (attackNumber == 1)
+		else if (attackNumber == 2)
 		{
 			damage = playerComboMidDamage;
 		}
-		else if (attackNumber == 2)
+		else if (attackNumber == 3)
 		{
 			damage = playerComboLastDamage;
 			isHeavy = true;
@@ -812,6 +813,7 @@ public class KnightController : MonoBehaviour, ICombatable {
 		attackNumber = 0;
 		isComboAllowed = true;
 		chargeCurrentDamage = 0;
+		chargeIsSet = false;
 		chargeSwordEffect.Stop();
 		chargeSwordEffect.startSize = 0;
 

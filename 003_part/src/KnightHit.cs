@@ -86,7 +86,7 @@ public class KnightHit : KnightBase, ICombatable {
 			PlayerPrefs.Save(); // Achievement
 		}
 
-		if(knight.isBlocking) {
+		if(knight.isBlockingDamage) {
 			energy.BlockedDamage();
 			if(energy.GetEnergyLevel() <= 0)
 				canBeTouched = true;
@@ -97,7 +97,7 @@ public class KnightHit : KnightBase, ICombatable {
 		
 		// A blocked hit still lands when the block drained energy to zero or the hit is heavy;
 		// while dying, only those cases apply damage.
-		if(canBeTouched || (!knight.isBlocking && !knight.isDying)) {
+		if(canBeTouched || (!knight.isBlockingDamage && !knight.isDying)) {
 			DebugMessage("I was hit by " + opponent.name + " with damage of " + damage);
 			SendMessage("Reset");
 			damageHit = damage;
