@@ -148,7 +148,7 @@ namespace UnityEngine
 			if (was == now)
 				return;
 			foreach (GameObject g in go.Subtree (true).ToList ()) {
-				if (!g.activeSelf)
+				if (!g.activeSelf && g != go)
 					continue;
 				if (now && g.activeInHierarchy) {
 					foreach (Component c in g.components.ToArray ())
