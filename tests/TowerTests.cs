@@ -394,6 +394,11 @@ public class TowerTests : SceneTest
 		Host.Send (s.foot.gameObject, "Idle");
 		Host.Run (3.1f);
 		Assert.True (Triggered (s.foot, "climb"));
+		// The right hand's own attack starts when something enters while it deals damage.
+		var handRight = Add<BossHandRight> ("HandRight", s.root.transform, typeof(Animator), typeof(BoxCollider2D));
+		handRight.doingDamage = true;
+		Host.Send (handRight.gameObject, "OnTriggerEnter2D", s.playerBody);
+		Assert.True (Triggered (handRight, "attack"));
 		NoErrors ();
 	}
 
