@@ -40,6 +40,9 @@ namespace UnityEngine
 		/// <summary>Empties the scene and resets time, input, player prefs and the player's settings.</summary>
 		public static void Reset ()
 		{
+			foreach (GameObject g in objects)
+				foreach (Object o in g.components.Cast<Object> ().Append (g))
+					o.destroyed = true;
 			objects.Clear ();
 			coroutines.Clear ();
 			pendingDestroy.Clear ();
