@@ -11,7 +11,7 @@ public class LightControlHighLight : MonoBehaviour
 	public float FactorNight;
 
 	[HideInInspector()]
-	public float fac;
+	public float fac = 1;
 
 	private List<Light> AllLights = new List<Light>();
     private List<float> LightIntensityDefault = new List<float>();

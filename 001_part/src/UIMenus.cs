@@ -421,6 +421,7 @@ public class UIMenus : MonoBehaviour
                             }
                             UIGammaCtrl.PulseOk -= UIGammaCtrlOK;
                             UIGammaCtrl.PulseCancel -= UIGammaCtrlCancel;
+                            UIGammaCtrl.CameraFX.ChangeBrightness = UIGammaCtrl.BrightnessIni;
                             UIGammaCtrlCancel();
                         }
                     }
