@@ -124,6 +124,17 @@ namespace UnityEngine
 		{
 			var c = (Component)Activator.CreateInstance (type, true);
 			c.gameObject = this;
+			// The serializer leaves no inspector string, array or list null.
+			for (Type t = type; t != typeof(Component); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if ((f.IsPublic || f.IsDefined (typeof(SerializeField))) && f.GetValue (c) == null && !f.IsInitOnly) {
+						if (f.FieldType == typeof(string))
+							f.SetValue (c, "");
+						else if (f.FieldType.IsArray)
+							f.SetValue (c, Array.CreateInstance (f.FieldType.GetElementType (), 0));
+						else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition () == typeof(List<>))
+							f.SetValue (c, Activator.CreateInstance (f.FieldType));
+					}
 			components.Add (c);
 			if (activeInHierarchy)
 				Host.Wake (c);

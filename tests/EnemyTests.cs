@@ -9,7 +9,7 @@ public class EnemyTests : SceneTest
 	/// <summary>Takes the death broadcast.</summary>
 	class Receiver : MonoBehaviour
 	{
-		public string got;
+		public string got { get; private set; }
 		void EnemyDown () { got = "none"; }
 		void EnemyDown (string message) { got = message; }
 	}
