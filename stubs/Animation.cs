@@ -33,13 +33,11 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		Dictionary<string, float> floats = new Dictionary<string, float> ();
-		Dictionary<string, int> ints = new Dictionary<string, int> ();
 		Dictionary<string, bool> bools = new Dictionary<string, bool> ();
 		HashSet<string> triggers = new HashSet<string> ();
 		RuntimeAnimatorController controller;
 		float normalizedTime;
 		public float speed = 1f;
-		public bool applyRootMotion;
 
 		public RuntimeAnimatorController runtimeAnimatorController {
 			get { return controller; }
@@ -52,7 +50,6 @@ namespace UnityEngine
 		internal override void AfterClone ()
 		{
 			floats = new Dictionary<string, float> (floats);
-			ints = new Dictionary<string, int> (ints);
 			bools = new Dictionary<string, bool> (bools);
 			triggers = new HashSet<string> (triggers);
 		}
@@ -71,10 +68,6 @@ namespace UnityEngine
 
 		public float GetFloat (string name) { return floats.TryGetValue (name, out float v) ? v : 0f; }
 
-		public void SetInteger (string name, int value) { ints [name] = value; }
-
-		public int GetInteger (string name) { return ints.TryGetValue (name, out int v) ? v : 0; }
-
 		public void SetTrigger (string name) { triggers.Add (name); }
 
 		public void ResetTrigger (string name) { triggers.Remove (name); }
@@ -85,9 +78,5 @@ namespace UnityEngine
 		}
 
 		public bool IsInTransition (int layerIndex) { return false; }
-
-		public void Play (string stateName) { normalizedTime = 0f; }
-
-		public void Rebind () { normalizedTime = 0f; }
 	}
 }

@@ -93,6 +93,5 @@ namespace UnityScript.Lang
 
 		public void Add (object value) { InnerList.Add (value); }
 
-		public void Push (object value) { InnerList.Add (value); }
 	}
 }

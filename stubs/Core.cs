@@ -10,18 +10,14 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount { get; private set; }
-		internal static float levelLoadTime;
 
 		internal static void Advance (float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt;
 			realtimeSinceStartup += dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
@@ -29,7 +25,7 @@ namespace UnityEngine
 
 		internal static void ResetClock ()
 		{
-			time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = levelLoadTime = 0f;
+			time = deltaTime = realtimeSinceStartup = 0f;
 			timeScale = 1f;
 			frameCount = 0;
 		}
@@ -149,11 +145,6 @@ namespace UnityEngine
 
 		public static void LogError (object message) { Write ("Error: " + message); }
 
-		public static void LogException (Exception e) { Write ("Exception: " + e); }
-
-		public static void DrawLine (Vector3 start, Vector3 end, Color color) { }
-
-		public static void DrawRay (Vector3 start, Vector3 dir, Color color) { }
 	}
 
 	public static class Random
@@ -175,8 +166,6 @@ namespace UnityEngine
 				return new Vector2 (Mathf.Cos (a) * r, Mathf.Sin (a) * r);
 			}
 		}
-
-		public static Vector3 insideUnitSphere { get { Vector2 c = insideUnitCircle; return new Vector3 (c.x, c.y, Range (-1f, 1f) * Mathf.Sqrt (1 - c.sqrMagnitude)); } }
 	}
 
 	public static class Mathf
@@ -184,25 +173,19 @@ namespace UnityEngine
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Infinity = float.PositiveInfinity;
-		public const float Epsilon = float.Epsilon;
 
 		public static float Abs (float f) { return Math.Abs (f); }
 		public static int Abs (int i) { return Math.Abs (i); }
 		public static float Sign (float f) { return f >= 0f ? 1f : -1f; }
 		public static float Sin (float f) { return (float)Math.Sin (f); }
 		public static float Cos (float f) { return (float)Math.Cos (f); }
-		public static float Atan (float f) { return (float)Math.Atan (f); }
 		public static float Atan2 (float y, float x) { return (float)Math.Atan2 (y, x); }
 		public static float Sqrt (float f) { return (float)Math.Sqrt (f); }
-		public static float Pow (float f, float p) { return (float)Math.Pow (f, p); }
 		public static float Min (float a, float b) { return a < b ? a : b; }
 		public static int Min (int a, int b) { return a < b ? a : b; }
 		public static float Max (float a, float b) { return a > b ? a : b; }
 		public static int Max (int a, int b) { return a > b ? a : b; }
 		public static float Floor (float f) { return (float)Math.Floor (f); }
-		public static float Ceil (float f) { return (float)Math.Ceiling (f); }
-		public static int FloorToInt (float f) { return (int)Math.Floor (f); }
 		public static int CeilToInt (float f) { return (int)Math.Ceiling (f); }
 		public static float Round (float f) { return (float)Math.Round (f, MidpointRounding.ToEven); }
 		public static int RoundToInt (float f) { return (int)Math.Round (f, MidpointRounding.ToEven); }
@@ -210,11 +193,8 @@ namespace UnityEngine
 		public static int Clamp (int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01 (float v) { return Clamp (v, 0f, 1f); }
 		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp01 (t); }
-		public static float InverseLerp (float a, float b, float v) { return a == b ? 0f : Clamp01 ((v - a) / (b - a)); }
 		public static float MoveTowards (float current, float target, float maxDelta) { return Abs (target - current) <= maxDelta ? target : current + Sign (target - current) * maxDelta; }
 		public static float Repeat (float t, float length) { return Clamp (t - Floor (t / length) * length, 0f, length); }
-		public static float PingPong (float t, float length) { t = Repeat (t, length * 2f); return length - Abs (t - length); }
-		public static bool Approximately (float a, float b) { return Abs (b - a) < Max (1E-06f * Max (Abs (a), Abs (b)), Epsilon * 8f); }
 	}
 
 	[AttributeUsage (AttributeTargets.Field)]
@@ -229,17 +209,12 @@ namespace UnityEngine
 	[AttributeUsage (AttributeTargets.Field)]
 	public sealed class TooltipAttribute : Attribute { public TooltipAttribute (string tooltip) { } }
 
-	[AttributeUsage (AttributeTargets.Field)]
-	public sealed class HeaderAttribute : Attribute { public HeaderAttribute (string header) { } }
-
 	[AttributeUsage (AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute { public AddComponentMenu (string menuName) { } }
 
 	[AttributeUsage (AttributeTargets.Class)]
 	public sealed class ExecuteInEditMode : Attribute { }
 
-	[AttributeUsage (AttributeTargets.Class)]
-	public sealed class RequireComponent : Attribute { public RequireComponent (Type type) { } }
 
 	public sealed class WaitForSeconds : YieldInstruction
 	{
@@ -250,12 +225,8 @@ namespace UnityEngine
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get { return true; } }
 		public float progress { get { return 1f; } }
-		public bool allowSceneActivation = true;
 	}
 }

@@ -15,7 +15,7 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName, invoked;
+		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator> ();
 		internal object waitFor;
 		internal int resumeFrame;
@@ -191,12 +191,6 @@ namespace UnityEngine
 			return co;
 		}
 
-		internal static IEnumerator Later (MonoBehaviour owner, string methodName, float time)
-		{
-			yield return new WaitForSeconds (time);
-			Call (owner, methodName);
-		}
-
 		internal static void StopCoroutines (MonoBehaviour owner, Func<Coroutine, bool> which)
 		{
 			foreach (Coroutine co in coroutines.Where (c => c.owner == owner && which (c)).ToList ()) {
@@ -211,11 +205,6 @@ namespace UnityEngine
 				co.done = true;
 				coroutines.Remove (co);
 			}
-		}
-
-		internal static bool HasCoroutine (MonoBehaviour owner, Func<Coroutine, bool> which)
-		{
-			return coroutines.Any (c => c.owner == owner && !c.done && which (c));
 		}
 
 		static void Step (Coroutine co)

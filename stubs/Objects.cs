@@ -114,8 +114,6 @@ namespace UnityEngine
 			Host.ActivationChanged (this, was);
 		}
 
-		public bool CompareTag (string t) { return tag == t; }
-
 		public Light light { get { return GetComponent<Light> (); } }
 
 		public T AddComponent<T> () where T : Component { return (T)AddComponent (typeof(T)); }
@@ -169,13 +167,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponentInChildren<T> () { return (T)(object)GetComponentInChildren (typeof(T)); }
-
-		public Component[] GetComponentsInChildren (Type type, bool includeInactive = false)
-		{
-			return Subtree (includeInactive).SelectMany (g => g.components).Where (type.IsInstanceOfType).ToArray ();
-		}
-
-		public T[] GetComponentsInChildren<T> (bool includeInactive = false) { return Subtree (includeInactive).SelectMany (g => g.components).OfType<T> ().ToArray (); }
 
 		public Component GetComponentInParent (Type type)
 		{
@@ -253,8 +244,6 @@ namespace UnityEngine
 
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
-		public bool CompareTag (string t) { return owner.tag == t; }
-
 		public Component GetComponent (Type type) { return owner.GetComponent (type); }
 
 		public T GetComponent<T> () { return owner.GetComponent<T> (); }
@@ -270,10 +259,6 @@ namespace UnityEngine
 		public Component GetComponentInChildren (Type type, bool includeInactive) { return owner.GetComponentInChildren (type, includeInactive); }
 
 		public T GetComponentInChildren<T> () { return owner.GetComponentInChildren<T> (); }
-
-		public Component[] GetComponentsInChildren (Type type, bool includeInactive = false) { return owner.GetComponentsInChildren (type, includeInactive); }
-
-		public T[] GetComponentsInChildren<T> (bool includeInactive = false) { return owner.GetComponentsInChildren<T> (includeInactive); }
 
 		public Component GetComponentInParent (Type type) { return owner.GetComponentInParent (type); }
 
@@ -316,9 +301,6 @@ namespace UnityEngine
 
 		public Collider2D collider2D { get { return GetComponent<Collider2D> (); } }
 
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody> (); } }
-
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem> (); } }
 
 		// Lets a stand-in component copy its own mutable state when Instantiate copies it.
 		internal virtual void AfterClone () { }
@@ -360,16 +342,6 @@ namespace UnityEngine
 			set { localRotationValue = parentValue == null ? value : Quaternion.Inverse (parentValue.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler (value); } }
-
-		public Vector3 localEulerAngles { get { return localRotationValue.eulerAngles; } set { localRotationValue = Quaternion.Euler (value); } }
-
-		public Vector3 right { get { return rotation * Vector3.right; } }
-
-		public Vector3 up { get { return rotation * Vector3.up; } }
-
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-
 		public Transform parent { get { return parentValue; } set { SetParent (value, true); } }
 
 		public void SetParent (Transform newParent) { SetParent (newParent, true); }
@@ -393,8 +365,6 @@ namespace UnityEngine
 
 		public Transform root { get { return parentValue == null ? this : parentValue.root; } }
 
-		public int childCount { get { return children.Count; } }
-
 		public Transform GetChild (int index) { return children [index]; }
 
 		public Transform Find (string name)
@@ -408,15 +378,9 @@ namespace UnityEngine
 			return t;
 		}
 
-		public Transform FindChild (string name) { return Find (name); }
-
-		public bool IsChildOf (Transform p) { return this == p || (parentValue != null && parentValue.IsChildOf (p)); }
-
 		public void Translate (Vector3 translation) { Translate (translation, Space.Self); }
 
 		public void Translate (Vector3 translation, Space relativeTo) { position += relativeTo == Space.World ? translation : rotation * translation; }
-
-		public void Translate (float x, float y, float z) { Translate (new Vector3 (x, y, z)); }
 
 		public void Rotate (Vector3 eulerAngles) { Rotate (eulerAngles, Space.Self); }
 
@@ -425,8 +389,6 @@ namespace UnityEngine
 			Quaternion q = Quaternion.Euler (eulerAngles);
 			localRotationValue = relativeTo == Space.Self ? localRotationValue * q : Quaternion.Inverse (rotation) * q * rotation * localRotationValue;
 		}
-
-		public void Rotate (float x, float y, float z) { Rotate (new Vector3 (x, y, z)); }
 
 		public IEnumerator GetEnumerator () { return children.ToArray ().GetEnumerator (); }
 
@@ -457,8 +419,6 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout = true;
-
 		public static void print (object message) { Debug.Log (message); }
 
 		public Coroutine StartCoroutine (IEnumerator routine) { return Host.StartCoroutine (this, routine, null); }
@@ -471,8 +431,6 @@ namespace UnityEngine
 			return r is IEnumerator e ? Host.StartCoroutine (this, e, methodName) : null;
 		}
 
-		public Coroutine StartCoroutine_Auto (IEnumerator routine) { return StartCoroutine (routine); }
-
 		public void StopCoroutine (string methodName) { Host.StopCoroutines (this, c => c.methodName == methodName); }
 
 		public void StopCoroutine (IEnumerator routine) { Host.StopCoroutines (this, c => c.routine == routine); }
@@ -480,18 +438,5 @@ namespace UnityEngine
 		public void StopCoroutine (Coroutine routine) { Host.StopCoroutines (this, c => c == routine); }
 
 		public void StopAllCoroutines () { Host.StopCoroutines (this, c => true); }
-
-		public void Invoke (string methodName, float time)
-		{
-			Coroutine c = StartCoroutine (Host.Later (this, methodName, time));
-			if (c != null)
-				c.invoked = methodName;
-		}
-
-		public void CancelInvoke () { Host.StopCoroutines (this, c => c.invoked != null); }
-
-		public void CancelInvoke (string methodName) { Host.StopCoroutines (this, c => c.invoked == methodName); }
-
-		public bool IsInvoking (string methodName) { return Host.HasCoroutine (this, c => c.invoked == methodName); }
 	}
 }

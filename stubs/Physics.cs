@@ -6,17 +6,13 @@ namespace UnityEngine
 {
 	public enum ForceMode2D { Force, Impulse }
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-	public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public float angularVelocity;
 		public float gravityScale = 1f;
 		public float mass = 1f;
 		public bool isKinematic;
-		public bool fixedAngle;
-		public bool simulated = true;
 
 		public void AddForce (Vector2 force) { AddForce (force, ForceMode2D.Force); }
 
@@ -31,7 +27,6 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public float mass = 1f;
 		public bool isKinematic;
-		public bool useGravity = true;
 
 		public void AddForce (Vector3 force) { AddForce (force, ForceMode.Force); }
 
@@ -60,8 +55,6 @@ namespace UnityEngine
 				return new Bounds (transform.position + Vector3.Scale (s, offset), new Vector3 (Mathf.Abs (size.x * s.x), Mathf.Abs (size.y * s.y), 0));
 			}
 		}
-
-		public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D> (); } }
 	}
 
 	public class BoxCollider2D : Collider2D
@@ -90,7 +83,6 @@ namespace UnityEngine
 	public struct ContactPoint2D
 	{
 		public Vector2 point, normal;
-		public Collider2D collider, otherCollider;
 	}
 
 	/// <summary>What the host delivers with OnCollisionEnter2D/Stay2D/Exit2D.</summary>
@@ -103,12 +95,11 @@ namespace UnityEngine
 		public Collision2D (Collider2D other, params Vector2[] normals)
 		{
 			collider = other;
-			contacts = normals.Select (n => new ContactPoint2D { normal = n, point = other.transform.position, collider = other }).ToArray ();
+			contacts = normals.Select (n => new ContactPoint2D { normal = n, point = other.transform.position }).ToArray ();
 		}
 
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
-		public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public struct RaycastHit2D

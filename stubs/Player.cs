@@ -111,7 +111,6 @@ namespace UnityEngine
 			loadedLevelName = scenes [index];
 			Debug.Log ("Loaded level " + loadedLevelName);
 			Host.UnloadScene ();
-			Time.levelLoadTime = Time.time;
 			Host.BroadcastAll ("OnLevelWasLoaded", index);
 		}
 

@@ -10,11 +10,9 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
-		public Color backgroundColor;
 
 		public static Camera main {
-			get { return Host.ActiveComponents ().OfType<Camera> ().FirstOrDefault (c => c.enabled && c.CompareTag ("MainCamera")); }
+			get { return Host.ActiveComponents ().OfType<Camera> ().FirstOrDefault (c => c.enabled && c.tag == "MainCamera"); }
 		}
 
 		float HalfWidth { get { return orthographicSize * Screen.width / Screen.height; } }
@@ -35,7 +33,6 @@ namespace UnityEngine
 	public class Light : Behaviour
 	{
 		public float intensity = 1f;
-		public float range = 10f;
 		public Color color = Color.white;
 		public LightType type = LightType.Point;
 	}
@@ -44,23 +41,18 @@ namespace UnityEngine
 	{
 		bool enabledValue = true;
 		Material materialValue;
-		public int sortingOrder;
 		public string sortingLayerName = "Default";
 
 		public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
 
 		public Material material { get { return materialValue ?? (materialValue = new Material ((Shader)null)); } set { materialValue = value; } }
 
-		public Material sharedMaterial { get { return material; } set { material = value; } }
-
-		public bool isVisible { get { return enabledValue && gameObject.activeInHierarchy; } }
 	}
 
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
 	}
 
 	public class Sprite : Object { }
@@ -70,15 +62,12 @@ namespace UnityEngine
 		public int width, height;
 	}
 
-	public class Texture2D : Texture { }
-
 	public class RenderTexture : Texture { }
 
 	public class MovieTexture : Texture
 	{
 		public bool isPlaying { get; private set; }
 		public bool loop;
-		public AudioClip audioClip;
 
 		public void Play () { isPlaying = true; }
 
@@ -111,11 +100,6 @@ namespace UnityEngine
 
 		public Vector4 GetVector (string name) { return values.TryGetValue (name, out object v) ? (Vector4)v : default(Vector4); }
 
-		public void SetColor (string name, Color value) { values [name] = value; }
-
-		public Color GetColor (string name) { return values.TryGetValue (name, out object v) ? (Color)v : default(Color); }
-
-		public void SetTexture (string name, Texture value) { values [name] = value; }
 	}
 
 	public static class Graphics
@@ -146,7 +130,6 @@ namespace UnityEngine
 
 		public static void Label (Rect position, string text) { }
 
-		public static void DrawTexture (Rect position, Texture image) { }
 	}
 
 	public static class Gizmos
@@ -154,9 +137,5 @@ namespace UnityEngine
 		public static Color color = Color.white;
 
 		public static void DrawWireCube (Vector3 center, Vector3 size) { }
-
-		public static void DrawLine (Vector3 from, Vector3 to) { }
-
-		public static void DrawWireSphere (Vector3 center, float radius) { }
 	}
 }

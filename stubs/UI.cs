@@ -15,8 +15,6 @@ namespace UnityEngine.Events
 
 		public void AddListener (UnityAction call) { listeners.Add (call); }
 
-		public void RemoveAllListeners () { listeners.Clear (); }
-
 		public void Invoke ()
 		{
 			foreach (UnityAction a in listeners.ToArray ())
@@ -72,29 +70,20 @@ namespace UnityEngine.UI
 	public class Image : Graphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
 	}
 
 	public class Text : Graphic
 	{
 		public string text = "";
-		public int fontSize = 14;
 	}
 
 	public class Selectable : Behaviour
 	{
-		public bool interactable = true;
-
-		/// <summary>The last selected widget, as the event system would hold it.</summary>
-		public static Selectable selected { get; private set; }
-
-		public void Select () { selected = this; }
+		public void Select () { }
 	}
 
 	public class Button : Selectable
 	{
-		public class ButtonClickedEvent : UnityEvent { }
-
 		public UnityEvent onClick = new UnityEvent ();
 
 		internal override void AfterClone () { onClick = onClick.Copy (); }

@@ -75,8 +75,6 @@ namespace UnityEngine
 			float m = d.magnitude;
 			return m <= maxDistanceDelta || m == 0f ? target : current + d / m * maxDistanceDelta;
 		}
-		public static float Dot (Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
-		public static Vector3 Cross (Vector3 a, Vector3 b) { return new Vector3 (a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 
 		public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3 (a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator - (Vector3 a, Vector3 b) { return new Vector3 (a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -126,14 +124,6 @@ namespace UnityEngine
 
 		public static Quaternion Inverse (Quaternion q) { return new Quaternion (-q.x, -q.y, -q.z, q.w); }
 
-		// Only the rotation about z is read back, as a 2D game turns things.
-		public Vector3 eulerAngles {
-			get {
-				float zz = Mathf.Atan2 (2f * (w * z + x * y), 1f - 2f * (y * y + z * z)) * Mathf.Rad2Deg;
-				return new Vector3 (0, 0, zz < 0 ? zz + 360f : zz);
-			}
-		}
-
 		public static Quaternion operator * (Quaternion a, Quaternion b)
 		{
 			return new Quaternion (
@@ -158,7 +148,6 @@ namespace UnityEngine
 		public Color (float r, float g, float b) : this (r, g, b, 1f) { }
 
 		public static Color white { get { return new Color (1, 1, 1); } }
-		public static Color black { get { return new Color (0, 0, 0); } }
 		public static Color red { get { return new Color (1, 0, 0); } }
 		public static Color green { get { return new Color (0, 1, 0); } }
 		public static Color blue { get { return new Color (0, 0, 1); } }
@@ -195,10 +184,6 @@ namespace UnityEngine
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
 
-		public bool Contains (Vector3 p)
-		{
-			return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
-		}
 	}
 
 	public struct LayerMask
