@@ -6,17 +6,11 @@ using Xunit;
 /// <summary>Arcade jobs A1-A5 (002_MiniGame2) through the real classes, joined as the arcade scene joins them.</summary>
 public class ArcadeTests : SceneTest
 {
-	GameObject root, level, cam, player, model, startScreen, endGame;
+	GameObject level, cam, player, model, startScreen, endGame, coin;
 	GameControllerVertical gc;
 	UIController ui;
 	KnightVertical knight;
 	CameraControllerVertical camCtl;
-	readonly Sprite[] digits = Enumerable.Range (0, 10).Select (i => new Sprite { name = i.ToString () }).ToArray ();
-
-	static Image[] Images (Transform parent, string name, int count)
-	{
-		return Enumerable.Range (0, count).Select (i => Make (name + i, parent, typeof(Image)).GetComponent<Image> ()).ToArray ();
-	}
 
 	static string Shown (Image[] images) { return string.Concat (images.Select (i => i.sprite?.name ?? "_")); }
 
@@ -37,61 +31,15 @@ public class ArcadeTests : SceneTest
 		return go.GetComponent<Collider2D> ();
 	}
 
-	/// <summary>The arcade as its prefab joins it: camera, controller with its HUD, and the level
-	/// (knight with model, foot, body and sword; the EndGame trigger), inactive until a game starts.</summary>
+	/// <summary>The arcade as the start builds it (camera, controller with its HUD, and the level
+	/// with the knight, a coin, an enemy and the EndGame trigger), under a root of its own.</summary>
 	void Build ()
 	{
-		root = new GameObject ("Arcade");
+		GameObject root = new GameObject ("Scene");
 		root.SetActive (false);
-		cam = Make ("Camera", root.transform, typeof(Camera), typeof(Animator), typeof(CameraControllerVertical));
-		cam.tag = "MainCamera";
-		cam.transform.position = new Vector3 (0, 0, -10);
-		GameObject g = Make ("GameController", root.transform, typeof(SpritesManager), typeof(UIController), typeof(GameControllerVertical));
-		g.tag = "GameController";
-		g.GetComponent<SpritesManager> ().numbers = digits;
-		ui = g.GetComponent<UIController> ();
-		ui.imageTime = Images (g.transform, "Time", 3);
-		ui.imageScore = Images (g.transform, "Score", 5);
-		ui.imageKills = Images (g.transform, "Kills", 2);
-		ui.imageFinalScore = Images (g.transform, "Final", 6);
-		ui.messageScore = Images (g.transform, "MessageScore", 1) [0];
-		ui.messageHurryUp = Images (g.transform, "MessageHurry", 1) [0];
-		ui.messageGameOver = Images (g.transform, "MessageGameOver", 1) [0];
-		gc = g.GetComponent<GameControllerVertical> ();
-		gc.musicSource = g.AddComponent<AudioSource> ();
-		gc.extraSource = g.AddComponent<AudioSource> ();
-		gc.tvTurnOffSource = g.AddComponent<AudioSource> ();
-		gc.startSound = new AudioClip { name = "start", length = 0.5f };
-		gc.coinPickSound = new AudioClip { name = "coin", length = 0.2f };
-		gc.jumpSound = new AudioClip { name = "jump", length = 0.2f };
-		gc.attackSound = new AudioClip { name = "attack", length = 0.2f };
-		gc.startScreen = startScreen = Make ("StartScreen", root.transform);
-		gc.gameLevel = level = Make ("Level", root.transform);
-		level.SetActive (false);
-		player = Make ("Knight", level.transform, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(KnightVertical));
-		player.tag = "Player";
-		player.transform.position = new Vector3 (2, 1, 0);
-		gc.knight = knight = player.GetComponent<KnightVertical> ();
-		knight.buttonWalk = "Horizontal";
-		knight.buttonJump = "Jump";
-		knight.buttonAttack = "Fire1";
-		knight.speed = 3;
-		knight.jumpForce = 2;
-		knight.jumpForceMax = 10;
-		knight.jumpMinFactor = 0.4f;
-		model = Make ("Model", player.transform, typeof(SpriteRenderer), typeof(Animator), typeof(KnightAnimationVertical));
-		model.GetComponent<KnightAnimationVertical> ().knight = knight;
-		Trigger ("Foot", player.transform, typeof(KnightFoot));
-		Trigger ("Body", player.transform, typeof(KnightBodyVertical));
-		Trigger ("Sword", player.transform, typeof(KnightAttackVertical));
-		endGame = Trigger ("EndGame", level.transform, typeof(EndGame));
-		endGame.GetComponent<EndGame> ().GC = gc;
-		camCtl = cam.GetComponent<CameraControllerVertical> ();
-		camCtl.cameraEnd = Make ("CameraEnd", level.transform);
-		camCtl.cameraEnd.transform.position = new Vector3 (50, 0, 0);
-		camCtl.LimitLeft = Make ("LimitLeft", level.transform).transform;
-		camCtl.LimitRight = Make ("LimitRight", level.transform).transform;
-		camCtl.LimitRight.position = new Vector3 (40, 0, 0);
+		Scenes.ArcadeScene a = Scenes.BuildArcade (root.transform);
+		(level, cam, player, model, startScreen, endGame, coin) = (a.Level, a.Camera, a.Player, a.Model, a.StartScreen, a.EndGame, a.Coin);
+		(gc, ui, knight, camCtl) = (a.GameController, a.UI, a.Knight, a.CameraController);
 		root.SetActive (true);
 		Host.Frame ();
 	}
@@ -106,11 +54,10 @@ public class ArcadeTests : SceneTest
 		Host.Frame ();
 	}
 
+	/// <summary>The level's coin, worth the given score.</summary>
 	GameObject Coin (int score)
 	{
-		GameObject coin = Trigger ("Coin", level.transform, typeof(SpriteRenderer), typeof(Animator), typeof(CoinVertical));
 		coin.GetComponent<CoinVertical> ().score = score;
-		coin.GetComponent<CoinVertical> ().sprites = Enumerable.Range (0, 3).Select (i => Make ("Digit" + i, coin.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer> ()).ToArray ();
 		Host.Frame ();
 		return coin;
 	}
@@ -123,12 +70,9 @@ public class ArcadeTests : SceneTest
 
 	T Child<T> (string name) where T : Component { return player.transform.Find (name).GetComponent<T> (); }
 
-	GameObject Enemy (string tag = "Enemy")
+	GameObject Enemy ()
 	{
-		GameObject go = Make ("Enemy", level.transform, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Animator), typeof(EnemyVertical));
-		go.tag = tag;
-		go.GetComponent<EnemyVertical> ().speed = 1;
-		go.transform.position = new Vector3 (10, 1, 0);
+		GameObject go = Scenes.ArcadeEnemy (level.transform, new Vector3 (10, 1, 0));
 		Host.Frame ();
 		return go;
 	}
