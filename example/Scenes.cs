@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// </summary>
 public static partial class Scenes
 {
-	static GameObject Make (string name, Transform parent, params Type[] components)
+	public static GameObject Make (string name, Transform parent, params Type[] components)
 	{
 		var go = new GameObject (name);
 		if (parent != null)
@@ -20,7 +20,7 @@ public static partial class Scenes
 		return go;
 	}
 
-	static GameObject Trigger (string name, Transform parent, params Type[] components)
+	public static GameObject Trigger (string name, Transform parent, params Type[] components)
 	{
 		GameObject go = Make (name, parent, components);
 		(go.GetComponent<Collider2D> () ?? go.AddComponent<BoxCollider2D> ()).isTrigger = true;
@@ -32,7 +32,7 @@ public static partial class Scenes
 		return Enumerable.Range (0, count).Select (i => Make (name + i, parent, typeof(Image)).GetComponent<Image> ()).ToArray ();
 	}
 
-	static string Digits (Image[] images) { return string.Concat (images.Select (i => i.sprite == null ? "_" : i.sprite.name)); }
+	public static string Digits (Image[] images) { return string.Concat (images.Select (i => i.sprite == null ? "_" : i.sprite.name)); }
 
 	static string F (float v) { return v.ToString ("0.00", CultureInfo.InvariantCulture); }
 }

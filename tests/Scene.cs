@@ -19,11 +19,6 @@ public abstract class SceneTest : IDisposable
 	/// <summary>A new object with the given components, under an optional parent.</summary>
 	protected static GameObject Make (string name, Transform parent = null, params Type[] components)
 	{
-		var go = new GameObject (name);
-		if (parent != null)
-			go.transform.SetParent (parent, false);
-		foreach (Type t in components)
-			go.AddComponent (t);
-		return go;
+		return Scenes.Make (name, parent, components);
 	}
 }
