@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// <summary>001: the main menu scene.</summary>
 public static partial class Scenes
 {
-	static Button NewButton (string name, Transform parent, string method = null)
+	public static Button NewButton (string name, Transform parent, string method = null)
 	{
 		var b = Make (name, parent, typeof(Image), typeof(Button)).GetComponent<Button> ();
 		if (method != null)
@@ -26,26 +26,49 @@ public static partial class Scenes
 		return go;
 	}
 
-	/// <summary>
-	/// 001: the main menu scene: camera with the brightness filter, the language controller with
-	/// the translation table, the menus and their buttons (persistent listeners by name), the
-	/// message box and the brightness screen. Keys: any key, arrows, Return, Escape.
-	/// </summary>
-	public static Func<string> Menu ()
+	/// <summary>The language controller with the translation table (translation.csv, or the given table).</summary>
+	public static LanguageController Language (string table = null)
 	{
-		const string main = "MainMenuEarlyAccess";
-		Host.SetScenes (main, "Room", "Street", "Tower");
-		Host.SetResolutions (new Resolution (800, 600), new Resolution (1280, 720), new Resolution (1920, 1080));
-		Application.LoadLevel (main);
 		GameObject lang = Make ("Language", null);
 		lang.SetActive (false);
-		lang.AddComponent<LanguageController> ().translationFile = new TextAsset (System.IO.File.ReadAllText (System.IO.Path.Combine (AppContext.BaseDirectory, "translation.csv")));
+		var lc = lang.AddComponent<LanguageController> ();
+		lc.translationFile = new TextAsset (table ?? System.IO.File.ReadAllText (System.IO.Path.Combine (AppContext.BaseDirectory, "translation.csv")));
 		lang.SetActive (true);
+		return lc;
+	}
+
+	/// <summary>The menu scene's handles: the menus, the message box, the brightness screen and the camera's filter.</summary>
+	public class MenuScene
+	{
+		public UIMenus ui;
+		public MSGBoxManager box;
+		public UIGammaController gamma;
+		public CameraFilterPack_Color_BrightContrastSaturation fx;
+		public bool Lit (GameObject b) { return b.GetComponent<UIBtActions> ().Highlight.enabled; }
+		public Text Value (int row) { return ui.OrderBtnsMenuConfig [row].GetComponent<UIBtActions> ().SecondaryMenu.GetComponent<UIScrollListOption> ().ValueText; }
+	}
+
+	public const string MainMenu = "MainMenuEarlyAccess";
+
+	/// <summary>
+	/// 001: the main menu scene, level <paramref name="scene"/> loaded: camera with the brightness filter,
+	/// the language controller with the translation table, the menus and their buttons (persistent
+	/// listeners by name), the message box and the brightness screen. <paramref name="beforeActive"/>
+	/// runs before the menus wake.
+	/// </summary>
+	public static MenuScene BuildMenu (string scene = MainMenu, Action beforeActive = null)
+	{
+		Host.SetScenes (MainMenu, "Room", "Street", "Tower");
+		Host.SetResolutions (new Resolution (800, 600), new Resolution (1280, 720), new Resolution (1920, 1080));
+		Application.LoadLevel (scene);
+		Language ();
+		var m = new MenuScene ();
 		GameObject cam = Make ("Camera", null, typeof(Camera), typeof(CameraFilterPack_Color_BrightContrastSaturation));
 		cam.tag = "MainCamera";
+		m.fx = cam.GetComponent<CameraFilterPack_Color_BrightContrastSaturation> ();
 		var root = Make ("UI", null);
 		root.SetActive (false);
-		UIMenus ui = Make ("Menus", root.transform, typeof(UIMenus)).GetComponent<UIMenus> ();
+		UIMenus ui = m.ui = Make ("Menus", root.transform, typeof(UIMenus)).GetComponent<UIMenus> ();
 		ui.FirstScene = "Room";
 		ui.optionsControlSprite = Make ("Controls", root.transform, typeof(Image)).GetComponent<Image> ();
 		Transform home = Make ("Home", root.transform).transform, play = Make ("Play", root.transform).transform;
@@ -74,7 +97,7 @@ public static partial class Scenes
 		GameObject bright = MenuButton ("Brightness", config, null);
 		bright.GetComponent<UIBtActions> ().SecondaryBtn = NewButton ("BrightnessGo", bright.transform, "showMenuGamma");
 		ui.OrderBtnsMenuConfig = ui.OrderBtnsMenuConfig.Append (bright).ToArray ();
-		MSGBoxManager box = ui.MSGbox = Make ("MsgBox", root.transform, typeof(MSGBoxManager)).GetComponent<MSGBoxManager> ();
+		MSGBoxManager box = m.box = ui.MSGbox = Make ("MsgBox", root.transform, typeof(MSGBoxManager)).GetComponent<MSGBoxManager> ();
 		box.panel = Make ("Panel", box.transform);
 		box.titulo = Make ("Title", box.panel.transform, typeof(Text)).GetComponent<Text> ();
 		box.mensaje = Make ("Message", box.panel.transform, typeof(Text)).GetComponent<Text> ();
@@ -83,23 +106,31 @@ public static partial class Scenes
 		GameObject gamma = Make ("Gamma", root.transform);
 		gamma.SetActive (false);
 		ui.MenuGamma = gamma;
-		UIGammaController g = ui.UIGammaCtrl = gamma.AddComponent<UIGammaController> ();
+		UIGammaController g = m.gamma = ui.UIGammaCtrl = gamma.AddComponent<UIGammaController> ();
 		g.SL = Make ("Slider", gamma.transform, typeof(Slider)).GetComponent<Slider> ();
 		g.SL.maxValue = 2;
 		g.btn_OK = NewButton ("GammaOK", gamma.transform);
 		g.btn_Cancel = NewButton ("GammaCancel", gamma.transform);
+		beforeActive?.Invoke ();
 		root.SetActive (true);
+		return m;
+	}
 
-		var fx = cam.GetComponent<CameraFilterPack_Color_BrightContrastSaturation> ();
+	/// <summary>001: the main menu scene (see <see cref="BuildMenu"/>). Keys: any key, arrows, Return, Escape.</summary>
+	public static Func<string> Menu ()
+	{
+		MenuScene m = BuildMenu ();
+		UIMenus ui = m.ui;
+		MSGBoxManager box = m.box;
 		return () => {
 			GameObject[] menus = { ui.MenuHome, ui.MenuPlay, ui.MenuPause, ui.MenuConfig, ui.MenuGamma, ui.MenuChapter };
 			GameObject open = menus.FirstOrDefault (m => m.activeSelf);
 			GameObject[] buttons = ui.OrderBtnsMenuHome.Concat (ui.OrderBtnsMenuPlay).Concat (ui.OrderBtnsMenuPause).Concat (ui.OrderBtnsMenuConfig).Concat (ui.OrderBtnsMenuChapter).ToArray ();
-			GameObject selected = buttons.FirstOrDefault (b => b.activeInHierarchy && b.GetComponent<UIBtActions> ().Highlight.enabled);
+			GameObject selected = buttons.FirstOrDefault (b => b.activeInHierarchy && m.Lit (b));
 			return "menu=" + (open == null ? "none" : open.name) + " selected=" + (selected == null ? "-" : selected.name)
 				+ (box.isAct ? " msgbox=\"" + box.mensaje.text + "\"" : "")
-				+ " values=" + string.Join ("|", ui.OrderBtnsMenuConfig.Take (4).Select (r => r.GetComponent<UIBtActions> ().SecondaryMenu.GetComponent<UIScrollListOption> ().ValueText.text))
-				+ " brightness=" + F (fx.ChangeBrightness) + " timeScale=" + F (Time.timeScale)
+				+ " values=" + string.Join ("|", Enumerable.Range (0, 4).Select (r => m.Value (r).text))
+				+ " brightness=" + F (m.fx.ChangeBrightness) + " timeScale=" + F (Time.timeScale)
 				+ " level=" + Application.loadedLevelName + (Application.isQuitting ? " quit" : "");
 		};
 	}

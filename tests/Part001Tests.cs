@@ -1,10 +1,10 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Menu = Scenes.MenuScene;
 
 /// <summary>001_part: menus, text, lights and effects (jobs M1 to M12).</summary>
 public class Part001Tests : SceneTest
@@ -20,17 +20,7 @@ public class Part001Tests : SceneTest
 		void Ping () { got += "Ping;"; }
 	}
 
-	const string Main = "MainMenuEarlyAccess";
-
-	static LanguageController Lang (string table = null)
-	{
-		var go = new GameObject ("Lang");
-		go.SetActive (false);
-		var lc = go.AddComponent<LanguageController> ();
-		lc.translationFile = new TextAsset (table ?? File.ReadAllText (Path.Combine (AppContext.BaseDirectory, "translation.csv")));
-		go.SetActive (true);
-		return lc;
-	}
+	const string Main = Scenes.MainMenu;
 
 	static void Press (KeyCode k, int times = 1)
 	{
@@ -42,95 +32,13 @@ public class Part001Tests : SceneTest
 		}
 	}
 
-	static Button NewButton (string name, Transform parent, string method = null)
-	{
-		var b = Make (name, parent, typeof(Image), typeof(Button)).GetComponent<Button> ();
-		if (method != null)
-			b.onClick.AddPersistentListener (method);
-		return b;
-	}
-
-	static GameObject MenuButton (string name, Transform menu, string method, int scene = 0)
-	{
-		GameObject go = NewButton (name, menu, method).gameObject;
-		var act = go.AddComponent<UIBtActions> ();
-		act.Highlight = Make ("hl", go.transform, typeof(Image)).GetComponent<Image> ();
-		act.On = new Sprite { name = "on" };
-		act.Off = new Sprite { name = "off" };
-		act.LoadSceneNum = scene;
-		return go;
-	}
-
-	class Menu
-	{
-		public UIMenus ui;
-		public MSGBoxManager box;
-		public UIGammaController gamma;
-		public CameraFilterPack_Color_BrightContrastSaturation fx;
-		public Receiver player;
-		public bool Lit (GameObject b) { return b.GetComponent<UIBtActions> ().Highlight.enabled; }
-		public Text Value (int row) { return ui.OrderBtnsMenuConfig [row].GetComponent<UIBtActions> ().SecondaryMenu.GetComponent<UIScrollListOption> ().ValueText; }
-	}
-
-	/// <summary>The menu scene as the inspector joins it: camera with the filter, language, menus, message box, gamma screen.</summary>
+	/// <summary>The start's menu scene, level <paramref name="scene"/> loaded; with <paramref name="player"/>, a Player that takes the pause messages.</summary>
 	static Menu Build (string scene, bool player = false)
 	{
-		Host.SetScenes (Main, "Room", "Street", "Tower");
-		Host.SetResolutions (new Resolution (800, 600), new Resolution (1280, 720), new Resolution (1920, 1080));
-		Application.LoadLevel (scene);
-		Lang ();
-		var m = new Menu ();
-		GameObject cam = Make ("Camera", null, typeof(Camera), typeof(CameraFilterPack_Color_BrightContrastSaturation));
-		cam.tag = "MainCamera";
-		m.fx = cam.GetComponent<CameraFilterPack_Color_BrightContrastSaturation> ();
-		if (player) {
-			m.player = Make ("Player", null, typeof(Receiver)).GetComponent<Receiver> ();
-			m.player.gameObject.tag = "Player";
-		}
-		var root = new GameObject ("UI");
-		root.SetActive (false);
-		UIMenus ui = m.ui = Make ("Menus", root.transform, typeof(UIMenus)).GetComponent<UIMenus> ();
-		ui.FirstScene = "Room";
-		ui.optionsControlSprite = Make ("ctl", root.transform, typeof(Image)).GetComponent<Image> ();
-		Transform T (string n) { return Make (n, root.transform).transform; }
-		Transform home = T ("Home"), play = T ("Play"), pause = T ("Pause"), config = T ("Config"), chapter = T ("Chapter");
-		ui.MenuHome = home.gameObject; ui.MenuPlay = play.gameObject; ui.MenuPause = pause.gameObject;
-		ui.MenuConfig = config.gameObject; ui.MenuChapter = chapter.gameObject;
-		ui.OrderBtnsMenuHome = new[] { MenuButton ("New", home, "PressNewGame"), MenuButton ("Play", home, "PressPlayBtnMainScene"),
-			MenuButton ("Config", home, "PressConfigBtn"), MenuButton ("Exit", home, "PressExitBtn") };
-		ui.OrderBtnsMenuPlay = new[] { MenuButton ("PNew", play, "PressNewGame"), MenuButton ("Chapters", play, "PressChapterBtn"),
-			MenuButton ("Continue", play, "PressContinueGame") };
-		ui.OrderBtnsMenuPause = new[] { MenuButton ("Resume", pause, "PressPlayBtn"), MenuButton ("PConfig", pause, "PressConfigBtn"),
-			MenuButton ("Quit", pause, "PressCancelBtn") };
-		ui.OrderBtnsMenuChapter = new[] { MenuButton ("Ch1", chapter, "OnLoadScene", 1), MenuButton ("Ch2", chapter, "OnLoadScene", 3) };
-		ui.OrderBtnsMenuConfig = Enum.GetValues (typeof(UIScrollListOption.Option)).Cast<UIScrollListOption.Option> ().Select (o => {
-			GameObject row = MenuButton (o.ToString (), config, null);
-			GameObject list = Make ("list", row.transform, typeof(UIScrollListOption));
-			list.GetComponent<UIScrollListOption> ().option = o;
-			list.GetComponent<UIScrollListOption> ().ValueText = Make ("value", list.transform, typeof(Text)).GetComponent<Text> ();
-			row.GetComponent<UIBtActions> ().SecondaryMenu = list;
-			return row;
-		}).ToArray ();
-		GameObject bright = MenuButton ("Brightness", config, null);
-		bright.GetComponent<UIBtActions> ().SecondaryBtn = NewButton ("go", bright.transform, "showMenuGamma");
-		ui.OrderBtnsMenuConfig = ui.OrderBtnsMenuConfig.Append (bright).ToArray ();
-
-		m.box = ui.MSGbox = Make ("MsgBox", root.transform, typeof(MSGBoxManager)).GetComponent<MSGBoxManager> ();
-		m.box.panel = Make ("panel", m.box.transform);
-		m.box.titulo = Make ("title", m.box.panel.transform, typeof(Text)).GetComponent<Text> ();
-		m.box.mensaje = Make ("text", m.box.panel.transform, typeof(Text)).GetComponent<Text> ();
-		m.box.btn_OK = NewButton ("ok", m.box.panel.transform);
-		m.box.btn_Cancel = NewButton ("cancel", m.box.panel.transform);
-
-		GameObject gammaGo = Make ("Gamma", root.transform);
-		gammaGo.SetActive (false);
-		ui.MenuGamma = gammaGo;
-		m.gamma = ui.UIGammaCtrl = gammaGo.AddComponent<UIGammaController> ();
-		m.gamma.SL = Make ("slider", gammaGo.transform, typeof(Slider)).GetComponent<Slider> ();
-		m.gamma.SL.maxValue = 2;
-		m.gamma.btn_OK = NewButton ("gok", gammaGo.transform);
-		m.gamma.btn_Cancel = NewButton ("gcancel", gammaGo.transform);
-		root.SetActive (true);
+		Menu m = Scenes.BuildMenu (scene, () => {
+			if (player)
+				Make ("Player", null, typeof(Receiver)).tag = "Player";
+		});
 		Host.Frame ();
 		return m;
 	}
@@ -169,7 +77,7 @@ public class Part001Tests : SceneTest
 		Press (KeyCode.Escape);
 		Assert.False (m.ui.MenuPause.activeSelf);
 		Assert.Equal (1f, Time.timeScale);
-		Assert.EndsWith ("PauseTrue;PauseFalse;", m.player.got);
+		Assert.EndsWith ("PauseTrue;PauseFalse;", GameObject.FindWithTag ("Player").GetComponent<Receiver> ().got);
 		NoErrors ();
 	}
 
@@ -286,13 +194,13 @@ public class Part001Tests : SceneTest
 	[Fact]
 	public void M5_MessageBox ()
 	{
-		Lang ();
+		Scenes.Language ();
 		var box = Make ("Box", null, typeof(MSGBoxManager)).GetComponent<MSGBoxManager> ();
 		box.panel = Make ("panel", box.transform);
 		box.titulo = Make ("t", box.panel.transform, typeof(Text)).GetComponent<Text> ();
 		box.mensaje = Make ("m", box.panel.transform, typeof(Text)).GetComponent<Text> ();
-		box.btn_OK = NewButton ("ok", box.panel.transform);
-		box.btn_Cancel = NewButton ("cancel", box.panel.transform);
+		box.btn_OK = Scenes.NewButton ("ok", box.panel.transform);
+		box.btn_Cancel = Scenes.NewButton ("cancel", box.panel.transform);
 		Host.Frame ();
 		Assert.False (box.panel.activeSelf);
 		string got = "";
@@ -312,7 +220,7 @@ public class Part001Tests : SceneTest
 	[Fact]
 	public void M6_Translation ()
 	{
-		LanguageController lc = Lang ();
+		LanguageController lc = Scenes.Language ();
 		Assert.Equal (new[] { "UK", "ES" }, lc.languagesSupported);
 		string[] tags = { "_ApplyChanges", "_OverwriteNotification", "_PressExitBtnOnGame", "_UK", "_ES" };
 		string[] uk = tags.Select (t => lc.Get_Translation (t)).ToArray ();
@@ -330,7 +238,7 @@ public class Part001Tests : SceneTest
 	[Fact]
 	public void M7_QuickMessages ()
 	{
-		Lang ();
+		Scenes.Language ();
 		GameObject cam = Make ("Camera", null, typeof(Camera));
 		cam.tag = "MainCamera";
 		var go = new GameObject ("QM");
@@ -695,7 +603,7 @@ public class Part001Tests : SceneTest
 	[Fact]
 	public void Translation_ArgumentsUnknownTagsAndBadRows ()
 	{
-		LanguageController lc = Lang ("KEY;UK;ES\r\n_Hi;Hello {0} and {1};Hola {0} y {1}\r\n\r\n_Br;{x};{x}\n_Short;only\n");
+		LanguageController lc = Scenes.Language ("KEY;UK;ES\r\n_Hi;Hello {0} and {1};Hola {0} y {1}\r\n\r\n_Br;{x};{x}\n_Short;only\n");
 		Assert.Equal ("Hello Ana and Bo", lc.Get_Translation (" _Hi ", "Ana", "Bo"));
 		Assert.Equal ("{x}", lc.Get_Translation ("_Br"));
 		Assert.Equal ("_Nope", lc.Get_Translation ("  _Nope "));
