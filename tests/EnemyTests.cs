@@ -17,8 +17,6 @@ public class EnemyTests : SceneTest
 	GameObject player, sword, cam;
 	Knight knight;
 
-	static AudioClip[] Clip (string name) { return new[] { new AudioClip { name = name, length = 0.5f } }; }
-
 	/// <summary>The knight: Knight, KnightAttack and KnightHit (which deals the sword's hits), a
 	/// "PlayerCollision" child and a sword tagged Weapon; and the main camera with CameraShake.</summary>
 	void MakePlayer (float x, float y = 0)
@@ -38,46 +36,7 @@ public class EnemyTests : SceneTest
 		player.SetActive (true);
 	}
 
-	static AudioEffectsComponent MakeAudio (Transform parent)
-	{
-		GameObject go = Make ("Audio", parent, typeof(AudioSource));
-		var a = go.AddComponent<AudioEffectsComponent> ();
-		a.secondaryAudioSource = Make ("Audio2", go.transform, typeof(AudioSource)).GetComponent<AudioSource> ();
-		a.attackVocals = Clip ("vocal"); a.attackSword = Clip ("swing"); a.attackSpecial = Clip ("special");
-		a.damageDefault = Clip ("hit"); a.damageHeavy = Clip ("heavy");
-		a.deathSounds = Clip ("death"); a.disappearSounds = Clip ("vanish");
-		return a;
-	}
-
 	static GameObject Waypoint (float x) { var w = new GameObject ("Waypoint"); w.transform.position = new Vector3 (x, 0, 0); return w; }
-
-	/// <summary>The swordsman as the tower scene joins it: the controller on the root, the animation
-	/// child with its axe (tagged Weapon), the body (tagged Enemy) whose SwordComponent takes the
-	/// knight's sword, the audio and the health bar.</summary>
-	EnemyController MakeSwordsman (float x, params float[] waypoints)
-	{
-		var root = new GameObject ("Swordsman");
-		root.SetActive (false);
-		root.transform.position = new Vector3 (x, 0, 0);
-		var e = root.AddComponent<EnemyController> ();
-		GameObject anim = Make ("Animation", root.transform, typeof(Animator));
-		GameObject axe = Make ("Axe", anim.transform, typeof(Animator), typeof(EnemyAxe), typeof(BoxCollider2D));
-		axe.tag = "Weapon";
-		var ea = anim.AddComponent<EnemyAnimation> ();
-		ea.enemy = e;
-		ea.enemyAxe = axe.GetComponent<EnemyAxe> ();
-		GameObject body = Make ("Body", root.transform, typeof(BoxCollider2D));
-		body.tag = "Enemy";
-		var sc = body.AddComponent<SwordComponent> ();
-		sc.controller = root;
-		sc.myWeapon = axe;
-		Make ("Health", root.transform, typeof(SpriteRenderer), typeof(EnemyHealth));
-		e.enemyAnimation = ea;
-		e.audioController = MakeAudio (root.transform);
-		e.waypoints = waypoints.Select (Waypoint).ToArray ();
-		root.SetActive (true);
-		return e;
-	}
 
 	GameObject arrowPrefab;
 
@@ -103,7 +62,7 @@ public class EnemyTests : SceneTest
 		sc.controller = root;
 		Make ("Health", root.transform, typeof(SpriteRenderer), typeof(EnemyHealth));
 		e.enemyAnimation = ea;
-		e.audioController = MakeAudio (root.transform);
+		e.audioController = Scenes.Sounds (root.transform);
 		e.waypoints = waypoints.Select (Waypoint).ToArray ();
 		e.arrow = arrowPrefab;
 		e.arrowOrigin = Make ("ArrowOrigin", root.transform);
@@ -115,7 +74,7 @@ public class EnemyTests : SceneTest
 
 	static Animator Anim (Component enemy) { return enemy.transform.Find ("Animation").GetComponent<Animator> (); }
 
-	void Strike (Component enemy) { Host.Send (enemy.transform.Find ("Body").gameObject, "OnTriggerEnter2D", sword.GetComponent<BoxCollider2D> ()); }
+	void Strike (Component enemy) { Host.Send (enemy.GetComponentInChildren<SwordComponent> ().gameObject, "OnTriggerEnter2D", sword.GetComponent<BoxCollider2D> ()); }
 
 	static float X (Component c) { return c.transform.position.x; }
 
@@ -129,7 +88,7 @@ public class EnemyTests : SceneTest
 	public void T9_Swordsman ()
 	{
 		MakePlayer (-20);
-		EnemyController e = MakeSwordsman (0, -4, 2);
+		EnemyController e = Scenes.BuildSwordsman (null, 0, -4, 2);
 		Animator anim = Anim (e), axe = e.GetComponentInChildren<EnemyAxe> ().GetComponent<Animator> ();
 		e.patrolWaitMin = e.patrolWaitMax = e.searchWaitMin = e.searchWaitMax = 0.5f;
 		e.chaseWaitChance = 100;
@@ -263,7 +222,7 @@ public class EnemyTests : SceneTest
 	public void ViewAndAttackBoxes_FacingCountsOnlyBeforeThePlayerIsSeen ()
 	{
 		MakePlayer (-20);
-		EnemyController e = MakeSwordsman (0, -5, -6);
+		EnemyController e = Scenes.BuildSwordsman (null, 0, -5, -6);
 		EnemyArcher a = MakeArcher (20);
 		Host.Frame ();
 		Host.Send (Anim (e).gameObject, "AppearDone");
@@ -317,7 +276,7 @@ public class EnemyTests : SceneTest
 	public void Patrol_CyclesThroughTheWaypoints ()
 	{
 		MakePlayer (-50);
-		EnemyController e = MakeSwordsman (0, -2, 2, 6);
+		EnemyController e = Scenes.BuildSwordsman (null, 0, -2, 2, 6);
 		EnemyArcher a = MakeArcher (30, 28, 32, 36);
 		e.patrolSpeed = a.patrolSpeed = 4;
 		e.patrolWaitMin = e.patrolWaitMax = a.patrolWaitMin = a.patrolWaitMax = 0.2f;
@@ -332,7 +291,7 @@ public class EnemyTests : SceneTest
 	public void Swordsman_AttackComboStepBackAndPause ()
 	{
 		MakePlayer (-20);
-		EnemyController e = MakeSwordsman (0, -5, -6);
+		EnemyController e = Scenes.BuildSwordsman (null, 0, -5, -6);
 		Animator anim = Anim (e), axe = e.GetComponentInChildren<EnemyAxe> ().GetComponent<Animator> ();
 		e.attackComboChance = e.attackStepBackChance = 100;
 		e.attackPauseWaitTime = 0.3f;
@@ -386,7 +345,7 @@ public class EnemyTests : SceneTest
 	public void Swordsman_HealthAtZero_DisappearsAndBroadcasts (string function, string message, string expected)
 	{
 		MakePlayer (-20);
-		EnemyController e = MakeSwordsman (0, -4, 2);
+		EnemyController e = Scenes.BuildSwordsman (null, 0, -4, 2);
 		var receiver = new GameObject ("Door").AddComponent<Receiver> ();
 		e.broadcastDestination = receiver.gameObject;
 		e.broadcastFunction = function;

@@ -16,10 +16,6 @@ public class KnightTests : SceneTest
 	Animator bodyAnim, swordAnim, cBody;
 	AudioSource steps;
 
-	static AudioClip[] Clips (string n) { return new[] { new AudioClip { name = n, length = 0.3f } }; }
-
-	static RuntimeAnimatorController[] Pair (string n) { return new[] { new RuntimeAnimatorController (n + "L", 0.5f), new RuntimeAnimatorController (n + "R", 0.5f) }; }
-
 	static T Add<T> (GameObject go) where T : Component { return go.AddComponent<T> (); }
 
 	static string Ctl (Animator a) { return a.runtimeAnimatorController == null ? "" : a.runtimeAnimatorController.name; }
@@ -43,178 +39,29 @@ public class KnightTests : SceneTest
 
 	static void NoErrors () { Assert.DoesNotContain (Host.Log, l => l.StartsWith ("Error: ") || l.Contains ("Exception")); }
 
-	/// <summary>The Knight set-up (state holder, input, moves, attack, energy, block, focus, hit, stairs);
-	/// with controller set, the KnightController set-up drives the same object instead of KnightInput/KnightHit.</summary>
+	/// <summary>The example's knight (Scenes.BuildKnight), turning in 0.2 s and with walk given only its
+	/// left controller so the body is mirrored for it; with controller set, the KnightController set-up.</summary>
 	void BuildKnight (bool controller = false)
 	{
-		var cam = new GameObject ("Main Camera");
-		cam.tag = "MainCamera";
-		cam.SetActive (false);
-		Add<Camera> (cam);
-		var zoom = Add<CameraZoom> (cam);
-		zoom.zoomSize = 3;
-		zoom.zoomDuration = 0.5f;
-		Add<CameraShake> (cam);
-		cam.SetActive (true);
-		kgo = new GameObject ("Knight");
-		kgo.SetActive (false);
-		kgo.tag = "Player";
-		Add<Rigidbody2D> (kgo);
-		steps = Add<AudioSource> (kgo);
-		bodyGo = Make ("Body", kgo.transform, typeof(Animator));
-		bodyAnim = bodyGo.GetComponent<Animator> ();
-		var body = Add<AnimationComponent> (bodyGo);
-		foreach (var f in typeof(AnimationComponent).GetFields ().Where (f => f.FieldType == typeof(AnimationObject))) {
-			float len = f.Name == "turnAround" ? 0.2f : 0.5f;
-			// walk has only its left controller, so the body is mirrored for it.
-			f.SetValue (body, new AnimationObject { animationLeft = new RuntimeAnimatorController (f.Name + "L", len),
-				animationRight = f.Name == "walk" ? null : new RuntimeAnimatorController (f.Name + "R", len) });
-		}
-		var swordGo = Make ("Sword", kgo.transform, typeof(Animator), typeof(BoxCollider2D));
-		swordGo.tag = "Weapon";
-		swordCol = swordGo.GetComponent<BoxCollider2D> ();
-		swordAnim = swordGo.GetComponent<Animator> ();
-		var sword = Add<SwordColliderComponent> (swordGo);
-		sword.controllerAttack = Pair ("swordA");
-		sword.controllerAttackSecond = Pair ("swordB");
-		sword.controllerAttackThird = Pair ("swordC");
-		hitBox = Make ("PlayerCollision", kgo.transform, typeof(BoxCollider2D));
-		hitBox.tag = "PlayerCollision";
+		Scenes.TowerKnight t = Scenes.BuildKnight (null, controller);
+		kgo = t.gameObject;
+		bodyGo = t.body;
+		hitBox = t.hitBox;
+		camTarget = t.cameraTarget;
+		swordCol = t.sword.GetComponent<BoxCollider2D> ();
 		hitCol = hitBox.GetComponent<BoxCollider2D> ();
-		camTarget = Make ("CameraTarget", kgo.transform);
-		camTarget.transform.localPosition = new Vector3 (0, 1, 0);
-		var fx = Make ("Effects", kgo.transform, typeof(ParticleSystem), typeof(AudioSource));
-		var audio = Add<AudioEffectsComponent> (fx);
-		audio.attackVocals = audio.attackSword = audio.attackSpecial = Clips ("swing");
-		audio.deathSounds = audio.disappearSounds = audio.damageDefault = audio.damageHeavy = Clips ("ouch");
-		audio.secondaryAudioSource = fx.GetComponent<AudioSource> ();
-
-		knight = Add<Knight> (kgo);
-		knight.doTurn = knight.doSlide = true;
-		if (!controller) {
-			var input = Add<KnightInput> (kgo);
-			input.walkHorz = "Horizontal";
-			input.walkVert = "Vertical";
-			input.run = "Run";
-			input.attack = "Fire1";
-			input.block = "Fire2";
-			input.focus = "Focus";
-			input.focusChange = "FocusChange";
-			Add<KnightControls> (kgo);
-		}
-		var move = Add<KnightMovements> (kgo);
-		move.walkSpeed = 2;
-		move.runSpeed = 5;
-		move.battleSpeed = 1;
-		move.rollAmount = 2;
-		move.rollDuration = 0.4f;
-		move.turnSlideAmount = 0.5f;
-		move.turnSlideDuration = 0.2f;
-		move.stopMinDuration = 0.2f;
-		var anim = Add<KnightAnimation> (kgo);
-		anim.knight = body;
-		anim.swordCollider = sword;
-		var attack = Add<KnightAttack> (kgo);
-		attack.animationPauseFrame = 0.5f;
-		attack.attackEndWaitTime = 0.1f;
-		attack.comboMin = 0.3f;
-		attack.comboMax = 0.9f;
-		attack.fastForwardSpeed = 2;
-		attack.glideAmount = 0.2f;
-		attack.glideDuration = 0.1f;
-		attack.glideEffect = fx.GetComponent<ParticleSystem> ();
-		attack.chargeMinHoldTime = 0.3f;
-		attack.chargeFrameToHold = 0.5f;
-		attack.chargeMaxDamage = 50;
-		attack.chargeDamageIncrement = 20;
-		attack.chargeRecoveryTime = 0.1f;
-		attack.playerAttackDamage = 10;
-		attack.playerComboMidDamage = 15;
-		attack.playerComboLastDamage = 25;
-		energy = Add<KnightEnergy> (kgo);
-		energy.energyMax = 100;
-		energy.energyIncrement = 10;
-		energy.energyBlockImpact = 20;
-		energy.energyAttack = 10;
-		energy.energyAttackCharged = 30;
-		energy.energyRoll = 20;
-		Add<KnightBlock> (kgo).blockIsReadyOnFrame = 0.5f;
-		focus = Add<KnightFocus> (kgo);
-		focus.focusRange = new Vector2 (10, 4);
-		focus.cameraTarget = camTarget;
-		focus.cameraTargetYOffset = 1;
-		if (!controller) {
-			hit = Add<KnightHit> (kgo);
-			hit.hitEffectAmount = 0.5f;
-			hit.hitEffectDuration = 0.3f;
-			hit.playerHealth = 30;
-			var bar = Make ("HealthBar", kgo.transform, typeof(SpriteRenderer));
-			hit.healthSprite = Add<EnemyHealth> (bar);
-			hit.healthSprite.colorHealth = Color.green;
-			hit.healthSprite.colorDeath = Color.red;
-		}
-		Add<KnightStairs> (kgo);
-		var sfx = Add<AudioEffectsMovement> (kgo);
-		sfx.walkingSounds = Clips ("step");
-		sfx.runningSounds = Clips ("run");
-		sfx.stairsUpSounds = Clips ("up");
-		sfx.stairsDownSounds = Clips ("down");
-		if (controller)
-			AddController (sword, fx, sfx);
-		kgo.SetActive (true);
+		knight = t.knight;
+		energy = t.energy;
+		hit = t.hit;
+		focus = t.focus;
+		ctl = t.controller;
+		bodyAnim = bodyGo.GetComponent<Animator> ();
+		swordAnim = t.sword.GetComponent<Animator> ();
+		cBody = controller ? ctl.knight.GetComponent<Animator> () : null;
+		steps = t.steps;
+		t.animation.turnAround.animationLeft.length = t.animation.turnAround.animationRight.length = 0.2f;
+		t.animation.walk.animationRight = null;
 		Host.Frame ();
-	}
-
-	void AddController (SwordColliderComponent sword, GameObject fx, AudioEffectsMovement sfx)
-	{
-		ctl = Add<KnightController> (kgo);
-		CombatComponent Part (string n)
-		{
-			var c = Add<CombatComponent> (Make (n, kgo.transform, typeof(Animator)));
-			foreach (var f in typeof(CombatComponent).GetFields ().Where (f => f.FieldType == typeof(RuntimeAnimatorController[])))
-				f.SetValue (c, Pair (n + "." + f.Name.Substring (10)));
-			return c;
-		}
-		ctl.knight = Part ("CBody");
-		ctl.sword = Part ("Blade");
-		ctl.shield = Part ("Shield");
-		cBody = ctl.knight.GetComponent<Animator> ();
-		ctl.swordCollider = sword;
-		ctl.audioController = fx.GetComponent<AudioEffectsComponent> ();
-		ctl.glideEffect = fx.GetComponent<ParticleSystem> ();
-		ctl.chargeSwordEffect = Add<ParticleSystem> (Make ("ChargeFx", kgo.transform));
-		ctl.inputAttack = "Fire1";
-		ctl.inputBlock = "Fire2";
-		ctl.inputStepBack = "Jump";
-		ctl.inputFocus = "Focus";
-		ctl.inputChooseEnemy = "FocusChange";
-		ctl.animationPauseFrame = ctl.blockIsReadyOnFrame = ctl.chargeFrameToHold = 0.5f;
-		ctl.attackEndWaitTime = ctl.chargeRecoveryTime = ctl.glideDuration = 0.1f;
-		ctl.comboMin = 0.3f;
-		ctl.comboMax = 0.9f;
-		ctl.fastForwardSpeed = 2;
-		ctl.glideAmount = 0.2f;
-		ctl.stepBackAmount = 1;
-		ctl.stepBackDuration = ctl.hitEffectDuration = ctl.chargeMinHoldTime = 0.3f;
-		ctl.hitEffectAmount = 0.5f;
-		ctl.playerHealth = 30;
-		ctl.playerAttackDamage = 10;
-		ctl.playerComboMidDamage = 15;
-		ctl.playerComboLastDamage = 25;
-		ctl.chargeMaxDamage = 50;
-		ctl.chargeDamageIncrement = 20;
-		ctl.rollAmount = 2;
-		ctl.rollDuration = 0.4f;
-		ctl.deathAnimationDuration = 1;
-		var kmove = Add<KnightMovement> (kgo);
-		kmove.playerController = ctl;
-		kmove.audioController = sfx;
-		kmove.inputRun = "Run";
-		kmove.speed = 2;
-		kmove.focusSpeed = 1;
-		kmove.runningSpeed = 5;
-		kmove.stairsSpeed = 1.5f;
-		Add<KnightStateObserver> (kgo);
 	}
 
 	static GameObject Enemy (float x, float y = 0)
