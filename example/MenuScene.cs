@@ -119,18 +119,18 @@ public static partial class Scenes
 	/// <summary>001: the main menu scene (see <see cref="BuildMenu"/>). Keys: any key, arrows, Return, Escape.</summary>
 	public static Func<string> Menu ()
 	{
-		MenuScene m = BuildMenu ();
-		UIMenus ui = m.ui;
-		MSGBoxManager box = m.box;
+		MenuScene scene = BuildMenu ();
+		UIMenus ui = scene.ui;
+		MSGBoxManager box = scene.box;
 		return () => {
 			GameObject[] menus = { ui.MenuHome, ui.MenuPlay, ui.MenuPause, ui.MenuConfig, ui.MenuGamma, ui.MenuChapter };
 			GameObject open = menus.FirstOrDefault (m => m.activeSelf);
 			GameObject[] buttons = ui.OrderBtnsMenuHome.Concat (ui.OrderBtnsMenuPlay).Concat (ui.OrderBtnsMenuPause).Concat (ui.OrderBtnsMenuConfig).Concat (ui.OrderBtnsMenuChapter).ToArray ();
-			GameObject selected = buttons.FirstOrDefault (b => b.activeInHierarchy && m.Lit (b));
+			GameObject selected = buttons.FirstOrDefault (b => b.activeInHierarchy && scene.Lit (b));
 			return "menu=" + (open == null ? "none" : open.name) + " selected=" + (selected == null ? "-" : selected.name)
 				+ (box.isAct ? " msgbox=\"" + box.mensaje.text + "\"" : "")
-				+ " values=" + string.Join ("|", Enumerable.Range (0, 4).Select (r => m.Value (r).text))
-				+ " brightness=" + F (m.fx.ChangeBrightness) + " timeScale=" + F (Time.timeScale)
+				+ " values=" + string.Join ("|", Enumerable.Range (0, 4).Select (r => scene.Value (r).text))
+				+ " brightness=" + F (scene.fx.ChangeBrightness) + " timeScale=" + F (Time.timeScale)
 				+ " level=" + Application.loadedLevelName + (Application.isQuitting ? " quit" : "");
 		};
 	}
