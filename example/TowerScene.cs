@@ -87,8 +87,11 @@ public static partial class Scenes
 		swordColliders.controllerAttack = Pair ("swordA");
 		swordColliders.controllerAttackSecond = Pair ("swordB");
 		swordColliders.controllerAttackThird = Pair ("swordC");
-		t.hitBox = Make ("PlayerCollision", k.transform, typeof(BoxCollider2D));
+		t.hitBox = Make ("PlayerCollision", k.transform, typeof(BoxCollider2D), typeof(SwordComponent));
 		t.hitBox.tag = "PlayerCollision";
+		// An enemy's weapon meeting the knight's body makes that enemy strike the knight.
+		t.hitBox.GetComponent<SwordComponent> ().controller = k;
+		t.hitBox.GetComponent<SwordComponent> ().myWeapon = sword;
 		GameObject camTarget = t.cameraTarget = Make ("CameraTarget", k.transform);
 		camTarget.transform.localPosition = new Vector3 (0, 1, 0);
 		AudioEffectsComponent fx = Sounds (k.transform);
