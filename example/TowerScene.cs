@@ -288,7 +288,7 @@ public static partial class Scenes
 			+ " running=" + knight.isRunning + " attacking=" + knight.isAttacking + " blocking=" + knight.isBlocking + " focused=" + knight.isFocused
 			+ " stairs=" + knight.isWalkingStairs + " hit=" + knight.isBeingHit + " dying=" + knight.isDying
 			+ " health=" + F (hit.currentHealth) + " energy=" + F (energy.GetEnergyLevel ())
-			+ (enemy ? " swordsman=" + F (foe.transform.position.x) + " health=" + F (enemy.health) : " swordsman=gone")
+			+ (enemy && enemy.gameObject.activeInHierarchy ? " swordsman=" + F (foe.transform.position.x) + " health=" + F (enemy.health) : " swordsman=gone")
 			+ " level=" + Application.loadedLevelName;
 	}
 }
