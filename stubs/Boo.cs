@@ -4,9 +4,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
+// The decompiled files import Boo.Lang and use nothing from it.
 namespace Boo.Lang
 {
-	public class List<T> : System.Collections.Generic.List<T> { }
 }
 
 namespace Boo.Lang.Runtime
