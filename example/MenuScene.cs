@@ -109,6 +109,7 @@ public static partial class Scenes
 		UIGammaController g = m.gamma = ui.UIGammaCtrl = gamma.AddComponent<UIGammaController> ();
 		g.SL = Make ("Slider", gamma.transform, typeof(Slider)).GetComponent<Slider> ();
 		g.SL.maxValue = 2;
+		g.SL.onValueChanged.AddListener (v => g.UpdateBrightgness ());
 		g.btn_OK = NewButton ("GammaOK", gamma.transform);
 		g.btn_Cancel = NewButton ("GammaCancel", gamma.transform);
 		beforeActive?.Invoke ();

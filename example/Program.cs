@@ -2,12 +2,14 @@ using System;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Starts the game: builds the main scene of a part (menu, arcade or tower) from the project's
 /// classes, then reads one step a line from standard input until it ends:
 ///   FRAMES [Axis=value] [Button] [Key]   runs FRAMES frames with those held (a KeyCode name is a key)
 ///   send OBJECT MESSAGE [OTHER [NX,NY]]  delivers an engine message (trigger, collision, animation event)
+///   click OBJECT [VALUE]                 clicks a button (runs its onClick) or sets a slider to VALUE
 /// and prints the Debug log and, after each step, one line of the scene's state.
 /// </summary>
 public static class Program
@@ -33,6 +35,8 @@ public static class Program
 				continue;
 			if (words [0] == "send")
 				Send (words);
+			else if (words [0] == "click")
+				Click (words);
 			else
 				Hold (words);
 			Console.WriteLine (state ());
@@ -82,5 +86,19 @@ public static class Program
 				arg = other;
 		}
 		Host.Send (target, words [2], arg);
+	}
+
+	static void Click (string[] words)
+	{
+		GameObject target = words.Length > 1 ? Named (words [1]) : null;
+		if (target == null || !target.activeInHierarchy) {
+			Console.WriteLine ("nothing shown to click: " + (words.Length > 1 ? words [1] : ""));
+			return;
+		}
+		Slider slider = target.GetComponent<Slider> ();
+		if (slider != null)
+			slider.value = float.Parse (words [2], CultureInfo.InvariantCulture);
+		else if (target.GetComponent<Button> () != null)
+			target.GetComponent<Button> ().onClick.Invoke ();
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.UI and UnityEngine.EventSystems: the widgets keep their values, a
-// button's onClick runs its listeners, and ExecuteEvents calls a handler interface on an object.
+// button's onClick and a slider's onValueChanged run their listeners, and ExecuteEvents calls a
+// handler interface on an object.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -31,6 +32,21 @@ namespace UnityEngine.Events
 		internal UnityEvent Copy ()
 		{
 			return new UnityEvent { listeners = new List<UnityAction> (listeners), persistent = new List<string> (persistent) };
+		}
+	}
+
+	public delegate void UnityAction<T0> (T0 arg0);
+
+	public class UnityEvent<T0>
+	{
+		List<UnityAction<T0>> listeners = new List<UnityAction<T0>> ();
+
+		public void AddListener (UnityAction<T0> call) { listeners.Add (call); }
+
+		public void Invoke (T0 arg0)
+		{
+			foreach (UnityAction<T0> a in listeners.ToArray ())
+				a (arg0);
 		}
 	}
 }
@@ -92,8 +108,18 @@ namespace UnityEngine.UI
 	public class Slider : Selectable
 	{
 		public float minValue, maxValue = 1f;
+		public UnityEvent<float> onValueChanged = new UnityEvent<float> ();
 		float current;
 
-		public float value { get { return current; } set { current = Mathf.Clamp (value, minValue, maxValue); } }
+		public float value {
+			get { return current; }
+			set {
+				float v = Mathf.Clamp (value, minValue, maxValue);
+				if (v == current)
+					return;
+				current = v;
+				onValueChanged.Invoke (v);
+			}
+		}
 	}
 }

@@ -133,7 +133,6 @@ public class Part001Tests : SceneTest
 			Host.Frame ();
 			Assert.True (m.ui.MenuGamma.activeSelf);
 			m.gamma.SL.value = 1.5f;
-			m.gamma.UpdateBrightgness ();
 			Assert.Equal (1.5f, m.fx.ChangeBrightness);
 			if (end == "cancel")
 				m.gamma.btn_Cancel.onClick.Invoke ();
@@ -274,6 +273,15 @@ public class Part001Tests : SceneTest
 		Host.Run (3);
 		Assert.Null (cam.GetComponent<AudioSource> ());
 		Assert.True (qm.tape.color.a < 0.01f);
+
+		// A tape message cut short by another message leaves no tape panel shown.
+		qm.QuickMessageAnsMachine ("_ES");
+		Host.Run (0.3f);
+		qm.QuickMessageOBJ ("_UK");
+		Host.Run (4);
+		Assert.Equal (0f, qm.uiPanelAnsMachine.color.a);
+		Assert.Equal (0f, qm.uiTextAnsMachine.color.a);
+		Assert.Equal (0f, qm.tape.color.a);
 		NoErrors ();
 	}
 

@@ -191,6 +191,9 @@ public class QuickMessaging : MonoBehaviour {
         uiTextObj.color = ResetAlfa(uiTextObj.color, 0);
         uiPanelNPC.color = ResetAlfa(uiPanelNPC.color, 0);
         uiTextNPC.color = ResetAlfa(uiTextNPC.color, 0);
+        uiPanelAnsMachine.color = ResetAlfa(uiPanelAnsMachine.color, 0);
+        uiTextAnsMachine.color = ResetAlfa(uiTextAnsMachine.color, 0);
+        tape.color = ResetAlfa(tape.color, 0);
         uiPanelError.gameObject.SetActive(true);
         uiPanelObj.gameObject.SetActive(true);
         uiPanelNPC.gameObject.SetActive(true);
