@@ -55,7 +55,7 @@ public static partial class Scenes
 	/// The main camera (CameraZoom, CameraShake) and the knight under parent: the Knight set-up
 	/// (state holder, KnightInput and KnightControls, moves, attack, energy, block, focus, hit,
 	/// stairs); with controller set, the KnightController set-up drives the same object instead of
-	/// KnightInput, KnightControls and KnightHit. Both objects wake as soon as parent is active
+	/// KnightInput, KnightControls and KnightHit, the Knight disabled. Both objects wake as soon as parent is active
 	/// (at once without a parent).
 	/// </summary>
 	public static TowerKnight BuildKnight (Transform parent, bool controller = false)
@@ -97,6 +97,8 @@ public static partial class Scenes
 		AudioEffectsComponent fx = Sounds (k.transform);
 		var knight = t.knight = k.AddComponent<Knight> ();
 		knight.doTurn = knight.doSlide = true;
+		// Where KnightController drives, the Knight is there for KnightFocus's calls only: its focus loop stays off.
+		knight.enabled = !controller;
 		if (!controller) {
 			var input = k.AddComponent<KnightInput> ();
 			input.walkHorz = "Horizontal";

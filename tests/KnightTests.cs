@@ -583,6 +583,19 @@ public class KnightTests : SceneTest
 		Assert.Equal ("CBody.StepBackR", Ctl (cBody));
 		Until (() => ctl.currentState == KnightController.KnightState.NOTBUSY);
 		Assert.InRange (x - kgo.transform.position.x, 0.9f, 1.2f);
+		// Focus held, the knight out of the enemies' range: focus ends and the next attack runs.
+		Host.SetButton ("Focus", true);
+		Host.Frame ();
+		Assert.True (ctl.isFocused);
+		kgo.transform.position += new Vector3 (100, 0, 0);
+		Host.Run (0.1f);
+		Assert.False (ctl.isFocused);
+		Tap ("Fire1");
+		Assert.Equal (KnightController.KnightState.ATTACKING, ctl.currentState);
+		Until (() => ctl.currentState == KnightController.KnightState.NOTBUSY);
+		Host.ReleaseAll ();
+		Host.Frame ();
+		kgo.transform.position -= new Vector3 (100, 0, 0);
 		// Focus and roll.
 		Host.Run (6);
 		Enemy (kgo.transform.position.x + 2);

@@ -234,6 +234,10 @@ public class TowerTests : SceneTest
 		Host.Send (s.head.gameObject, "HeadGround");
 		s.Hit (s.head);
 		Assert.True (Triggered (s.body, "death"));
+		// The dead boss stays down once the ground time has passed.
+		int dead = Host.Log.Count;
+		Host.Run (3.1f);
+		Assert.Equal (dead, Host.Log.Count);
 		NoErrors ();
 	}
 
@@ -584,10 +588,11 @@ public class TowerTests : SceneTest
 		var sources = girl.GetComponents<AudioSource> ();
 		Assert.Equal (new[] { "shoot", "lost" }, sources.Select (a => a.clip.name));
 		Assert.True (sources.All (a => a.isPlaying && !a.loop));
+		// Entering the music zone while the shutter plays still lets the shot remove its source.
+		Host.Send (trigger.gameObject, "OnTriggerEnter2D", walker);
 		Host.Run (1.1f);
 		Assert.Empty (girl.GetComponents<AudioSource> ());
-		Host.Send (trigger.gameObject, "OnTriggerEnter2D", walker);
-		Host.Run (2.1f);
+		Host.Run (1f);
 		Assert.True (school.musicSource.isPlaying && school.musicSource.loop && school.musicSource.clip == school.cameraGirlMusic);
 		Assert.Equal (1, school.musicSource.volume, 3);
 		walker.transform.position = new Vector3 (1, 0, 0);

@@ -160,6 +160,8 @@ public class BossHead : BossBase, ICombatable {
     }
 
     public virtual void Death() {
+        animator.speed = 1;
+        isGrounded = false;
         Up();
     }
 

@@ -59,16 +59,25 @@ public class MusicControlHighschool : MonoBehaviour {
 		return PlayOn(parentObj, cameraLost);
 	}
 
+	Coroutine fade;
+
+	/// <summary>Stops only the music's running fade: a camera sound's PlayOn still removes its source.</summary>
+	void StopFade() {
+		if (fade != null)
+			StopCoroutine(fade);
+	}
+
 	public virtual void StartCameraGirlMusic() {
-		StopAllCoroutines();
+		StopFade();
 		musicSource.clip = cameraGirlMusic;
 		musicSource.loop = true;
-		StartCoroutine(Fade(musicSource, 0, 1));
+		fade = StartCoroutine(Fade(musicSource, 0, 1));
 	}
 
 	public virtual IEnumerator ResetCameraGirlMusic() {
-		StopAllCoroutines();
-		yield return StartCoroutine(Fade(musicSource, musicSource.volume, 0));
+		StopFade();
+		fade = StartCoroutine(Fade(musicSource, musicSource.volume, 0));
+		yield return fade;
 	}
 
 	/// <summary>
