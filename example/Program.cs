@@ -96,9 +96,10 @@ public static class Program
 			return;
 		}
 		Slider slider = target.GetComponent<Slider> ();
+		Button button = target.GetComponent<Button> ();
 		if (slider != null)
 			slider.value = float.Parse (words [2], CultureInfo.InvariantCulture);
-		else if (target.GetComponent<Button> () != null)
-			target.GetComponent<Button> ().onClick.Invoke ();
+		else if (button != null)
+			button.onClick.Invoke ();
 	}
 }
