@@ -3,6 +3,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+/// <summary>A level object that starts scrolling on the StarScroll message.</summary>
+public class ArcadeScroller : MonoBehaviour
+{
+	public bool scrolling;
+	void StarScroll () { scrolling = true; }
+}
+
 /// <summary>Arcade jobs A1-A5 (002_MiniGame2) through the real classes, joined as the arcade scene joins them.</summary>
 public class ArcadeTests : SceneTest
 {
@@ -94,11 +101,13 @@ public class ArcadeTests : SceneTest
 		Build ();
 		Assert.True (startScreen.activeSelf);
 		Assert.False (level.activeSelf);
+		var scroller = Make ("Stars", level.transform, typeof(ArcadeScroller)).GetComponent<ArcadeScroller> ();
 		Host.SetKey (KeyCode.Space, true);
 		Host.Frame ();
 		Host.ReleaseAll ();
 		Assert.False (startScreen.activeSelf);
 		Assert.True (level.activeSelf);
+		Assert.True (scroller.scrolling);
 		Assert.Equal ("005|00000|00", Shown (ui.imageTime) + "|" + Shown (ui.imageScore) + "|" + Shown (ui.imageKills));
 		GameObject coin = Coin (100);
 		Host.Send (coin, "OnTriggerEnter2D", Body);
@@ -259,6 +268,16 @@ public class ArcadeTests : SceneTest
 		player.transform.position = new Vector3 (10, 3, 0);
 		Host.Frame ();
 		Assert.Equal (new Vector3 (10, 3, -10), cam.transform.position);
+		// Moved only vertically (x held at the left limit): the camera still returns, then follows.
+		player.transform.position = new Vector3 (-5, 4, 0);
+		Host.Frame ();
+		camCtl.GoBack ();
+		Host.Run (1f);
+		Assert.InRange (cam.transform.position.y, 1.5f, 2.5f);
+		Host.Run (1.1f);
+		player.transform.position = new Vector3 (3, 1, 0);
+		Host.Frame ();
+		Assert.Equal (new Vector3 (3, 1, -10), cam.transform.position);
 		NoErrors ();
 	}
 

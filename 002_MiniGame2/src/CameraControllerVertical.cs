@@ -54,7 +54,7 @@ public class CameraControllerVertical : MonoBehaviour {
 			parallaxItems[i].ResetPosition();
 		}
 
-		float distance = transform.position.x - initialPosition.x;
+		float distance = Vector3.Distance(transform.position, initialPosition);
 		// The speed makes the return take goBackDuration seconds, so 12 units over 3 s moves 4
 		// units per second.
 		float delta = distance/goBackDuration;

@@ -38,7 +38,7 @@ public class EnemyVertical : EnemyBaseVertical {
 	
 	public virtual void Hit () {
 		Debug.Log("enemy die");
-		StartCoroutine( gameController.SetSound(gameController.attackSound) );
+		gameController.StartCoroutine( gameController.SetSound(gameController.attackSound) );
 		// Freezing physics and disabling the collider stop further contacts while dying. HitDone
 		// removes the object later.
 		GetComponent<Rigidbody2D>().isKinematic = true;

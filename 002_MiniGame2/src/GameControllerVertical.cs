@@ -86,8 +86,8 @@ public class GameControllerVertical : MonoBehaviour {
 			startScreen.SetActive(false);
 		}
 		StartCoroutine(SetSound(startSound));
-		gameLevel.BroadcastMessage("StarScroll");
 		gameLevel.SetActive(true);
+		gameLevel.BroadcastMessage("StarScroll");
 		// time is added to the final score.
 		time = 5;
 		score = 0;
