@@ -209,8 +209,16 @@ public class TowerTests : SceneTest
 		Host.Send (s.ray.gameObject, "RayDone");
 		Assert.False (s.ray.gameObject.activeSelf);
 		Assert.True (s.crystalRays.rayLeft.gameObject.activeSelf);
-		Host.Run (1.1f);
+		// A ray on the right before the left crystal ray has hit: each wait switches off its own ray.
+		s.boss.StartCoroutine (s.head.AngryRay (false));
+		Host.Run (0.6f);
+		Host.Send (s.charge.gameObject, "ChargeDone");
+		Host.Send (s.ray.gameObject, "RayDone");
+		Host.Run (0.5f);
 		Assert.False (s.crystalRays.rayLeft.gameObject.activeSelf);
+		Assert.True (s.crystalRays.rayRight.gameObject.activeSelf);
+		Host.Run (0.6f);
+		Assert.False (s.crystalRays.rayRight.gameObject.activeSelf);
 		Assert.True (Triggered (s.head, "hit") && Triggered (s.body, "hit"));
 		Host.Send (s.body.gameObject, "HitDone");
 		Assert.True (Triggered (s.head, "down"));

@@ -220,9 +220,13 @@ public class Boss : BossBase {
 	}
 	
 	public virtual void TakeDamage(int damage) {
+		// The killing hit can take healthCurrent below zero. Later hits are ignored, so the death
+		// calls run once.
+		if (healthCurrent <= 0) {
+			return;
+		}
 		DebugMessage("Took Damage");
 		healthCurrent -= damage;
-		// healthCurrent can drop below zero. Any further hit then runs the death calls again.
 		if (healthCurrent <= 0) {
 			DebugMessage("Dead");
 			foreach (BossBody each in body) {

@@ -173,9 +173,9 @@ public class BossFoot : MonoBehaviour, ICombatable
 	{
 		bool b = false;
 		int rnd = UnityEngine.Random.Range ( 0, 100 );
-		// Range(0, 100) gives 0 to 99. With <=, a chance of 0 still passes 1 time in 100, and 99
-		// or more always passes.
-		if ( rnd <= chance )
+		// Range(0, 100) gives 0 to 99. With <, a chance of 0 never passes, 50 passes 50 times in
+		// 100, and 100 or more always passes.
+		if ( rnd < chance )
 			b = true;
 
 		return b;

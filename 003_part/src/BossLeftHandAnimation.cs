@@ -93,5 +93,6 @@ public class BossLeftHandAnimation : MonoBehaviour {
         animator.ResetTrigger(ANIM_TRIGGER_SMASH);
         animator.ResetTrigger(ANIM_TRIGGER_FALL);
         animator.ResetTrigger(ANIM_TRIGGER_GOING_UP);
+        animator.ResetTrigger(ANIM_TRIGGER_SHOO);
     }
 }

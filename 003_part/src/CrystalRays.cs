@@ -16,16 +16,16 @@ public class CrystalRays : MonoBehaviour {
 		// switching the chosen ray off.
 		if (left) raySelected = rayLeft; else raySelected = rayRight;
 	    raySelected.gameObject.SetActive(enable);	
-		StartCoroutine(WaitTimeToHit());								
+		StartCoroutine(WaitTimeToHit(raySelected));								
 	}
 	
 	
 	
-	IEnumerator WaitTimeToHit () 
+	IEnumerator WaitTimeToHit (ParticleSystem ray) 
 	{
 		yield return new WaitForSeconds(waitTime);
 		head.Hit();
-		raySelected.gameObject.SetActive(false);
+		ray.gameObject.SetActive(false);
 		raySelected = null;
 	} 
 
