@@ -133,13 +133,13 @@ public class BossLeftHand : MonoBehaviour {
     }
 
     /// <summary>
-    /// Random.Range with ints returns 0 to 99, and the test is &lt;=. A chance of 50 therefore
-    /// smashes on 51 of 100 rolls, and 100 always smashes.
+    /// Random.Range with ints returns 0 to 99, and the test is &lt;. A chance of 50 therefore
+    /// smashes on 50 of 100 rolls, 0 never smashes and 100 always smashes.
     /// </summary>
     public virtual void SetChanceAndWaitTimes (float chance, float waitMin, float waitMax) {
         if (chance != -1) {
             var number = Random.Range(0, 100);
-            if (number <= chance) {
+            if (number < chance) {
                 doSmashAttack = true;
             }
         }
