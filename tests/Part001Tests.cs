@@ -74,6 +74,12 @@ public class Part001Tests : SceneTest
 		Press (KeyCode.Escape);
 		Assert.True (m.ui.MenuPause.activeSelf);
 		Assert.Equal (0f, Time.timeScale);
+		// Escape answers the apply box from the pause's config on its release, which then leaves pause open.
+		Press (KeyCode.Return, 2);
+		Assert.True (m.ui.MenuConfig.activeSelf);
+		Press (KeyCode.Escape, 2);
+		Assert.False (m.box.isAct);
+		Assert.True (m.ui.MenuPause.activeSelf);
 		Press (KeyCode.Escape);
 		Assert.False (m.ui.MenuPause.activeSelf);
 		Assert.Equal (1f, Time.timeScale);
@@ -174,11 +180,21 @@ public class Part001Tests : SceneTest
 		Press (KeyCode.RightArrow);
 		Press (KeyCode.Return);
 		Assert.Equal ("Quit to the main menu? Progress since the last scene will be lost.", m.box.mensaje.text);
+		// Enter on Cancel leaves no Enter pending for the pause menu's next selection.
+		m.ui.msgBtnSelectCancel (true);
+		Press (KeyCode.Return);
+		Press (KeyCode.LeftArrow);
+		Assert.True (m.ui.MenuPause.activeSelf);
+		Press (KeyCode.RightArrow);
+		Press (KeyCode.Return);
 		m.box.btn_OK.onClick.Invoke ();
 		Assert.Equal (Main, Application.loadedLevelName);
 		Assert.Equal (2, PlayerPrefs.GetInt ("MaxScene"));
 
+		// The main scene's own controller gives way to the kept one.
+		Menu copy = Build (Main);
 		Press (KeyCode.Space);
+		Assert.False (copy.ui.MenuHome.activeSelf);
 		Press (KeyCode.Return);
 		Press (KeyCode.LeftArrow);
 		Press (KeyCode.Return);
@@ -232,6 +248,11 @@ public class Part001Tests : SceneTest
 			Assert.NotEqual (uk [i], lc.Get_Translation (tags [i]));
 		}
 		NoErrors ();
+
+		// A restart loads the saved choice.
+		Host.Reset ();
+		PlayerPrefs.SetString ("LANGUAGE", "ES");
+		Assert.Equal ("Inglés", Scenes.Language ().Get_Translation ("_UK"));
 	}
 
 	[Fact]
@@ -611,7 +632,7 @@ public class Part001Tests : SceneTest
 	[Fact]
 	public void Translation_ArgumentsUnknownTagsAndBadRows ()
 	{
-		LanguageController lc = Scenes.Language ("KEY;UK;ES\r\n_Hi;Hello {0} and {1};Hola {0} y {1}\r\n\r\n_Br;{x};{x}\n_Short;only\n");
+		LanguageController lc = Scenes.Language ("KEY;UK;ES\r\n_Hi;Hello {0} and {1};Hola {0} y {1}\r\n\r\n_Br;{x};{x}\n_Short;only\n;;\n;;\n_End;end;fin\n");
 		Assert.Equal ("Hello Ana and Bo", lc.Get_Translation (" _Hi ", "Ana", "Bo"));
 		Assert.Equal ("{x}", lc.Get_Translation ("_Br"));
 		Assert.Equal ("_Nope", lc.Get_Translation ("  _Nope "));
@@ -619,8 +640,11 @@ public class Part001Tests : SceneTest
 		Assert.DoesNotContain (Host.Log, l => l.StartsWith ("Error: "));
 		lc.SetLanguage ("ES");
 		Assert.Equal ("Hola Ana y Bo", lc.Get_Translation ("_Hi", "Ana", "Bo"));
-		Assert.Contains (Host.Log, l => l.StartsWith ("Error: Fill_Translation() Exception. Line=4"));
-		Assert.Equal ("_Short", lc.Get_Translation ("_Short"));
+		Assert.Equal (" ", lc.Get_Translation ("_Short"));
+		Assert.Equal ("fin", lc.Get_Translation ("_End"));
+		lc.SetLanguage ("FR");
+		Assert.Equal ("end", lc.Get_Translation ("_End"));
+		Assert.DoesNotContain (Host.Log, l => l.StartsWith ("Error: "));
 	}
 
 	[Fact]

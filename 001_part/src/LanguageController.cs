@@ -27,7 +27,6 @@ public class LanguageController : MonoBehaviour
             instance = this;
             DontDestroyOnLoad(gameObject);
 
-            PlayerPrefs.DeleteKey("LANGUAGE");
             if (PlayerPrefs.HasKey("LANGUAGE"))   //verifica si existe algo en la llave LANGUAGE 
             {
                 if (PlayerPrefs.GetString("LANGUAGE") == string.Empty) // consulta el lenguaje actual; si esta vacio
@@ -79,7 +78,7 @@ public class LanguageController : MonoBehaviour
             // only non-empty lines.
             lines = translationFile.text.Split(new[] { "\n", "\r\n" }, System.StringSplitOptions.RemoveEmptyEntries);
             string[] words = lines[0].Split(';');
-            int index = -1;
+            int index = 1;
             
             // A header "KEY;UK;ES" gives {"UK","ES"}, leaving out the key column.
             languagesSupported=new string[words.Length - 1];
@@ -91,7 +90,7 @@ public class LanguageController : MonoBehaviour
             }
             
             // The column whose trimmed code equals the current language supplies the texts, so
-            // "ES" gives 2.
+            // "ES" gives 2; a code missing from the header leaves the first language's column.
             for (i = 0; i < words.Length; i++)
             {
                 if (words[i].Trim() == currentLanguage)                      //Busca en la fila superior el codigo del lenguaje que se procesara
@@ -101,10 +100,10 @@ public class LanguageController : MonoBehaviour
             for (i = 1; i < lines.Length; i++)
             {
                 var words2 = lines[i].Split(';');
-                if (words2 != null && words2.Length > 0 && words2[0] != string.Empty)
+                if (words2 != null && words2.Length > index && words2[0] != string.Empty)
                     translation_list.Add(words2[0].Trim(), words2[index]); // obtiene el listado con las traducciones
                 else
-                    translation_list.Add(words2[0].Trim(), " ");
+                    translation_list[words2[0].Trim()] = " ";
             }
         }
         catch (Exception ex)

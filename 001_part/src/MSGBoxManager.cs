@@ -36,25 +36,25 @@ public class MSGBoxManager : MonoBehaviour {
 
     public void botonPressOK()
     {
-        // Subscribers run before isAct is cleared and the panel hides.
+        // Subscribers run after isAct is cleared and the panel hides, so one may open another box.
+        isAct = false;
+        btn_OK.Select();
+        panel.SetActive(false);
         if (PulseOk != null)
         {
             PulseOk();
         }
-        isAct = false;
-        btn_OK.Select();
-        panel.SetActive(false);
     }
 
     public void botonPressCancel()
     {
+        isAct = false;
+        btn_Cancel.Select();
+        panel.SetActive(false);
         if (PulseCancel != null)
         {
             PulseCancel();
         }
-        isAct = false;
-        btn_Cancel.Select();
-        panel.SetActive(false);
     }
 
 

@@ -118,6 +118,12 @@ public class UIMenus : MonoBehaviour
     void Awake()
     {
         UIM = Instance;
+        // Only the first instance is kept; a later scene's copy destroys its own object.
+        if (UIM != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         DontDestroyOnLoad(this.gameObject);
         // -1 leaves the frame rate to the platform default.
         Application.targetFrameRate = -1;
@@ -514,7 +520,7 @@ public class UIMenus : MonoBehaviour
                 }
             }
 
-            if (Input.GetKey(KeyCode.Escape) || Input.GetKeyUp(EscapeJOY))
+            if (Input.GetKeyUp(KeyCode.Escape) || Input.GetKeyUp(EscapeJOY))
             {
                 MSGbox.botonPressCancel();
             }
@@ -626,6 +632,8 @@ public class UIMenus : MonoBehaviour
     /// </summary>
     public void UIGammaCtrlOK()
     {
+        UIGammaCtrl.PulseOk -= UIGammaCtrlOK;
+        UIGammaCtrl.PulseCancel -= UIGammaCtrlCancel;
         ChangeMenu(Menu.config);
         if (MainMenu)
         {
@@ -640,6 +648,8 @@ public class UIMenus : MonoBehaviour
 
     public void UIGammaCtrlCancel()
     {
+        UIGammaCtrl.PulseOk -= UIGammaCtrlOK;
+        UIGammaCtrl.PulseCancel -= UIGammaCtrlCancel;
         ChangeMenu(Menu.config);
         if (MainMenu)
         {
@@ -1099,8 +1109,8 @@ public class UIMenus : MonoBehaviour
             MenuGamma.SetActive(true);
             maxPos = 0;
 
-            // These subscriptions are added each time gamma opens. The Escape path in Update
-            // removes them.
+            // These subscriptions are added each time gamma opens. The OK and Cancel handlers
+            // and the Escape path in Update remove them.
             UIGammaCtrl.PulseOk += UIGammaCtrlOK;
             UIGammaCtrl.PulseCancel += UIGammaCtrlCancel;
 
@@ -1145,6 +1155,7 @@ public class UIMenus : MonoBehaviour
     {
         MSGbox.PulseOk -= CancelBtnOk;
         MSGbox.PulseCancel -= CancelBtnCancel;
+        pressEnter = false;
     }
 
     public void PressPlayBtn()
