@@ -117,12 +117,13 @@ public class KnightTests : SceneTest
 		float x = kgo.transform.position.x;
 		Host.Run (0.5f);
 		Assert.InRange (kgo.transform.position.x - x, 0.9f, 1.1f);
-		Assert.Equal (1, bodyGo.transform.localScale.x);
+		Assert.Equal (-1, bodyGo.transform.localScale.x);
 		Assert.True (steps.isPlaying);
 		Assert.Equal ("step", steps.clip.name);
 		Host.SetButton ("Run", true);
 		Host.Run (0.2f);
 		Assert.Equal ("runR", Ctl (bodyAnim));
+		Assert.Equal (1, bodyGo.transform.localScale.x);
 		x = kgo.transform.position.x;
 		Host.Run (0.2f);
 		Assert.InRange (kgo.transform.position.x - x, 0.9f, 1.1f);
@@ -135,7 +136,7 @@ public class KnightTests : SceneTest
 		Host.SetButton ("Run", false);
 		Host.Run (0.1f);
 		Assert.Equal ("walkL", Ctl (bodyAnim));
-		Assert.Equal (-1, bodyGo.transform.localScale.x);
+		Assert.Equal (1, bodyGo.transform.localScale.x);
 		Host.ReleaseAll ();
 		Host.Frame ();
 		Assert.Equal ("idleL", Ctl (bodyAnim));
@@ -376,6 +377,9 @@ public class KnightTests : SceneTest
 		Assert.InRange (Camera.main.orthographicSize, 5, 5.2f);
 		Assert.Same (kgo.transform, camTarget.transform.parent);
 		Assert.Equal (new Vector3 (0, 1, 0), camTarget.transform.localPosition);
+		// Unfocused, the change stick does nothing.
+		Host.SetAxis ("FocusChange", 1);
+		Host.Frame ();
 		NoErrors ();
 	}
 
@@ -387,16 +391,26 @@ public class KnightTests : SceneTest
 		var b = Enemy (-1.5f);
 		var c = Enemy (1);
 		Enemy (-4, 3);
-		Tap ("Focus");
+		Host.SetButton ("Focus", true);
+		Host.Frame ();
+		Host.Frame ();
+		Host.SetButton ("Focus", false);
 		Assert.Same (c, focus.GetCurrentEnemy ());
 		Until (() => !knight.isBusy);
-		foreach (var (sign, expected) in new[] { (1f, a), (1f, a), (-1f, c), (-1f, b), (-1f, b) }) {
+		foreach (var (sign, expected) in new[] { (1f, a), (1f, a), (-1f, c), (-1f, b), (-1f, b), (1f, c), (1f, a) }) {
 			Host.SetAxis ("FocusChange", sign);
 			Host.Frame ();
 			Host.SetAxis ("FocusChange", 0);
 			Host.Frame ();
 			Assert.Same (expected, focus.GetCurrentEnemy ());
 		}
+		// The locked enemy gone, a change made before the knight's own check starts from the nearest.
+		a.SetActive (false);
+		focus.MoveToNextEnemy (-1);
+		Assert.Same (b, focus.GetCurrentEnemy ());
+		// Held for two frames, the focus button toggled once: a tap leaves.
+		Tap ("Focus");
+		Assert.False (knight.isFocused);
 	}
 
 	[Fact]
@@ -568,6 +582,13 @@ public class KnightTests : SceneTest
 		Until (() => ctl.currentState == KnightController.KnightState.NOTBUSY);
 		Strike (foe);
 		Assert.Equal ((10, false), (foe.damage, foe.heavy));
+		// The trigger axis attacks as the button does.
+		Host.SetAxis ("Fire1", -1);
+		Host.Frame ();
+		Host.SetAxis ("Fire1", 0);
+		Host.Frame ();
+		Assert.Equal ("CBody.AttackR", Ctl (cBody));
+		Until (() => ctl.currentState == KnightController.KnightState.NOTBUSY);
 		// Block: the guard takes the blow on energy.
 		Host.SetButton ("Fire2", true);
 		Until (() => Ctl (cBody) == "CBody.BlockR" && Frame (cBody) > 0.55f);
@@ -575,8 +596,16 @@ public class KnightTests : SceneTest
 		Host.Send (Hazard<Rock> (5), "OnTriggerEnter2D", hitCol);
 		Assert.Equal (e - 20, energy.GetEnergyLevel ());
 		Assert.Equal ("CBody.BlockR", Ctl (cBody));
+		// The blow that drains the energy breaks the guard, which is down once the knight recovers.
+		while (energy.GetEnergyLevel () > 0)
+			Host.Send (Hazard<Rock> (1), "OnTriggerEnter2D", hitCol);
+		Assert.Equal ("CBody.DamageR", Ctl (cBody));
 		Host.SetButton ("Fire2", false);
 		Host.Frame ();
+		Until (() => ctl.currentState == KnightController.KnightState.NOTBUSY);
+		Host.Run (3);
+		Host.Send (Hazard<Rock> (1), "OnTriggerEnter2D", hitCol);
+		Assert.Equal ("CBody.DamageR", Ctl (cBody));
 		Until (() => ctl.currentState == KnightController.KnightState.NOTBUSY);
 		float x = kgo.transform.position.x;
 		Tap ("Jump");
@@ -624,6 +653,14 @@ public class KnightTests : SceneTest
 		Assert.Equal (Vector3.zero, kgo.transform.position);
 		Host.Send (Hazard<Rock> (29), "OnTriggerEnter2D", hitCol);
 		Assert.Equal (KnightController.KnightState.BUSY, ctl.currentState);
+		// An enemy's part keeps its state's controllers when it turns.
+		var part = Make ("EnemyPart", null, typeof(Animator), typeof(CombatComponentEnemy)).GetComponent<CombatComponentEnemy> ();
+		part.controllerIdle = new[] { new RuntimeAnimatorController ("idleL"), new RuntimeAnimatorController ("idleR") };
+		part.controllerAlert = new[] { new RuntimeAnimatorController ("alertL"), new RuntimeAnimatorController ("alertR") };
+		part.UpdateState (KnightDirection.Left, KnightBehaviour.Idle);
+		part.Alert (KnightDirection.Left);
+		part.UpdateDirection (KnightDirection.Right);
+		Assert.Equal ("alertR", Ctl (part.animator));
 		NoErrors ();
 	}
 }

@@ -160,9 +160,13 @@ public class AnimationComponent : UnityEngine.MonoBehaviour {
 	public virtual void UpdateDirection(KnightDirection direction) {
 		currentDirection = direction;
 		AnimationObject.SpriteInvertMode mode = currentAnimation.GetSpriteInvertMode();
-		// Both controllers are set, so the scale is left as it is. Also reached when both are
-		// missing, because the mode then defaults to NO and a null controller is assigned.
+		// Both controllers are set, so the unflipped scale is restored in case a mirrored animation
+		// flipped it. Also reached when both are missing, because the mode then defaults to NO and
+		// a null controller is assigned.
 		if (mode == AnimationObject.SpriteInvertMode.NO) {
+			UnityEngine.Vector3 scale = ((UnityEngine.Component)this).transform.localScale;
+			scale.x = initialScaleX;
+			((UnityEngine.Component)this).transform.localScale = scale;
 			if (direction == KnightDirection.Left) {
 				animator.runtimeAnimatorController = currentAnimation.animationLeft;
 			}
@@ -171,18 +175,18 @@ public class AnimationComponent : UnityEngine.MonoBehaviour {
 			}
 		}
 		else {
-			// Only the left controller exists. Facing Right keeps initialScaleX and facing Left
-			// negates it.
+			// Only the left controller exists. Facing Right negates initialScaleX and facing Left
+			// keeps it.
 			if (mode == AnimationObject.SpriteInvertMode.RIGHT) {
 				animator.runtimeAnimatorController = currentAnimation.animationLeft;
 				if (direction == KnightDirection.Right) {
 					UnityEngine.Vector3 scale = ((UnityEngine.Component)this).transform.localScale;
-					scale.x = initialScaleX;
+					scale.x = -initialScaleX;
 					((UnityEngine.Component)this).transform.localScale = scale;
 				}
 				else {
 					UnityEngine.Vector3 scale = ((UnityEngine.Component)this).transform.localScale;
-					scale.x = -initialScaleX;
+					scale.x = initialScaleX;
 					((UnityEngine.Component)this).transform.localScale = scale;
 				}
 			}

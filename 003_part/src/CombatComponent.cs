@@ -11,7 +11,7 @@ public class CombatComponent : MonoBehaviour {
 
 	float initialScaleX;
 
-	RuntimeAnimatorController[] currentAnimatorController;
+	protected RuntimeAnimatorController[] currentAnimatorController;
 
 	public RuntimeAnimatorController[] controllerIdle;
 	public RuntimeAnimatorController[] controllerWalk;

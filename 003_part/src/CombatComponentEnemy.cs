@@ -18,29 +18,34 @@ public class CombatComponentEnemy : CombatComponent {
 		int animIndex = GetAnimatorIndex(direction);
 
 		animator.runtimeAnimatorController = controllerAlert[animIndex];
+		currentAnimatorController = controllerAlert;
 	}
 
 	public virtual void Appear (KnightDirection direction) {
 		int animIndex = GetAnimatorIndex(direction);
 
 		animator.runtimeAnimatorController = controllerAppear[animIndex];
+		currentAnimatorController = controllerAppear;
 	}
 
 	public virtual void CombatIdle (KnightDirection direction) {
 		int animIndex = GetAnimatorIndex(direction);
 
 		animator.runtimeAnimatorController = controllerCombatIdle[animIndex];
+		currentAnimatorController = controllerCombatIdle;
 	}
 
 	public virtual void Disappear (KnightDirection direction) {
 		int animIndex = GetAnimatorIndex(direction);
 
 		animator.runtimeAnimatorController = controllerDisappear[animIndex];
+		currentAnimatorController = controllerDisappear;
 	}
 
 	public virtual void Run (KnightDirection direction) {
 		int animIndex = GetAnimatorIndex(direction);
 
 		animator.runtimeAnimatorController = controllerRun [animIndex];
+		currentAnimatorController = controllerRun;
 	}
 }

@@ -299,7 +299,7 @@ public class Knight : KnightBase
 
 	public virtual void ChangeFocus (float sign)
 	{
-		if (isBusy || isWalkingStairs)
+		if (isBusy || isWalkingStairs || !isFocused)
 			return;
 		focus.MoveToNextEnemy (sign);
 	}

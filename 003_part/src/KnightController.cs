@@ -191,6 +191,9 @@ public class KnightController : MonoBehaviour, ICombatable {
 				isFocused = false;
 			}
 
+			// The trigger axis goes by the attack input's name, as an axis may share a button's name.
+			attackAxisValue = Input.GetAxis(inputAttack);
+
 			switch (currentState)
 			{
 			// Not Busy - 
@@ -807,9 +810,10 @@ public class KnightController : MonoBehaviour, ICombatable {
 	public virtual void ResetCombatState() 
 	{
 		// This stops every coroutine on the knight, including any displacement still in progress.
-		// It returns everything to the idle state: combo count, charge, focus, animator speed and
-		// element animations.
+		// It returns everything to the idle state: combo count, charge, block, focus, animator speed
+		// and element animations.
 		StopAllCoroutines();
+		isBlocking = false;
 		attackNumber = 0;
 		isComboAllowed = true;
 		chargeCurrentDamage = 0;

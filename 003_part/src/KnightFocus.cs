@@ -103,10 +103,9 @@ public class KnightFocus : KnightBase {
 	public virtual void MoveToNextEnemy (float sign) {
 		UpdateFocusableEnemies();
 		if(currentEnemy != null) {
-			// The list was rebuilt, so the old index may point elsewhere; re-find the current
-			// enemy before searching sideways from it.
-			if(focusableEnemies.Contains(currentEnemy))
-				enemyIndex = focusableEnemies.IndexOf(currentEnemy);
+			// The list was rebuilt, so the old index may point elsewhere or past its end; re-find
+			// the current enemy before searching sideways from it, or the nearest if it is gone.
+			enemyIndex = Mathf.Max(0, focusableEnemies.IndexOf(currentEnemy));
 
 			if(currentEnemy.active && currentEnemy.GetComponentInParent(typeof(EnemyBase)) != null) {
 				currentEnemy.SendMessageUpwards("EnemyIsLocked", false);

@@ -175,6 +175,8 @@ public class KnightHit : KnightBase, ICombatable {
 		DebugMessage("Hit! Damage of " + damage);
 		knight.SetIsBusy(true);
 		currentHealth -= damage;
+		if(healthSprite != null)
+			healthSprite.SetCurrentHealth(currentHealth);
 		if(currentHealth > 0) {
 			StopAllCoroutines();
 			audioController.PlayDamageDefault();

@@ -56,11 +56,10 @@ public class KnightInput : KnightBase {
 		
 		if(Input.GetButton(focus)) {
 			DebugMessage("Focus Pressed");
-			// Joystick focus is held; otherwise it toggles, flipping once for every frame the
-			// button stays down.
+			// Joystick focus is held; otherwise it toggles, flipping once for each press.
 			if(fromJoystick)
 				knight.Focus(true); 
-			else {
+			else if(Input.GetButtonDown(focus)) {
 				focusState = !focusState;
 			    knight.Focus(focusState);
 			}
