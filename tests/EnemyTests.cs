@@ -105,7 +105,10 @@ public class EnemyTests : SceneTest
 		Host.Run (1f);
 		Assert.InRange (X (e), 0.9f, 1.1f);
 		Assert.Equal (-1f, e.transform.localScale.x);
-		Host.Run (1.5f);
+		// A slow frame carries it past waypoint 1: it still waits there and turns back.
+		Host.Run (0.8f);
+		Host.Frame (0.33f);
+		Host.Run (0.9f);
 		Assert.InRange (X (e), 1.5f, 1.95f);
 		Assert.Equal (1f, e.transform.localScale.x);
 		// Alert on the first sighting: stands still until AlertDone.
@@ -132,6 +135,18 @@ public class EnemyTests : SceneTest
 		Host.Run (0.7f);
 		Assert.Equal (-1f, e.transform.localScale.x);
 		Assert.True (X (e) > x - 0.9f);
+		// Seen and lost again, and a slow frame carries the search past where the player was: it
+		// still waits there.
+		x = X (e) + 2.5f;
+		player.transform.position = new Vector3 (x, 0, 0);
+		Host.Frame ();
+		player.transform.position = new Vector3 (x, 5, 0);
+		Host.Run (0.8f);
+		Host.Frame (0.1f);
+		float s = X (e);
+		Assert.True (s > x + 0.1f);
+		Host.Run (0.4f);
+		Assert.Equal (s, X (e), 3);
 		// Seen again: straight to chase (no second alert), then attack when in reach.
 		player.transform.position = new Vector3 (X (e) + 2.5f, 0, 0);
 		Host.Run (0.7f);
@@ -194,6 +209,16 @@ public class EnemyTests : SceneTest
 		Host.Run (0.3f);
 		Assert.Equal (1f, anim.speed);
 		Assert.Equal (2, Object.FindObjectsOfType (typeof(Arrow)).Length);
+		// Struck during the next aim pause: after the hit it loads and shoots again.
+		Host.Send (anim.gameObject, "ShootDone");
+		Host.Run (0.1f);
+		Strike (a);
+		Assert.True (anim.GetBool ("hit"));
+		Host.Send (anim.gameObject, "HitDone");
+		Host.Frame ();
+		Host.Send (anim.gameObject, "LoadDone");
+		Host.Frame ();
+		Assert.Equal (3, Object.FindObjectsOfType (typeof(Arrow)).Length);
 		// The player goes: search its last seen place, wait, walk back to the post.
 		Host.Send (anim.gameObject, "ShootDone");
 		player.transform.position = new Vector3 (20, 0, 0);
@@ -202,11 +227,23 @@ public class EnemyTests : SceneTest
 		Host.Run (4.6f);
 		Assert.InRange (X (a), -0.1f, 0.1f);
 		Assert.Equal (-1f, a.transform.localScale.x);
-		// Hit twice by the knight's sword: dies and goes after 1.5 s.
+		// The player above, in the height box: it shoots from its post; out and back in (above it,
+		// then in front of it) during the aim pause: it loads and shoots again.
+		player.transform.position = new Vector3 (0.5f, 3, 0);
+		Host.Run (0.04f);
+		foreach (Vector3 back in new[] { player.transform.position, new Vector3 (3, 0, 0) }) {
+			Host.Send (anim.gameObject, "LoadDone");
+			Host.Frame ();
+			Host.Send (anim.gameObject, "ShootDone");
+			player.transform.position = new Vector3 (0.5f, 6, 0);
+			Host.Frame ();
+			player.transform.position = back;
+			Host.Run (0.04f);
+			Assert.Equal (1f, anim.speed);
+		}
+		Assert.Equal (5, Object.FindObjectsOfType (typeof(Arrow)).Length);
+		// Hit a second time by the knight's sword: dies and goes after 1.5 s.
 		player.transform.position = new Vector3 (1, 0, 0);
-		Strike (a);
-		Assert.True (anim.GetBool ("hit"));
-		Host.Send (anim.gameObject, "HitDone");
 		Strike (a);
 		Assert.Equal (-20f, a.health);
 		Assert.True (anim.GetBool ("isDead"));
@@ -284,6 +321,11 @@ public class EnemyTests : SceneTest
 		Host.Send (Anim (e).gameObject, "AppearDone");
 		Assert.Equal (new List<float> { 2, 6, -2, 2 }, Stops (e, Anim (e), 4));
 		Assert.Equal (new List<float> { 32, 36, 28, 32 }, Stops (a, Anim (a), 4));
+		// Slow frames whose steps pass the waypoint both ways: the archer still stops there.
+		EnemyArcher b = MakeArcher (60, 58, 62);
+		b.patrolSpeed = 4;
+		Host.Run (1f, 0.09f);
+		Assert.Equal (0f, Anim (b).GetFloat ("speed"));
 		Assert.Empty (Faults ());
 	}
 

@@ -138,6 +138,7 @@ public partial class EnemyAnimation : EnemyBase {
 		animator.ResetTrigger(ANIM_TRIGGER_ATTACK);
 		animator.ResetTrigger(ANIM_TRIGGER_COMBO);
 		animator.ResetTrigger(ANIM_TRIGGER_STEPBACK);
+		animator.ResetTrigger(ANIM_TRIGGER_MOVE);
 	}
 
 }

@@ -114,12 +114,13 @@ public class EnemyArcher : EnemyBase, ICombatable {
 	
 	private void PatrolUpdate() {
 		if(!isPatrolWaiting) {
+			float side = Mathf.Sign(transform.position.x - currentTargetPosition.x);
 			float newX = transform.position.x + (currentSpeed * Time.deltaTime); // 1 = uniform speed
 			transform.position = new Vector3(newX, transform.position.y, transform.position.z);
 			
 			// PatrolWait sets isPatrolWaiting at once, so this branch runs only one frame per
-			// waypoint.
-			if(Mathf.Abs(transform.position.x - currentTargetPosition.x) < MIN_REACH_DISTANCE) {
+			// waypoint. A step that carries the archer past the target also counts as reaching it.
+			if(Mathf.Abs(transform.position.x - currentTargetPosition.x) < MIN_REACH_DISTANCE || Mathf.Sign(newX - currentTargetPosition.x) != side) {
 				if(!isSentinel) {
 					StartCoroutine(PatrolWait());
 				} else {
@@ -136,8 +137,11 @@ public class EnemyArcher : EnemyBase, ICombatable {
 			DebugMessage("Player is in View Range");
 			isSentinel = false;
 			if(!playerSeen) playerSeen = true;
-			// Cancels a running PatrolWait so it cannot call EnterPatrol after loading has begun.
+			// Cancels a running PatrolWait so it cannot call EnterPatrol after loading has begun,
+			// and a ShootWait left running by a sentinel's return to patrol, whose pause ends here.
 			StopAllCoroutines();
+			isShootWaiting = false;
+			enemyAnimation.Resume();
 			EnterLoad();
 		}
 		if(IsPlayerInsideHeightRange())  {
@@ -147,6 +151,8 @@ public class EnemyArcher : EnemyBase, ICombatable {
 			isSentinel = true;
 			if(!playerSeen) playerSeen = true;
 			StopAllCoroutines();
+			isShootWaiting = false;
+			enemyAnimation.Resume();
 			EnterLoad();
 		}
 	}
@@ -321,12 +327,13 @@ public class EnemyArcher : EnemyBase, ICombatable {
 	
 	private void SearchUpdate() {
 		 if(!isSearchWaiting) {
+			 float side = Mathf.Sign(transform.position.x - currentTargetPosition.x);
 			 float newX = transform.position.x + (currentSpeed * Time.deltaTime); // 1 = uniform speed
 			 transform.position = new Vector3(newX, transform.position.y, transform.position.z);
 			 
-			// Reaching the target starts SearchWait, and isSearchWaiting stops the next frames
-			// from starting another.
-			if(Mathf.Abs(transform.position.x - currentTargetPosition.x) < MIN_REACH_DISTANCE) {
+			// Reaching the target (or stepping past it) starts SearchWait, and isSearchWaiting
+			// stops the next frames from starting another.
+			if(Mathf.Abs(transform.position.x - currentTargetPosition.x) < MIN_REACH_DISTANCE || Mathf.Sign(newX - currentTargetPosition.x) != side) {
 				StartCoroutine(SearchWait());
 			}
 		 }
@@ -355,8 +362,10 @@ public class EnemyArcher : EnemyBase, ICombatable {
 		DebugMessage("I was hit by " + opponent.name + " with " + damage + " of damage");
 		if(!playerSeen) playerSeen = true;
 		// Stops every wait or displacement coroutine, so a second hit during a knockback ends that
-		// knockback.
+		// knockback; the wait flags those coroutines would clear are cleared here.
 		StopAllCoroutines();
+		isShootWaiting = false;
+		isSearchWaiting = false;
 		enemyAnimation.Resume();
 		currentState = EnemyState.NONE;
 			SetSpeed(0);
@@ -392,7 +401,7 @@ public class EnemyArcher : EnemyBase, ICombatable {
 		// HitDone do nothing.
 		if(isDead && !isGone) {
 			Disappear();
-		} else {
+		} else if(!isDead) {
 			EnterLoad();
 		}
 	}

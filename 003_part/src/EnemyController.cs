@@ -105,12 +105,13 @@ public class EnemyController : EnemyBase, ICombatable
 		EnemyController self_ = this;
 		if(!isPatrolWaiting) {
 			Vector3 v = this.transform.position;
+			float side = Mathf.Sign(v.x - this.currentTargetPosition.x);
 			v.x = this.transform.position.x + this.currentSpeed * UnityEngine.Time.deltaTime;
 			this.transform.position = v;
 			// Arrival is judged on x alone, within MIN_REACH_DISTANCE. This is 0.1, set in the
-			// constructor. A speed times deltaTime larger than this can overshoot the waypoint
-			// without triggering the wait.
-			if(Mathf.Abs(this.transform.position.x - this.currentTargetPosition.x) < this.MIN_REACH_DISTANCE) {
+			// constructor. A step that carries the enemy past the waypoint (a speed times deltaTime
+			// larger than the window) also counts as arriving.
+			if(Mathf.Abs(this.transform.position.x - this.currentTargetPosition.x) < this.MIN_REACH_DISTANCE || Mathf.Sign(v.x - this.currentTargetPosition.x) != side) {
 				StartCoroutine(self_.PatrolWait());
 			}
 		}
@@ -214,9 +215,10 @@ public class EnemyController : EnemyBase, ICombatable
 		EnemyController self_ = this;
 		if(!isSearchWaiting) {
 			Vector3 v = this.transform.position;
+			float side = Mathf.Sign(v.x - this.currentTargetPosition.x);
 			v.x = this.transform.position.x + this.currentSpeed * UnityEngine.Time.deltaTime;
 			this.transform.position = v;
-			if(Mathf.Abs(this.transform.position.x - this.currentTargetPosition.x) < this.MIN_REACH_DISTANCE) {
+			if(Mathf.Abs(this.transform.position.x - this.currentTargetPosition.x) < this.MIN_REACH_DISTANCE || Mathf.Sign(v.x - this.currentTargetPosition.x) != side) {
 				StartCoroutine(self_.SearchWait());
 			}
 		}
@@ -377,10 +379,11 @@ public class EnemyController : EnemyBase, ICombatable
 	}
 	public virtual void HitDone() {
 		isHit = false;
-		// isGone guards against Disappear running twice if HitDone repeats.
+		// isGone guards against Disappear running twice if HitDone repeats; a dead enemy never
+		// attacks again.
 		if(isDead && !isGone) {
 			Disappear();
-		} else {
+		} else if(!isDead) {
 			EnterAttack();
 		}
 	}
@@ -453,10 +456,10 @@ public class EnemyController : EnemyBase, ICombatable
 	}
 	public virtual bool TakeTheChance(float chance) {
 		bool take = false;
-		// Range(0, 100) on ints yields 0..99 and the test is <=. So chance 0 still passes 1 in
-		// 100, chance 50 passes for 0..50 (51%), and 99 or more always passes.
+		// Range(0, 100) on ints yields 0..99 and the test is <. So chance 0 never passes, chance
+		// 50 passes for 0..49 (50%), and 100 or more always passes.
 		int value = UnityEngine.Random.Range(0, 100);
-		if(value <= chance) {
+		if(value < chance) {
 			take = true;
 		}
 		return take;
