@@ -520,7 +520,9 @@ public class UIMenus : MonoBehaviour
                 }
             }
 
-            if (Input.GetKeyUp(KeyCode.Escape) || Input.GetKeyUp(EscapeJOY))
+            // Outside the main scene Escape answers on its release, so that release cannot reach
+            // the pause toggle as well.
+            if ((MainMenu ? Input.GetKey(KeyCode.Escape) : Input.GetKeyUp(KeyCode.Escape)) || Input.GetKeyUp(EscapeJOY))
             {
                 MSGbox.botonPressCancel();
             }
