@@ -72,8 +72,8 @@ public class Boss : BossBase {
 	/// </summary>
 	public virtual void Start() {
 		healthCurrent = health;
-		initialScale = ((UnityEngine.Component)this).transform.localScale;
-		initialPosition = ((UnityEngine.Component)this).transform.position;
+		initialScale = transform.localScale;
+		initialPosition = transform.position;
 		Idle();
 	}
 	
@@ -149,9 +149,9 @@ public class Boss : BossBase {
 	void Attack() {
 		DebugMessage("Attack");
 		// true means the player is at or left of the crystal.
-		bool side = false;
+		bool left = false;
 		if (currentSide == PlayerSide.LEFT) {
-			side = true;
+			left = true;
 		}
 		switch (currentPhase) {
 			case BossPhase.FIRST:
@@ -164,11 +164,11 @@ public class Boss : BossBase {
 				// roll fires the head ray.
 				int attackType = UnityEngine.Random.Range(0, 3);
 				switch (attackType) {
-					case (int)0:
-					case (int)1:
-					case (int)2:
+					case 0:
+					case 1:
+					case 2:
 						DebugMessage("Head Ray");
-						StartCoroutine(head.AngryRay(side));
+						StartCoroutine(head.AngryRay(left));
 						break;
 					default:
 						break;
@@ -214,7 +214,7 @@ public class Boss : BossBase {
 	
 	public virtual void RocksAreaSweep() {
 		UnityEngine.GameObject[] objs = UnityEngine.GameObject.FindGameObjectsWithTag("Rock");
-		for (int i = 0; i < ((System.Array)objs).Length; i++) {
+		for (int i = 0; i < objs.Length; i++) {
 			UnityEngine.Object.Destroy(objs[i]);
 		}
 	}
@@ -236,7 +236,7 @@ public class Boss : BossBase {
 			isIdle = false;
 		}
 		else {
-			DebugMessage(Boo.Lang.Runtime.RuntimeServices.op_Addition("Still Alive with ", healthCurrent));
+			DebugMessage("Still Alive with " + healthCurrent);
 		}
 	}
 	
@@ -286,18 +286,18 @@ public class Boss : BossBase {
 			while (!(repositionDone)) {
 				yield return null;
 			}
-			((UnityEngine.Component)this).transform.position = leftPosition.transform.position;
-			((UnityEngine.Component)this).transform.localScale = new UnityEngine.Vector3(-initialScale.x, initialScale.y, initialScale.z);
+			transform.position = leftPosition.transform.position;
+			transform.localScale = new UnityEngine.Vector3(-initialScale.x, initialScale.y, initialScale.z);
 		}
 		else {
-			foreach (BossBody each2 in body) {
-				each2.Reposition();
+			foreach (BossBody each in body) {
+				each.Reposition();
 			}
 			while (!(repositionDone)) {
 				yield return null;
 			}
-			((UnityEngine.Component)this).transform.position = initialPosition;
-			((UnityEngine.Component)this).transform.localScale = new UnityEngine.Vector3(initialScale.x, initialScale.y, initialScale.z);
+			transform.position = initialPosition;
+			transform.localScale = new UnityEngine.Vector3(initialScale.x, initialScale.y, initialScale.z);
 		}
 		yield break;
 	}

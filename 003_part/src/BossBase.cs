@@ -11,10 +11,10 @@ public class BossBase : UnityEngine.MonoBehaviour {
 	}
 	
 	public virtual void DebugMessage(string message) {
-		DebugHelper.ShowDebug(debug, Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(((UnityEngine.Object)this).name, " | "), UnityScript.Lang.UnityRuntimeServices.GetTypeOf((object)(this)).ToString()), ": "), message);
+		DebugHelper.ShowDebug(debug, name + " | " + GetType().ToString() + ": ", message);
 	}
 	
 	public virtual void DebugError(string message) {
-		UnityEngine.Debug.LogError(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(((UnityEngine.Object)this).name, " | "), UnityScript.Lang.UnityRuntimeServices.GetTypeOf((object)(this)).ToString()), ": "), message));
+		UnityEngine.Debug.LogError(name + " | " + GetType().ToString() + ": " + message);
 	}
 }
