@@ -116,7 +116,7 @@ public class BossFoot : MonoBehaviour, ICombatable
 			
 
 		string action = null;
-		int rnd = 100;
+		int chance = 100;
 		float min = 0;
 		float max = 0;
 
@@ -124,14 +124,14 @@ public class BossFoot : MonoBehaviour, ICombatable
 		{
 			isBreakDamage = false;
 			action = ANIM_TRIGGER_STEPON;
-			rnd = stepOnChance;
+			chance = stepOnChance;
 			min = stepOnWaitMin;
 			max = stepOnWaitMax;
 		}
 		else if ( healthCurrent > health / 2 )
 		{
 			action = ANIM_TRIGGER_SHAKE;
-			rnd = shakeChance;
+			chance = shakeChance;
 			min = shakeWaitMin;
 			max = shakeWaitMax;
 		}
@@ -140,14 +140,14 @@ public class BossFoot : MonoBehaviour, ICombatable
 			// This is set before the chance roll. If the roll fails, Idle clears it again.
 			isKicking = true;
 			action = ANIM_TRIGGER_KICK;
-			rnd = kickChance;
+			chance = kickChance;
 			min = kickWaitMin;
 			max = kickWaitMax;
 		}
 
 
 		//calcule % to attack
-		if ( DoAction ( rnd ) )
+		if ( DoAction ( chance ) )
 		{
 			float secs = GetWaitSeconds ( min, max );
 			StartCoroutine ( DoActionInSeconds ( secs, action ) );
@@ -171,14 +171,14 @@ public class BossFoot : MonoBehaviour, ICombatable
 
 	private bool DoAction(int chance)
 	{
-		bool b = false;
+		bool passed = false;
 		int rnd = UnityEngine.Random.Range ( 0, 100 );
 		// Range(0, 100) gives 0 to 99. With <, a chance of 0 never passes, 50 passes 50 times in
 		// 100, and 100 or more always passes.
 		if ( rnd < chance )
-			b = true;
+			passed = true;
 
-		return b;
+		return passed;
 	}
 
 	private float GetWaitSeconds(float waitMin, float waitMax)

@@ -65,11 +65,11 @@ public class BossLeftHand : MonoBehaviour {
     public virtual void Update() {
         if (isSmashing) {
             // Example: offset 2 and player x 10 put the hand's target at 8.
-            var position = player.transform.position.x - smashColliderOffset;
+            var targetX = player.transform.position.x - smashColliderOffset;
             // The upper bound equals the value itself, so this only sets a floor: the collider
             // never goes past the limit on the low-x side.
-            position = Mathf.Clamp(position, smashColliderLimit.transform.position.x - smashColliderOffset, position);
-            targetPosition = new Vector3(position, transform.position.y, transform.position.z);
+            targetX = Mathf.Clamp(targetX, smashColliderLimit.transform.position.x - smashColliderOffset, targetX);
+            targetPosition = new Vector3(targetX, transform.position.y, transform.position.z);
             transform.position = Vector3.MoveTowards(transform.position, targetPosition, Time.deltaTime * smashSpeed);
         }
 
@@ -138,8 +138,8 @@ public class BossLeftHand : MonoBehaviour {
     /// </summary>
     public virtual void SetChanceAndWaitTimes (float chance, float waitMin, float waitMax) {
         if (chance != -1) {
-            var number = Random.Range(0, 100);
-            if (number < chance) {
+            var roll = Random.Range(0, 100);
+            if (roll < chance) {
                 doSmashAttack = true;
             }
         }
