@@ -14,19 +14,19 @@ public class BossHeadRay : MonoBehaviour {
             if (other.transform.parent.tag == "Player") { 
                 if ((KnightHit)other.transform.GetComponentInParent(typeof(KnightHit)) != null) {
                     float dist = -1;
-                    var box = (CircleCollider2D)GetComponent(typeof(CircleCollider2D));
+                    var circleCollider = (CircleCollider2D)GetComponent(typeof(CircleCollider2D));
                     
                     // Example: with bounds.min.x at 2 and the player at x 5, dist is 3.
-                    dist = other.transform.position.x - box.bounds.min.x;
+                    dist = other.transform.position.x - circleCollider.bounds.min.x;
                     
-                    var right = true;
+                    var isLeft = true;
                     
-                    // right stays true when the player is at or left of the ray's centre.
+                    // isLeft stays true when the player is at or left of the ray's centre.
                     if (other.transform.position.x > transform.position.x) {
-                        right = false;
+                        isLeft = false;
                     }
                     
-                    ((KnightHit)other.transform.GetComponentInParent(typeof(KnightHit))).InsideAreaDamage(gameObject, (int)damage, dist, right);
+                    ((KnightHit)other.transform.GetComponentInParent(typeof(KnightHit))).InsideAreaDamage(gameObject, (int)damage, dist, isLeft);
                     
                     // This marks the ray as a hit so RayDone skips the crystal rays.
                     head.PlayerHit(true);
