@@ -8,7 +8,7 @@ public class RayCharge : MonoBehaviour {
 	
 	public virtual  void Awake()
 	{
-		animator = ((Animator)(((Animator)GetComponent(typeof(Animator)))));
+		animator = (Animator)GetComponent(typeof(Animator));
 	}
 	
 	/// <summary>
