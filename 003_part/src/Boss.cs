@@ -94,14 +94,14 @@ public class Boss : BossBase {
 	/// Update during the wait for isIdle.
 	/// </summary>
 	public virtual System.Collections.IEnumerator CoWaitInIdle() {
-;		yield return new UnityEngine.WaitForSeconds(1);
+		yield return new UnityEngine.WaitForSeconds(1);
 		isIdle = true;
-;		yield return new UnityEngine.WaitForSeconds(UnityEngine.Random.Range(idleWaitMin, idleWaitMax));
+		yield return new UnityEngine.WaitForSeconds(UnityEngine.Random.Range(idleWaitMin, idleWaitMax));
 		attackTime = true;
 		// While a side change runs, isIdle is false. FinishedReposition(false) sets it back, and
 		// only then does the attack go ahead.
 		while (!(isIdle)) {
-;			yield return null;
+			yield return null;
 		}
 		isIdle = false;
 		Attack();
@@ -127,7 +127,7 @@ public class Boss : BossBase {
 	public virtual System.Collections.IEnumerator CoWaitWithPortals() {
 		isWaitingForPortals = true;
 		isIdle = true;
-;		yield return new UnityEngine.WaitForSeconds(UnityEngine.Random.Range(portalsWaitMin, portalsWaitMax));
+		yield return new UnityEngine.WaitForSeconds(UnityEngine.Random.Range(portalsWaitMin, portalsWaitMax));
 		isWaitingForPortals = false;
 		isIdle = false;
 		Attack();
@@ -207,7 +207,7 @@ public class Boss : BossBase {
 	}
 	
 	System.Collections.IEnumerator CoRocksAreaSweep() {
-;		yield return new UnityEngine.WaitForSeconds(UnityEngine.Random.Range(rocksAreaSweep.sweepWaitMin, rocksAreaSweep.sweepWaitMax));
+		yield return new UnityEngine.WaitForSeconds(UnityEngine.Random.Range(rocksAreaSweep.sweepWaitMin, rocksAreaSweep.sweepWaitMax));
 		hand.Sweep();
 		yield break;
 	}
