@@ -25,8 +25,8 @@ public class CameraControllerVertical : MonoBehaviour {
 		initialPosition = transform.position;
 		// Only x is used here: it is the distance from the camera to the screen's right edge. With
 		// the edge at 8.9, camera at 0 and end at 50, the limit is 41.1.
-		Vector2 topRightCorner = (Vector2) Camera.main.ScreenToWorldPoint( new Vector2(Screen.width, 0));
-		float cameraWidth = Mathf.Abs(topRightCorner.x - transform.position.x);
+		Vector2 bottomRightCorner = (Vector2) Camera.main.ScreenToWorldPoint( new Vector2(Screen.width, 0));
+		float cameraWidth = Mathf.Abs(bottomRightCorner.x - transform.position.x);
 		cameraRightLimitX = cameraEnd.transform.position.x - cameraWidth;
 	}
 	
