@@ -101,11 +101,11 @@ public class SuckLight : MonoBehaviour {
 		Debug.Log ("FadeOutRedLight"+gameObject.name);
 		// Sine over 0..PI in Div steps rises to RedLightIntensity and falls back. With Div 100,
 		// step 50 gives sin(PI/2) = 1, full intensity.
-		float sinv = Mathf.PI/Div;
-		float inten = 0;
+		float angleStep = Mathf.PI/Div;
+		float angle = 0;
 		for (var ii = 0; ii < Div ; ii++){
-			inten += sinv;
-			RedLight.light.intensity = Mathf.Sin(inten) * RedLightIntensity;
+			angle += angleStep;
+			RedLight.light.intensity = Mathf.Sin(angle) * RedLightIntensity;
 			yield return new WaitForSeconds(RedLightTime/Div);
 		}
 		LightsOn = false;
@@ -130,14 +130,12 @@ public class SuckLight : MonoBehaviour {
 		}
 		for (var a=0;a<Lights.Length;a++){
 			// Draining by initial/Div each step takes a light from its initial intensity to zero
-			// after Div steps. Line 362 clears any leftover.
+			// after Div steps. The loop after the last step clears any leftover.
 			LightIntensityIncre[a] = LightIntensityIni[a]/Div;
 		}
 		for (var ii = 0; ii < Div ; ii++){
 			for (var a=0;a<Lights.Length;a++){
-				var inten = Lights[a].intensity;
-				inten -= LightIntensityIncre[a];
-				Lights[a].intensity = inten;
+				Lights[a].intensity -= LightIntensityIncre[a];
 			}
 			yield return new WaitForSeconds(SuckTime/Div);
 			// The red flash starts halfway through and runs in parallel; with Div 100 that is ii
