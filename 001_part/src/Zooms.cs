@@ -7,7 +7,7 @@ public class Zooms : MonoBehaviour {
 	float zoomInit;
 	bool init;
 	public Camera cam;
-	float f;
+	float zoomRate;
 	float preTime;
 
 	void Start () {
@@ -17,7 +17,7 @@ public class Zooms : MonoBehaviour {
 	void Update () {
 		if(init){
 			if(Time.time < preTime){
-				cam.orthographicSize += f * Time.deltaTime;
+				cam.orthographicSize += zoomRate * Time.deltaTime;
 			}else{
 				init = false;
 				}
@@ -29,8 +29,8 @@ public class Zooms : MonoBehaviour {
 		init = true;
 		preTime = Time.time + timeZoom;
 		// Rate of size change per second. Going from size 5 to a zoomFactor of 3 over 2 seconds
-		// gives f = -1.
-		f = (zoomFactor - cam.orthographicSize)/timeZoom;
+		// gives zoomRate = -1.
+		zoomRate = (zoomFactor - cam.orthographicSize)/timeZoom;
 	}
 
 	void OnTriggerEnter2D(Collider2D other){
