@@ -54,13 +54,13 @@ public class LightControlHighLight : MonoBehaviour
 						// does not update.
 						if(AllLights[i].gameObject.activeSelf)
 						{
-							FadeLight F = AllLights[i].gameObject.GetComponent<FadeLight>();
-							if(!F)
+							FadeLight fade = AllLights[i].gameObject.GetComponent<FadeLight>();
+							if(!fade)
 							{
-								F = AllLights[i].gameObject.AddComponent<FadeLight>();
+								fade = AllLights[i].gameObject.AddComponent<FadeLight>();
 							}
 							
-							F.ActiveFade(LightIntensityDefault[i] * fac,FadeVelocity);
+							fade.ActiveFade(LightIntensityDefault[i] * fac,FadeVelocity);
 						}
 						else
 						{
@@ -85,11 +85,11 @@ public class LightControlHighLight : MonoBehaviour
 			if(go.GetComponent<Light>())
 			{
 				
-				FadeLight [] a = go.GetComponents<FadeLight>();
+				FadeLight [] fades = go.GetComponents<FadeLight>();
 				
-				for(int i=0; i<a.Length;i++)
+				for(int i=0; i<fades.Length;i++)
 				{
-					DestroyImmediate(a[i],true);
+					DestroyImmediate(fades[i],true);
 				}
 			}			
 		}
@@ -110,12 +110,12 @@ public class LightControlHighLight : MonoBehaviour
 				AllLights.Add(go.GetComponent<Light>());
 				LightIntensityDefault.Add(go.GetComponent<Light>().intensity);
 				
-				FadeLight [] a = go.GetComponents<FadeLight>();
+				FadeLight [] fades = go.GetComponents<FadeLight>();
 				
-				for(int i=0; i<a.Length;i++)
+				for(int i=0; i<fades.Length;i++)
 				{
 					// Leftover FadeLight components are removed before any fade is started.
-					DestroyImmediate(a[i],true);
+					DestroyImmediate(fades[i],true);
 				}
 			}
 		}
