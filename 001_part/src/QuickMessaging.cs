@@ -43,8 +43,7 @@ public class QuickMessaging : MonoBehaviour {
     /// Color is a struct, so this returns an altered copy that the caller must assign back.
     /// </summary>
     private Color ResetAlfa(Color col, float value) {
-        Color auxCol = new Color();
-        auxCol = col;
+        Color auxCol = col;
         auxCol.a = value;
         return auxCol;
     }
