@@ -65,7 +65,7 @@ public class MSGBoxManager : MonoBehaviour {
     {
         Debug.Log(tituloMSG + " " + textoMSG);
         titulo.text = tituloMSG;
-        if ((LangInst))
+        if (LangInst)
         {
             mensaje.text = LangInst.Get_Translation(textoMSG); //Texto a mostrar
         }
