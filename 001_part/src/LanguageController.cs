@@ -83,10 +83,10 @@ public class LanguageController : MonoBehaviour
             // A header "KEY;UK;ES" gives {"UK","ES"}, leaving out the key column.
             languagesSupported=new string[words.Length - 1];
 
-            for (int i1 = 1; i1 < words.Length; i1++)
+            for (int col = 1; col < words.Length; col++)
             {
                 
-                languagesSupported[i1-1] = words[i1]; //lista de idiomas disponibles
+                languagesSupported[col-1] = words[col]; //lista de idiomas disponibles
             }
             
             // The column whose trimmed code equals the current language supplies the texts, so
@@ -99,11 +99,11 @@ public class LanguageController : MonoBehaviour
 
             for (i = 1; i < lines.Length; i++)
             {
-                var words2 = lines[i].Split(';');
-                if (words2 != null && words2.Length > index && words2[0] != string.Empty)
-                    translation_list.Add(words2[0].Trim(), words2[index]); // obtiene el listado con las traducciones
+                var rowWords = lines[i].Split(';');
+                if (rowWords != null && rowWords.Length > index && rowWords[0] != string.Empty)
+                    translation_list.Add(rowWords[0].Trim(), rowWords[index]); // obtiene el listado con las traducciones
                 else
-                    translation_list[words2[0].Trim()] = " ";
+                    translation_list[rowWords[0].Trim()] = " ";
             }
         }
         catch (Exception ex)
