@@ -5,13 +5,13 @@
 /// </summary>
 public class AnimationComponent : UnityEngine.MonoBehaviour {
 	public virtual void Awake() {
-		animator = (UnityEngine.Animator)((UnityEngine.Component)this).GetComponent(typeof(UnityEngine.Animator));
+		animator = (UnityEngine.Animator)GetComponent(typeof(UnityEngine.Animator));
 		if (null == animator) {
-			UnityEngine.Debug.LogError(Boo.Lang.Runtime.RuntimeServices.op_Addition(COMPONENT_NAME, "Animator not found!"));
+			UnityEngine.Debug.LogError(COMPONENT_NAME + "Animator not found!");
 		}
 		// Captured once. Mirroring always sets x to plus or minus this value, so the scale at
 		// Awake counts as the unflipped pose.
-		initialScaleX = ((UnityEngine.Component)this).transform.localScale.x;
+		initialScaleX = transform.localScale.x;
 	}
 	
 	/// <summary>
@@ -59,13 +59,13 @@ public class AnimationComponent : UnityEngine.MonoBehaviour {
 	/// </summary>
 	public virtual void Attack(int attackNumber) {
 		switch (attackNumber) {
-			case (int)0:
+			case 0:
 				currentAnimation = attack;
 				break;
-			case (int)1:
+			case 1:
 				currentAnimation = attackComboMid;
 				break;
-			case (int)2:
+			case 2:
 				currentAnimation = attackComboLast;
 				break;
 			default:
@@ -164,9 +164,9 @@ public class AnimationComponent : UnityEngine.MonoBehaviour {
 		// flipped it. Also reached when both are missing, because the mode then defaults to NO and
 		// a null controller is assigned.
 		if (mode == AnimationObject.SpriteInvertMode.NO) {
-			UnityEngine.Vector3 scale = ((UnityEngine.Component)this).transform.localScale;
+			UnityEngine.Vector3 scale = transform.localScale;
 			scale.x = initialScaleX;
-			((UnityEngine.Component)this).transform.localScale = scale;
+			transform.localScale = scale;
 			if (direction == KnightDirection.Left) {
 				animator.runtimeAnimatorController = currentAnimation.animationLeft;
 			}
@@ -180,14 +180,14 @@ public class AnimationComponent : UnityEngine.MonoBehaviour {
 			if (mode == AnimationObject.SpriteInvertMode.RIGHT) {
 				animator.runtimeAnimatorController = currentAnimation.animationLeft;
 				if (direction == KnightDirection.Right) {
-					UnityEngine.Vector3 scale = ((UnityEngine.Component)this).transform.localScale;
+					UnityEngine.Vector3 scale = transform.localScale;
 					scale.x = -initialScaleX;
-					((UnityEngine.Component)this).transform.localScale = scale;
+					transform.localScale = scale;
 				}
 				else {
-					UnityEngine.Vector3 scale = ((UnityEngine.Component)this).transform.localScale;
+					UnityEngine.Vector3 scale = transform.localScale;
 					scale.x = initialScaleX;
-					((UnityEngine.Component)this).transform.localScale = scale;
+					transform.localScale = scale;
 				}
 			}
 			else {
@@ -196,14 +196,14 @@ public class AnimationComponent : UnityEngine.MonoBehaviour {
 				if (mode == AnimationObject.SpriteInvertMode.LEFT) {
 					animator.runtimeAnimatorController = currentAnimation.animationRight;
 					if (direction == KnightDirection.Left) {
-						UnityEngine.Vector3 scale = ((UnityEngine.Component)this).transform.localScale;
+						UnityEngine.Vector3 scale = transform.localScale;
 						scale.x = -initialScaleX;
-						((UnityEngine.Component)this).transform.localScale = scale;
+						transform.localScale = scale;
 					}
 					else {
-						UnityEngine.Vector3 scale = ((UnityEngine.Component)this).transform.localScale;
+						UnityEngine.Vector3 scale = transform.localScale;
 						scale.x = initialScaleX;
-						((UnityEngine.Component)this).transform.localScale = scale;
+						transform.localScale = scale;
 					}
 				}
 			}
