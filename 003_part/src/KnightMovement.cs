@@ -110,10 +110,9 @@ public class KnightMovement : MonoBehaviour {
 							else {
 								// For example, currentSpeed 0.1 and deltaTime 0.02 move the knight
 								// 0.002 units left.
-								float dyn1Value = transform.position.x - 1 * currentSpeed * Time.deltaTime;
-								Vector3 dyn1_ = transform.position;
-								dyn1_.x = dyn1Value;
-								transform.position = dyn1_;
+								Vector3 position = transform.position;
+								position.x -= currentSpeed * Time.deltaTime;
+								transform.position = position;
 								// Walk or run is chosen by exact equality with speed or
 								// focusSpeed. If runningSpeed equals either of them, the run
 								// branch is never taken.
@@ -150,10 +149,9 @@ public class KnightMovement : MonoBehaviour {
 								playerController.Roll(KnightDirection.Right);
 							}
 							else {
-								float dyn2Value = transform.position.x + 1 * currentSpeed * Time.deltaTime;
-								Vector3 dyn2_ = transform.position;
-								dyn2_.x = dyn2Value;
-								transform.position = dyn2_;
+								Vector3 position = transform.position;
+								position.x += currentSpeed * Time.deltaTime;
+								transform.position = position;
 								if (currentSpeed == speed || currentSpeed == focusSpeed) {
 									if (playerController.IsPlayerFocused()) {
 										currentDirection = playerController.GetFocusDirection();
@@ -288,7 +286,7 @@ public class KnightMovement : MonoBehaviour {
 		if (!walkingStairs) {
 			if (other.gameObject.name.Contains("stairs")) {
 				currentY = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-				stairs = ((Stairs)(((Stairs)other.gameObject.GetComponent("Stairs"))));
+				stairs = (Stairs)other.gameObject.GetComponent("Stairs");
 				inStairs = true;
 				walkingStairs = false;
 			}
