@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Runtime.CompilerServices;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class Rock : MonoBehaviour {
@@ -12,21 +11,17 @@ public class Rock : MonoBehaviour {
 	public virtual  void OnTriggerEnter2D(Collider2D other)
 	{
 		// Hits only colliders whose direct parent is tagged Player. The ICombatable is searched
-		// from the hit collider upward.
+		// from the hit collider upward. Damage is cast to int, so 2.9 deals 2.
 		if (other.transform.parent != null && other.transform.parent.tag == "Player") {
-			if (!RuntimeServices.EqualityOperator(((ICombatable)((ICombatable)other.transform.GetComponentInParent(typeof(ICombatable)))), null)) {
-				((ICombatable)((ICombatable)other.transform.GetComponentInParent(typeof(ICombatable)))).WasHit(this.gameObject, (int)damage, false);
+			if (other.transform.GetComponentInParent(typeof(ICombatable)) != null) {
+				((ICombatable)other.transform.GetComponentInParent(typeof(ICombatable))).WasHit(this.gameObject, (int)damage, false);
 			}
 		}
 	}
 	
-	/// <summary>
-	/// Damage is cast to int, so 2.9 deals 2.
-	/// </summary>
 	public virtual  void Destroy()
 	{
-		Rock myself = this;
-		StartCoroutine(myself.DoDestroy());
+		StartCoroutine(DoDestroy());
 	}
 	
 	private IEnumerator DoDestroy()
