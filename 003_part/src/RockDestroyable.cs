@@ -31,18 +31,18 @@ public class RockDestroyable : MonoBehaviour
 	{
 		if (makeDamage)
 		{
-			if ((ICombatable)((Component)other.transform).GetComponentInParent(typeof(ICombatable)) != null)
+			if ((ICombatable)other.transform.GetComponentInParent(typeof(ICombatable)) != null)
 			{
-				((ICombatable)((Component)other.transform).GetComponentInParent(typeof(ICombatable))).WasHit(((Component)this).gameObject, (int)damage, false);
+				((ICombatable)other.transform.GetComponentInParent(typeof(ICombatable))).WasHit(gameObject, (int)damage, false);
 			}
 		}
-		else if (other.tag == "Weapon" && ((Component)other.transform.parent).tag == "Player")
+		else if (other.tag == "Weapon" && other.transform.parent.tag == "Player")
 		{
 			health--;
 			if (health <= 0)
 			{
 				// The rock sits under a parent object, so the whole parent is removed.
-				UnityEngine.Object.Destroy((UnityEngine.Object)((Component)((Component)this).transform.parent).gameObject);
+				Destroy(transform.parent.gameObject);
 			}
 		}
 	}
@@ -71,39 +71,39 @@ public class RockDestroyable : MonoBehaviour
 		makeDamage = true;
 		float delta = amount / duration;
 		// The start x is captured once, and the loop stops against it.
-		float currentPosition = ((Component)this).transform.root.localPosition.x;
+		float currentPosition = transform.root.localPosition.x;
 		float rotation = UnityEngine.Random.Range(rotationSpeedMin, rotationSpeedMax);
 		float deltaY = UnityEngine.Random.Range(-5, 5);
 		if (isLeft)
 		{
 			// If amount is zero or less, the loop never runs and the rock is destroyed at once.
-			while (((Component)this).transform.root.localPosition.x > currentPosition - amount)
+			while (transform.root.localPosition.x > currentPosition - amount)
 			{
-				Vector3 localPosition = ((Component)this).transform.root.localPosition;
+				Vector3 localPosition = transform.root.localPosition;
 				localPosition.x = localPosition.x - delta * Time.deltaTime;
-				((Component)this).transform.root.localPosition = localPosition;
-				Vector3 localPosition2 = ((Component)this).transform.root.localPosition;
-				localPosition2.y = localPosition2.y + deltaY * Time.deltaTime;
-				((Component)this).transform.root.localPosition = localPosition2;
-				((Component)this).transform.Rotate(Vector3.forward * rotation);
+				transform.root.localPosition = localPosition;
+				localPosition = transform.root.localPosition;
+				localPosition.y = localPosition.y + deltaY * Time.deltaTime;
+				transform.root.localPosition = localPosition;
+				transform.Rotate(Vector3.forward * rotation);
 				// Yielding 0 resumes on the next frame.
 				yield return 0;
 			}
 		}
 		else
 		{
-			while (((Component)this).transform.root.localPosition.x < currentPosition + amount)
+			while (transform.root.localPosition.x < currentPosition + amount)
 			{
-				Vector3 localPosition3 = ((Component)this).transform.root.localPosition;
-				localPosition3.x = localPosition3.x + delta * Time.deltaTime;
-				((Component)this).transform.root.localPosition = localPosition3;
-				Vector3 localPosition4 = ((Component)this).transform.root.localPosition;
-				localPosition4.y = localPosition4.y + deltaY * Time.deltaTime;
-				((Component)this).transform.root.localPosition = localPosition4;
-				((Component)this).transform.Rotate(Vector3.forward * -rotation);
+				Vector3 localPosition = transform.root.localPosition;
+				localPosition.x = localPosition.x + delta * Time.deltaTime;
+				transform.root.localPosition = localPosition;
+				localPosition = transform.root.localPosition;
+				localPosition.y = localPosition.y + deltaY * Time.deltaTime;
+				transform.root.localPosition = localPosition;
+				transform.Rotate(Vector3.forward * -rotation);
 				yield return 0;
 			}
 		}
-		UnityEngine.Object.Destroy((UnityEngine.Object)((Component)((Component)this).transform.root).gameObject);
+		Destroy(transform.root.gameObject);
 	}
 }
