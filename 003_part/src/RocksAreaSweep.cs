@@ -15,7 +15,7 @@ public class RocksAreaSweep : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		boxCollider = (BoxCollider2D)((Component)this).GetComponent(typeof(BoxCollider2D));
+		boxCollider = (BoxCollider2D)GetComponent(typeof(BoxCollider2D));
 	}
 
 	public virtual void DoAreaSweepToLeft(bool toLeft)
@@ -31,13 +31,13 @@ public class RocksAreaSweep : MonoBehaviour
 	public virtual void DoAreaSweep()
 	{
 		rocks = GameObject.FindGameObjectsWithTag("Rock");
-		for (int i = 0; i < ((Array)rocks).Length; i++)
+		for (int i = 0; i < rocks.Length; i++)
 		{
 			// A rock at x 4 with the left edge at -2 travels 6.
 			float amount = rocks[i].transform.position.x - boxCollider.bounds.min.x;
-			((Component)rocks[i].transform.GetChild(0)).gameObject.SetActive(false);
+			rocks[i].transform.GetChild(0).gameObject.SetActive(false);
 			float duration = UnityEngine.Random.Range(sweepDurationMin, sweepDurationMax);
-			((RockDestroyable)((Component)rocks[i].transform).GetComponent(typeof(RockDestroyable))).AreaDisplace(amount, duration, sweepToLeft);
+			((RockDestroyable)rocks[i].transform.GetComponent(typeof(RockDestroyable))).AreaDisplace(amount, duration, sweepToLeft);
 		}
 	}
 }
