@@ -23,10 +23,10 @@ public class RocksSpawner : MonoBehaviour
 	/// </summary>
 	public virtual void Start()
 	{
-		BoxCollider2D boxCollider2D = (BoxCollider2D)((Component)this).GetComponent(typeof(BoxCollider2D));
+		BoxCollider2D boxCollider2D = (BoxCollider2D)GetComponent(typeof(BoxCollider2D));
 		limitMin = boxCollider2D.bounds.min.x;
 		limitMax = boxCollider2D.bounds.max.x;
-		((Behaviour)boxCollider2D).enabled = false;
+		boxCollider2D.enabled = false;
 	}
 
 	/// <summary>
@@ -36,7 +36,6 @@ public class RocksSpawner : MonoBehaviour
 	/// </summary>
 	public virtual void DoRocks()
 	{
-		RocksSpawner rocksSpawner = this;
 		int count = UnityEngine.Random.Range(rocksMin, rocksMax);
 		spawnPositions = new UnityScript.Lang.Array();
 		for (int i = 0; i < count; i++)
@@ -52,8 +51,8 @@ public class RocksSpawner : MonoBehaviour
 			for (int j = 0; j < spawnPositions.Count; j++)
 			{
 				float position = RuntimeServices.UnboxSingle(spawnPositions[j]);
-				float leftLimit = rocksSpawner.GetLimit(false, position);
-				float rightLimit = rocksSpawner.GetLimit(true, position);
+				float leftLimit = GetLimit(false, position);
+				float rightLimit = GetLimit(true, position);
 				float leftGap = position - leftLimit;
 				float rightGap = rightLimit - position;
 				float gapEnd = 0;
@@ -74,8 +73,8 @@ public class RocksSpawner : MonoBehaviour
 				if (!(gapEnd - gapStart <= largestGap))
 				{
 					largestGap = gapEnd - gapStart;
-					rangeMax = gapEnd - rocksSpawner.minDistance;
-					rangeMin = gapStart + rocksSpawner.minDistance;
+					rangeMax = gapEnd - minDistance;
+					rangeMin = gapStart + minDistance;
 				}
 			}
 			spawnPositions.Add(UnityEngine.Random.Range(rangeMin, rangeMax));
@@ -85,7 +84,7 @@ public class RocksSpawner : MonoBehaviour
 		for (int k = 0; k < count; k++)
 		{
 			float positionX = RuntimeServices.UnboxSingle(spawnPositions[k]);
-			StartCoroutine(rocksSpawner.SpawnRock(positionX, UnityEngine.Random.Range(minTime, maxTime)));
+			StartCoroutine(SpawnRock(positionX, UnityEngine.Random.Range(minTime, maxTime)));
 		}
 	}
 
@@ -93,7 +92,7 @@ public class RocksSpawner : MonoBehaviour
 	{
 		yield return new WaitForSeconds(time);
 		// x comes from the plan, y from the spawner, and z from the prefab.
-		Vector3 position = new Vector3(positionX, ((Component)this).transform.position.y, rock.transform.position.z);
+		Vector3 position = new Vector3(positionX, transform.position.y, rock.transform.position.z);
 		UnityEngine.Object.Instantiate(rock, position, Quaternion.identity);
 	}
 
