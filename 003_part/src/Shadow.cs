@@ -11,7 +11,7 @@ public class Shadow : MonoBehaviour, ICombatable
 
 	public virtual void Awake()
 	{
-		animator = (Animator)((Component)this).GetComponent(typeof(Animator));
+		animator = (Animator)GetComponent(typeof(Animator));
 	}
 
 	/// <summary>
@@ -23,9 +23,9 @@ public class Shadow : MonoBehaviour, ICombatable
 		if (left)
 		{
 			speed *= -1;
-			Vector3 localScale = ((Component)this).transform.localScale;
+			Vector3 localScale = transform.localScale;
 			localScale.x *= -1;
-			((Component)this).transform.localScale = localScale;
+			transform.localScale = localScale;
 		}
 	}
 
@@ -34,10 +34,8 @@ public class Shadow : MonoBehaviour, ICombatable
 	/// </summary>
 	public virtual void Update()
 	{
-		Vector3 position = ((Component)this).transform.position;
-		float x;
-		Vector3 position2;
-		((Component)this).transform.position = position2 = new Vector3(x = position.x + speed * Time.deltaTime, position.y, position.z);
+		Vector3 position = transform.position;
+		transform.position = new Vector3(position.x + speed * Time.deltaTime, position.y, position.z);
 	}
 
 	/// <summary>
@@ -50,12 +48,12 @@ public class Shadow : MonoBehaviour, ICombatable
 		{
 			if ((ICombatable)other.GetComponentInParent(typeof(ICombatable)) != null)
 			{
-				((ICombatable)other.GetComponentInParent(typeof(ICombatable))).HitOpponent(((Component)this).gameObject);
+				((ICombatable)other.GetComponentInParent(typeof(ICombatable))).HitOpponent(gameObject);
 			}
 		}
-		else if ((UnityEngine.Object)((Component)other.transform).transform.parent != (UnityEngine.Object)null && ((Component)other.transform).transform.parent.tag == "Player")
+		else if (other.transform.parent != null && other.transform.parent.tag == "Player")
 		{
-			HitOpponent(((Component)other).gameObject);
+			HitOpponent(other.gameObject);
 		}
 	}
 
@@ -69,7 +67,7 @@ public class Shadow : MonoBehaviour, ICombatable
 	/// </summary>
 	public virtual void HitDone()
 	{
-		UnityEngine.Object.Destroy((UnityEngine.Object)((Component)this).gameObject);
+		Destroy(gameObject);
 	}
 
 	/// <summary>
@@ -85,9 +83,9 @@ public class Shadow : MonoBehaviour, ICombatable
 	/// </summary>
 	public virtual void HitOpponent(GameObject opponent)
 	{
-		if ((ICombatable)((Component)opponent.transform).GetComponentInParent(typeof(ICombatable)) != null)
+		if ((ICombatable)opponent.transform.GetComponentInParent(typeof(ICombatable)) != null)
 		{
-			((ICombatable)((Component)opponent.transform).GetComponentInParent(typeof(ICombatable))).WasHit(((Component)this).gameObject, (int)damage, false);
+			((ICombatable)opponent.transform.GetComponentInParent(typeof(ICombatable))).WasHit(gameObject, (int)damage, false);
 		}
 		Hit();
 	}
