@@ -19,8 +19,8 @@ public class ShadowPortal : MonoBehaviour, ICombatable
 
 	public virtual void Awake()
 	{
-		spawnPosition = ((Component)((Component)this).transform.GetChild(0)).gameObject;
-		animator = (Animator)((Component)this).GetComponent(typeof(Animator));
+		spawnPosition = transform.GetChild(0).gameObject;
+		animator = (Animator)GetComponent(typeof(Animator));
 	}
 
 	public virtual void IsLeft()
@@ -34,7 +34,7 @@ public class ShadowPortal : MonoBehaviour, ICombatable
 	public virtual void Summon()
 	{
 		Restore();
-		((Component)this).gameObject.SetActive(true);
+		gameObject.SetActive(true);
 	}
 
 	/// <summary>
@@ -42,11 +42,10 @@ public class ShadowPortal : MonoBehaviour, ICombatable
 	/// </summary>
 	public virtual void SummonDone()
 	{
-		ShadowPortal shadowPortal = this;
 		if (!isSummoned)
 		{
 			isSummoned = true;
-			StartCoroutine(shadowPortal.CoWaitForShadow());
+			StartCoroutine(CoWaitForShadow());
 		}
 	}
 
@@ -62,14 +61,13 @@ public class ShadowPortal : MonoBehaviour, ICombatable
 
 	private void SpawnShadow()
 	{
-		ShadowPortal shadowPortal = this;
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(shadow, spawnPosition.transform.position, Quaternion.identity);
-		((Shadow)gameObject.GetComponent(typeof(Shadow))).Move(!isLeft);
+		GameObject spawnedShadow = (GameObject)UnityEngine.Object.Instantiate(shadow, spawnPosition.transform.position, Quaternion.identity);
+		((Shadow)spawnedShadow.GetComponent(typeof(Shadow))).Move(!isLeft);
 		// Each spawn schedules the next one. The loop ends only when isSummoned clears or
 		// coroutines are stopped.
 		if (isSummoned)
 		{
-			StartCoroutine(shadowPortal.CoWaitForShadow());
+			StartCoroutine(CoWaitForShadow());
 		}
 	}
 
@@ -82,7 +80,7 @@ public class ShadowPortal : MonoBehaviour, ICombatable
 	{
 		if (other.tag == "Weapon" && (ICombatable)other.GetComponentInParent(typeof(ICombatable)) != null)
 		{
-			((ICombatable)other.GetComponentInParent(typeof(ICombatable))).HitOpponent(((Component)this).gameObject);
+			((ICombatable)other.GetComponentInParent(typeof(ICombatable))).HitOpponent(gameObject);
 		}
 	}
 
@@ -111,8 +109,8 @@ public class ShadowPortal : MonoBehaviour, ICombatable
 		if (isSummoned)
 		{
 			isSummoned = false;
-			((Component)this).gameObject.SetActive(false);
-			if ((bool)controller)
+			gameObject.SetActive(false);
+			if (controller)
 			{
 				controller.PortalDestroyed();
 			}
