@@ -26,21 +26,21 @@ public class ShadowPortalsController : MonoBehaviour
 	public virtual void SummonPortals()
 	{
 		portalsDestroyed = 0;
-		int num = 0;
+		int summonedCount = 0;
 		if (portalLeft.isSummoned)
 		{
-			num++;
+			summonedCount++;
 		}
 		if (portalRight.isSummoned)
 		{
-			num++;
+			summonedCount++;
 		}
-		if (num == 0)
+		if (summonedCount == 0)
 		{
 			portalLeft.Summon();
 			portalRight.Summon();
 		}
-		else if (num == 1)
+		else if (summonedCount == 1)
 		{
 			if (!portalLeft.isSummoned)
 			{
@@ -51,7 +51,7 @@ public class ShadowPortalsController : MonoBehaviour
 				portalRight.Summon();
 			}
 		}
-		else if (num == 2)
+		else if (summonedCount == 2)
 		{
 			portalLeft.Restore();
 			portalRight.Restore();
