@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class TowerBossActivator : MonoBehaviour
@@ -31,27 +29,19 @@ public class TowerBossActivator : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator TowerBossActivate()
 	{
-		((Behaviour)knightInput).enabled = false;
-		((Behaviour)knightAnimation).enabled = false;
+		knightInput.enabled = false;
+		knightAnimation.enabled = false;
 		animator.runtimeAnimatorController = idle;
 		// Fires "action" on the first Animator under each direct child of the boss.
-		IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(boss.transform);
-		while (enumerator.MoveNext())
+		foreach (Transform child in boss.transform)
 		{
-			object current = enumerator.Current;
-			if (!(current is Transform))
+			if (child.GetComponentInChildren(typeof(Animator)))
 			{
-				current = RuntimeServices.Coerce(current, typeof(Transform));
-			}
-			Transform child = (Transform)current;
-			if ((bool)(Animator)((Component)child).GetComponentInChildren(typeof(Animator)))
-			{
-				((Animator)((Component)child).GetComponentInChildren(typeof(Animator))).SetTrigger("action");
-				UnityScript.Lang.UnityRuntimeServices.Update(enumerator, (object)child);
+				((Animator)child.GetComponentInChildren(typeof(Animator))).SetTrigger("action");
 			}
 		}
 		// The full sequence takes about 5.9 s: 1 + 1.2 + 0.7 + 1 + 1 + 1.
-		yield return new WaitForSeconds((float)1);
+		yield return new WaitForSeconds(1f);
 		((Animator)skyVag.GetComponentInChildren(typeof(Animator))).SetTrigger("open");
 		yield return new WaitForSeconds(1.2f);
 		musicControl.StartTeleportToArcade();
@@ -60,11 +50,11 @@ public class TowerBossActivator : MonoBehaviour
 		animator.runtimeAnimatorController = sucked;
 		suckBossBody.SetActive(true);
 		bodyBoss.SetActive(false);
-		yield return new WaitForSeconds((float)1);
-		yield return new WaitForSeconds((float)1);
-		((Animator)((Component)Camera.main).transform.GetComponentInChildren(typeof(Animator))).SetTrigger("fade");
-		yield return new WaitForSeconds((float)1);
-		((Animator)((Component)Camera.main).transform.GetComponentInChildren(typeof(Animator))).SetTrigger("reset");
+		yield return new WaitForSeconds(1f);
+		yield return new WaitForSeconds(1f);
+		((Animator)Camera.main.transform.GetComponentInChildren(typeof(Animator))).SetTrigger("fade");
+		yield return new WaitForSeconds(1f);
+		((Animator)Camera.main.transform.GetComponentInChildren(typeof(Animator))).SetTrigger("reset");
 		minigame.SendMessage("StartGame");
 		towerParent.SetActive(false);
 	}
