@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class FinalTowerSetup : MonoBehaviour
@@ -19,23 +17,15 @@ public class FinalTowerSetup : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator Start()
 	{
-		yield return new WaitForSeconds((float)1);
+		yield return new WaitForSeconds(1f);
 		animator.runtimeAnimatorController = unsucked;
-		yield return new WaitForSeconds((float)1);
-		cameraShake.DoShakeDuration(0.2f, (float)4);
-		IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(boss);
-		while (enumerator.MoveNext())
+		yield return new WaitForSeconds(1f);
+		cameraShake.DoShakeDuration(0.2f, 4f);
+		foreach (Transform child in boss)
 		{
-			object current = enumerator.Current;
-			if (!(current is Transform))
+			if (child.GetComponentInChildren(typeof(Animator)))
 			{
-				current = RuntimeServices.Coerce(current, typeof(Transform));
-			}
-			Transform child = (Transform)current;
-			if ((bool)(Animator)((Component)child).GetComponentInChildren(typeof(Animator)))
-			{
-				((Animator)((Component)child).GetComponentInChildren(typeof(Animator))).SetTrigger("Death");
-				UnityScript.Lang.UnityRuntimeServices.Update(enumerator, (object)child);
+				((Animator)child.GetComponentInChildren(typeof(Animator))).SetTrigger("Death");
 			}
 		}
 		yield return new WaitForSeconds(4.5f);
