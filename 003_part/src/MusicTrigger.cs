@@ -3,13 +3,13 @@ using UnityEngine;
 [System.Serializable]
 public class MusicTrigger : MonoBehaviour {
 	public MusicControlHighschool musicControl;
-	private bool flag; 
+	private bool musicStarted; 
 	
 	public virtual void OnTriggerEnter2D(Collider2D col) {
-		// The flag keeps repeated entries from restarting the cue until it is reset.
-		if (!flag) {
+		// musicStarted keeps repeated entries from restarting the cue until it is reset.
+		if (!musicStarted) {
 			musicControl.StartCameraGirlMusic();
-			flag = true;
+			musicStarted = true;
 		}
 	}
 	
@@ -17,7 +17,7 @@ public class MusicTrigger : MonoBehaviour {
 		// Resets only when the collider leaves past the trigger's right side.
 		if (col.transform.position.x > transform.position.x) {
 			StartCoroutine(musicControl.ResetCameraGirlMusic());
-			flag = false;
+			musicStarted = false;
 		}
 	}
 	
