@@ -5,7 +5,7 @@ using UnityEngine;
 public class AmbientTrigger : MonoBehaviour
 {
 	public MusicControlApartment musicControl;
-	private bool flag;
+	private bool ambientStarted;
 
 	/// <summary>
 	/// Any collider starts the ambient sound, but only once until it is stopped. Leaving stops it
@@ -13,18 +13,18 @@ public class AmbientTrigger : MonoBehaviour
 	/// </summary>
 	public virtual void OnTriggerEnter2D(Collider2D col)
 	{
-		if (!flag)
+		if (!ambientStarted)
 		{
-			flag = true;
+			ambientStarted = true;
 			musicControl.StartThunderAmbient();
 		}
 	}
 
 	public virtual void OnTriggerExit2D(Collider2D col)
 	{
-		if (flag && !(((Component)col).transform.position.y >= ((Component)this).transform.position.y))
+		if (ambientStarted && !(col.transform.position.y >= transform.position.y))
 		{
-			flag = false;
+			ambientStarted = false;
 			musicControl.StopThunderAmbient();
 		}
 	}
