@@ -9,7 +9,7 @@ public class GirlSound : MonoBehaviour
 
 	public virtual void CameraShootSound()
 	{
-		musicControl.CameraShootSound(((Component)this).gameObject);
+		musicControl.CameraShootSound(gameObject);
 	}
 
 	public virtual void LostCameraSound()
@@ -18,7 +18,7 @@ public class GirlSound : MonoBehaviour
 		if (!lostPlayed)
 		{
 			lostPlayed = true;
-			StartCoroutine(musicControl.CameraLostSound(((Component)this).gameObject));
+			StartCoroutine(musicControl.CameraLostSound(gameObject));
 		}
 	}
 }
