@@ -13,7 +13,7 @@ public class DoorApartmentSound : MonoBehaviour
 	{
 		// The integer Random.Range excludes its upper bound, so every index can be picked. clips
 		// must not be empty.
-		source.clip = clips[UnityEngine.Random.Range(0, ((Array)clips).Length)];
+		source.clip = clips[UnityEngine.Random.Range(0, clips.Length)];
 		source.Play();
 	}
 
