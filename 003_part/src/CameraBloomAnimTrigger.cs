@@ -9,6 +9,6 @@ public class CameraBloomAnimTrigger : MonoBehaviour
 	/// </summary>
 	public virtual void Bloom()
 	{
-		((Animator)((Component)Camera.main).transform.GetComponentInChildren(typeof(Animator))).SetTrigger("bloom");
+		((Animator)Camera.main.transform.GetComponentInChildren(typeof(Animator))).SetTrigger("bloom");
 	}
 }
