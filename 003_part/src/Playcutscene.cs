@@ -5,7 +5,7 @@ public class Playcutscene : UnityEngine.MonoBehaviour {
 	public float secondsToLoad = 11;
 	public virtual System.Collections.IEnumerator Start() {
 		UnityEngine.Screen.showCursor = false;
-		((UnityEngine.Component)this).renderer.material.mainTexture = (UnityEngine.Texture)movTexture;
+		renderer.material.mainTexture = movTexture;
 		movTexture.Play();
 ;		yield return new UnityEngine.WaitForSeconds(secondsToLoad);
 ;		UnityEngine.PlayerPrefs.SetString("NextLevelToLoad", sceneToLoad);
