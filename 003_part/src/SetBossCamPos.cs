@@ -23,7 +23,7 @@ public class SetBossCamPos : MonoBehaviour {
 			yield return null;		
 		}
 		// Snaps to the exact target after the last interpolated frame.
-		transform.localPosition = new Vector3(transform.localPosition.x, 12.45f, transform.localPosition.z);		
+		transform.localPosition = new Vector3(transform.localPosition.x, end, transform.localPosition.z);		
 	}	
 	
 	public virtual void Update () {
