@@ -1,6 +1,5 @@
 using System;
 using Boo.Lang;
-using UnityScript.Lang;
 using UnityEngine;
 
 [Serializable]
@@ -19,7 +18,7 @@ public class KnightBase : MonoBehaviour
 
 	public virtual void DebugMessage (string message)
 	{
-		DebugHelper.ShowDebug (debug, name + " | " + UnityRuntimeServices.GetTypeOf (this) + ": ", message);
+		DebugHelper.ShowDebug (debug, name + " | " + GetType () + ": ", message);
 	}
 
 	/// <summary>
@@ -27,6 +26,6 @@ public class KnightBase : MonoBehaviour
 	/// </summary>
 	public virtual void DebugError (string message)
 	{
-		Debug.LogError (name + " | " + UnityRuntimeServices.GetTypeOf (this) + ": " + message);
+		Debug.LogError (name + " | " + GetType () + ": " + message);
 	}
 }
