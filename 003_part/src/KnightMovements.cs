@@ -29,15 +29,15 @@ public class KnightMovements : KnightBase {
 	
 	public virtual  void Awake()
 	{
-		knight = ((Knight)(((Knight)GetComponentInChildren(typeof(Knight)))));
+		knight = (Knight)GetComponentInChildren(typeof(Knight));
 		if (knight == null) {
 			DebugError("Knight not found!");
 		}
-		anim = ((KnightAnimation)(((KnightAnimation)GetComponent(typeof(KnightAnimation)))));
+		anim = (KnightAnimation)GetComponent(typeof(KnightAnimation));
 		if (anim == null) {
 			DebugError("Animation not found!");
 		}
-		energy = ((KnightEnergy)(((KnightEnergy)GetComponentInChildren(typeof(KnightEnergy)))));
+		energy = (KnightEnergy)GetComponentInChildren(typeof(KnightEnergy));
 		if (energy == null) {
 			DebugError("Energy not found!");
 		}
@@ -62,10 +62,9 @@ public class KnightMovements : KnightBase {
 				stopDuration = 0;
 			}
 			// Mathf.Sign drops the magnitude, so an axis of 0.3 moves as far as 1.
-			float dynValue = this.transform.position.x + Mathf.Sign(axis) * currentSpeed * Time.deltaTime;
-			Vector3 dyn_ = this.transform.position;
-			dyn_.x = dynValue;
-			this.transform.position = dyn_;
+			Vector3 position = transform.position;
+			position.x += Mathf.Sign(axis) * currentSpeed * Time.deltaTime;
+			transform.position = position;
 		}
 		else {
 			if (!isStopped) {
@@ -163,22 +162,20 @@ public class KnightMovements : KnightBase {
 		float delta = amount / duration;
 		float initialTime = Time.time;
 		// Right in reverse, or Left forward, moves toward negative x.
-		if (direction == KnightDirection.Right && inReverse != false || direction == KnightDirection.Left && !inReverse) {
+		if (direction == KnightDirection.Right && inReverse || direction == KnightDirection.Left && !inReverse) {
 			while (Time.time < initialTime + duration) {
-				float dynValue = this.transform.position.x - delta * Time.deltaTime;
-				Vector3 dyn_ = this.transform.position;
-				dyn_.x = dynValue;
-				this.transform.position = dyn_;
+				Vector3 position = transform.position;
+				position.x -= delta * Time.deltaTime;
+				transform.position = position;
 				yield return 0;
 			}
 		}
 		else {
-			if (direction == KnightDirection.Right && !inReverse || direction == KnightDirection.Left && inReverse != false) {
+			if (direction == KnightDirection.Right && !inReverse || direction == KnightDirection.Left && inReverse) {
 				while (Time.time < initialTime + duration) {
-					float dyn2Value = this.transform.position.x + delta * Time.deltaTime;
-					Vector3 dyn2_ = this.transform.position;
-					dyn2_.x = dyn2Value;
-					this.transform.position = dyn2_;
+					Vector3 position = transform.position;
+					position.x += delta * Time.deltaTime;
+					transform.position = position;
 					yield return 0;
 				}
 			}
@@ -197,22 +194,20 @@ public class KnightMovements : KnightBase {
 	public virtual  IEnumerator DoAreaDisplacement(float amount, float duration, bool isLeft)
 	{
 		float delta = amount / duration;
-		float currentPosition = this.transform.position.x;
+		float initialX = transform.position.x;
 		if (isLeft) {
-			while (this.transform.position.x > currentPosition - amount) {
-				float dynValue = this.transform.position.x - delta * Time.deltaTime;
-				Vector3 dyn_ = this.transform.position;
-				dyn_.x = dynValue;
-				this.transform.position = dyn_;
+			while (transform.position.x > initialX - amount) {
+				Vector3 position = transform.position;
+				position.x -= delta * Time.deltaTime;
+				transform.position = position;
 				yield return 0;
 			}
 		}
 		else {
-			while (this.transform.position.x < currentPosition + amount) {
-				float dyn2Value = this.transform.position.x + delta * Time.deltaTime;
-				Vector3 dyn2_ = this.transform.position;
-				dyn2_.x = dyn2Value;
-				this.transform.position = dyn2_;
+			while (transform.position.x < initialX + amount) {
+				Vector3 position = transform.position;
+				position.x += delta * Time.deltaTime;
+				transform.position = position;
 				yield return 0;
 			}
 		}
