@@ -14,15 +14,15 @@ public class KnightStairs : KnightBase {
 	
 	public virtual  void Awake()
 	{
-		knight = ((Knight)(((Knight)GetComponentInChildren(typeof(Knight)))));
+		knight = (Knight)GetComponentInChildren(typeof(Knight));
 		if (knight == null) {
 			DebugError("Knight not found!");
 		}
-		anim = ((KnightAnimation)(((KnightAnimation)GetComponent(typeof(KnightAnimation)))));
+		anim = (KnightAnimation)GetComponent(typeof(KnightAnimation));
 		if (anim == null) {
 			DebugError("Animation not found!");
 		}
-		audioEffects = ((AudioEffectsMovement)(((AudioEffectsMovement)GetComponentInChildren(typeof(AudioEffectsMovement)))));
+		audioEffects = (AudioEffectsMovement)GetComponentInChildren(typeof(AudioEffectsMovement));
 		if (audioEffects == null) {
 			DebugError("Audio not found!");
 		}
@@ -34,8 +34,7 @@ public class KnightStairs : KnightBase {
 	/// </summary>
 	public virtual  void MoveOnStairs(float speed, bool movingUp, bool running)
 	{
-		KnightStairs myself = this;
-		destStairs = myself.GetStairsDestination(movingUp);
+		destStairs = GetStairsDestination(movingUp);
 		anim.SetDirection(GetStairsDirection());
 		if (movingUp) {
 			if (running) {
@@ -92,20 +91,20 @@ public class KnightStairs : KnightBase {
 	/// </summary>
 	private Vector3 GetStairsDestination(bool movingUp)
 	{
-		Vector3 destStairs = currentY;
+		Vector3 destination = currentY;
 		{
 			if (movingUp) {
 				if (!(transform.position.y >= stairs.nextWaypoint.position.y)) {
-					destStairs = stairs.nextWaypoint.position;
+					destination = stairs.nextWaypoint.position;
 				}
 			}
 			else {
 				if (!(transform.position.y <= stairs.nextWaypoint.position.y)) {
-					destStairs = stairs.nextWaypoint.position;
+					destination = stairs.nextWaypoint.position;
 				}
 			}
 		}
-		return destStairs;
+		return destination;
 	}
 	
 	public virtual  KnightDirection GetStairsDirection()
@@ -125,7 +124,7 @@ public class KnightStairs : KnightBase {
 		if (!knight.isWalkingStairs) {
 			if (other.gameObject.name.Contains("stairs")) {
 				currentY = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-				stairs = ((Stairs)(((Stairs)other.gameObject.GetComponent("Stairs"))));
+				stairs = (Stairs)other.gameObject.GetComponent("Stairs");
 				knight.SetIsWithinStairs(true);
 				knight.SetIsWalkingStairs(false);
 			}
