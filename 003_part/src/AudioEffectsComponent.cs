@@ -28,26 +28,26 @@ public class AudioEffectsComponent : UnityEngine.MonoBehaviour {
 		PlayRandomSound(deathSounds, deathSoundsArray, false);
 		currentSoundType = SoundType.DISAPPEAR;
 		PlayRandomSound(disappearSounds, disappearSoundsArray, true);
-		lastParent = ((UnityEngine.Component)this).transform.parent;
-		((UnityEngine.Component)this).transform.parent = null;
+		lastParent = transform.parent;
+		transform.parent = null;
 		StartCoroutine(WaitForAudioToComplete());
 	}
 	
 	System.Collections.IEnumerator WaitForAudioToComplete() {
 		// Waits for the longer of the two clips. The main source must have a clip.
-		float length = ((UnityEngine.Component)this).audio.clip.length;
+		float length = audio.clip.length;
 		if (null != secondaryAudioSource && null != secondaryAudioSource.clip && !(secondaryAudioSource.clip.length <= length)) {
 			length = secondaryAudioSource.clip.length;
 		}
-;		yield return new UnityEngine.WaitForSeconds(length);
+		yield return new UnityEngine.WaitForSeconds(length);
 		// With no former parent the object is destroyed. Otherwise it is reattached at the
 		// parent's origin.
 		if (null == lastParent) {
-			UnityEngine.Object.Destroy((UnityEngine.Object)((UnityEngine.Component)this).gameObject);
+			Destroy(gameObject);
 		}
 		else {
-			((UnityEngine.Component)this).transform.parent = lastParent;
-			((UnityEngine.Component)this).transform.localPosition = UnityEngine.Vector3.zero;
+			transform.parent = lastParent;
+			transform.localPosition = UnityEngine.Vector3.zero;
 		}
 		yield break;
 	}
@@ -72,11 +72,11 @@ public class AudioEffectsComponent : UnityEngine.MonoBehaviour {
 	/// </summary>
 	void PlayRandomSound(UnityEngine.AudioClip[] sounds, UnityScript.Lang.Array array, bool inSecondary) {
 		UnityEngine.AudioClip randomAudioClip = null;
-		UnityEngine.AudioSource audioSource = ((UnityEngine.Component)this).audio;
+		UnityEngine.AudioSource audioSource = audio;
 		if (inSecondary) {
 			audioSource = secondaryAudioSource;
 		}
-		if (((System.Array)sounds).Length > 1) {
+		if (sounds.Length > 1) {
 			// Refills once the pool is exhausted. Example: with three clips, each plays once in
 			// random order before the pool refills.
 			if (array == null || array.length == 0) {
@@ -85,7 +85,7 @@ public class AudioEffectsComponent : UnityEngine.MonoBehaviour {
 			if (array.length > 0) {
 				int randomIndex = UnityEngine.Random.Range(0, array.length);
 				randomAudioClip = array[randomIndex] as UnityEngine.AudioClip;
-				((System.Collections.CollectionBase)array).RemoveAt(randomIndex);
+				array.RemoveAt(randomIndex);
 			}
 			// Writes the pool back, because a refill creates a new Array that the field does not
 			// yet reference. The caller must set currentSoundType first.
@@ -123,7 +123,7 @@ public class AudioEffectsComponent : UnityEngine.MonoBehaviour {
 			}
 		}
 		else {
-			if (((System.Array)sounds).Length == 1) {
+			if (sounds.Length == 1) {
 				randomAudioClip = sounds[0];
 			}
 		}
