@@ -155,8 +155,8 @@ public class KnightAttack : KnightBase
 		anim.SetAnimatorSpeed (0);
 		yield return new WaitForSeconds (attackEndWaitTime);
 		anim.SetAnimatorSpeed (1);
-		float animationTime = anim.GetAnimationLength ();
-		yield return new WaitForSeconds ((animationTime - (animationTime * animationPauseFrame)));
+		float animationLength = anim.GetAnimationLength ();
+		yield return new WaitForSeconds ((animationLength - (animationLength * animationPauseFrame)));
 		Reset ();
 	}
 
@@ -226,9 +226,9 @@ public class KnightAttack : KnightBase
 		anim.SetAnimatorSpeed (0);
 		yield return new WaitForSeconds (chargeRecoveryTime);
 		anim.SetAnimatorSpeed (1);
-		float animationTime = anim.GetAnimationLength ();
+		float animationLength = anim.GetAnimationLength ();
 		// Waits only for the part left after the current frame.
-		yield return new WaitForSeconds (animationTime * (1 - anim.GetCurrentFrame ()));
+		yield return new WaitForSeconds (animationLength * (1 - anim.GetCurrentFrame ()));
 		Reset ();
 	}
 
