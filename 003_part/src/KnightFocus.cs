@@ -178,12 +178,12 @@ public class KnightFocus : KnightBase {
 	}
 
 	private bool IsWithinRange (GameObject enemy) {
-		bool aux = false;
+		bool withinRange = false;
 		if(enemy != null)
 			if(Mathf.Abs(transform.position.x + focusCenter.x - enemy.transform.position.x) < focusRange.x / 2)
 				if(Mathf.Abs(transform.position.y + focusCenter.y - enemy.transform.position.y) < focusRange.y / 2)
-                    aux = true;
-		return aux;
+                    withinRange = true;
+		return withinRange;
 	}
 
 	private void OrderEnemiesByDistance () {
@@ -192,7 +192,7 @@ public class KnightFocus : KnightBase {
 		// never chosen as the minimum unless it sits at index 0.
 		while(focusableEnemies.Count > 0) {
 	        float minimumDistance = 0;
-	        int enemyIndex = 0;
+	        int nearestIndex = 0;
 	        for (int i = 0; i < focusableEnemies.Count; i++) {
 				GameObject enemy = focusableEnemies[i] as GameObject;
 				if(enemy.active) {
@@ -201,12 +201,12 @@ public class KnightFocus : KnightBase {
 			        // would beat it.
 			        if(i == 0 || distance < minimumDistance) {
 			            minimumDistance = distance;
-			            enemyIndex = i;
+			            nearestIndex = i;
 			        }
 		        }
 	        }
-	        order.Add(focusableEnemies[enemyIndex]);
-	        focusableEnemies.RemoveAt(enemyIndex);
+	        order.Add(focusableEnemies[nearestIndex]);
+	        focusableEnemies.RemoveAt(nearestIndex);
 	    }
 	    focusableEnemies = order;
 	}
