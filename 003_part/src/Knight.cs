@@ -114,8 +114,8 @@ public class Knight : KnightBase
 			return;
 		//Focus Mode
 		if (isFocused) {
-			KnightDirection currentFocus = focus.GetFocusDirection ();
-			anim.SetDirection(currentFocus);
+			KnightDirection focusDirection = focus.GetFocusDirection ();
+			anim.SetDirection(focusDirection);
 			if (axis == 0) {
 				isWalking = false;
 				if (isBlocking)
