@@ -19,7 +19,7 @@ public class KnightMovement : MonoBehaviour {
 	KnightBehaviour lastBehaviour;
 	private float currentSpeed;
 	private Stairs stairs;
-	private Vector3 currentY;
+	private Vector3 currentPosition;
 	private bool walkingStairs;
 	private bool inStairs;
 	private Vector3 destStairs;
@@ -240,13 +240,13 @@ public class KnightMovement : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Returns the waypoint when it lies in the requested direction, otherwise currentY, the
+	/// Returns the waypoint when it lies in the requested direction, otherwise currentPosition, the
 	/// position recorded by the last trigger stay. movingUp is boxed and converted with
 	/// RuntimeServices.ToBool.
 	/// </summary>
 	private Vector3 GetStairsDestination(System.Object movingUp)
 	{
-		Vector3 destStairs = currentY;
+		Vector3 destStairs = currentPosition;
 		{
 			if (RuntimeServices.ToBool(movingUp)) {
 				if (!(transform.position.y >= stairs.nextWaypoint.position.y)) {
@@ -278,14 +278,14 @@ public class KnightMovement : MonoBehaviour {
 	
 	/// <summary>
 	/// Runs every physics step inside any trigger whose object name contains "stairs"
-	/// (case-sensitive). It is skipped during a climb, so currentY keeps the last position from
+	/// (case-sensitive). It is skipped during a climb, so currentPosition keeps the last position from
 	/// before the climb started.
 	/// </summary>
 	public virtual  void OnTriggerStay2D(Collider2D other)
 	{
 		if (!walkingStairs) {
 			if (other.gameObject.name.Contains("stairs")) {
-				currentY = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+				currentPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);
 				stairs = (Stairs)other.gameObject.GetComponent("Stairs");
 				inStairs = true;
 				walkingStairs = false;

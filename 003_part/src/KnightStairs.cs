@@ -9,7 +9,7 @@ public class KnightStairs : KnightBase {
 	KnightAnimation anim;
 	AudioEffectsMovement audioEffects;
 	Stairs stairs;
-	Vector3 currentY;
+	Vector3 currentPosition;
 	Vector3 destStairs;
 	
 	public virtual  void Awake()
@@ -87,11 +87,11 @@ public class KnightStairs : KnightBase {
 	}
 	
 	/// <summary>
-	/// Falls back to currentY when the waypoint is not in the requested direction.
+	/// Falls back to currentPosition when the waypoint is not in the requested direction.
 	/// </summary>
 	private Vector3 GetStairsDestination(bool movingUp)
 	{
-		Vector3 destination = currentY;
+		Vector3 destination = currentPosition;
 		{
 			if (movingUp) {
 				if (!(transform.position.y >= stairs.nextWaypoint.position.y)) {
@@ -120,10 +120,10 @@ public class KnightStairs : KnightBase {
 	
 	public virtual  void OnTriggerStay2D(Collider2D other)
 	{
-		// Skipped during a climb so currentY and stairs stay fixed while in use.
+		// Skipped during a climb so currentPosition and stairs stay fixed while in use.
 		if (!knight.isWalkingStairs) {
 			if (other.gameObject.name.Contains("stairs")) {
-				currentY = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+				currentPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);
 				stairs = (Stairs)other.gameObject.GetComponent("Stairs");
 				knight.SetIsWithinStairs(true);
 				knight.SetIsWalkingStairs(false);

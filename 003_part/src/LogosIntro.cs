@@ -9,8 +9,8 @@ public class LogosIntro : UnityEngine.MonoBehaviour {
 	/// </summary>
 	public virtual System.Collections.IEnumerator Start() {
 		UnityEngine.Screen.showCursor = false;
-;		yield return new UnityEngine.WaitForSeconds(secondsToLoad);
-;		UnityEngine.PlayerPrefs.SetString("NextLevelToLoad", sceneToLoad);
+		yield return new UnityEngine.WaitForSeconds(secondsToLoad);
+		UnityEngine.PlayerPrefs.SetString("NextLevelToLoad", sceneToLoad);
 		UnityEngine.Application.LoadLevel("Loading");
 		yield break;
 	}

@@ -7,8 +7,8 @@ public class Playcutscene : UnityEngine.MonoBehaviour {
 		UnityEngine.Screen.showCursor = false;
 		renderer.material.mainTexture = movTexture;
 		movTexture.Play();
-;		yield return new UnityEngine.WaitForSeconds(secondsToLoad);
-;		UnityEngine.PlayerPrefs.SetString("NextLevelToLoad", sceneToLoad);
+		yield return new UnityEngine.WaitForSeconds(secondsToLoad);
+		UnityEngine.PlayerPrefs.SetString("NextLevelToLoad", sceneToLoad);
 		UnityEngine.Application.LoadLevel("Loading");
 		yield break;
 	}
