@@ -68,19 +68,18 @@ public class EnemyController : EnemyBase, ICombatable
 		}
 	}
 	public virtual void Update() {
-		EnemyController self_ = this;
 		UpdateSpeed();
 		switch (currentState) {
 			case EnemyController.EnemyState.NONE:
 				break;
 			case EnemyController.EnemyState.PATROL:
-				self_.PatrolUpdate();
+				PatrolUpdate();
 				break;
 			case EnemyController.EnemyState.CHASE:
-				self_.ChaseUpdate();
+				ChaseUpdate();
 				break;
 			case EnemyController.EnemyState.SEARCH:
-				self_.SearchUpdate();
+				SearchUpdate();
 				break;
 		}
 	}
@@ -102,7 +101,6 @@ public class EnemyController : EnemyBase, ICombatable
 		currentState = EnemyController.EnemyState.PATROL;
 	}
 	private void PatrolUpdate() {
-		EnemyController self_ = this;
 		if(!isPatrolWaiting) {
 			Vector3 v = this.transform.position;
 			float side = Mathf.Sign(v.x - this.currentTargetPosition.x);
@@ -112,7 +110,7 @@ public class EnemyController : EnemyBase, ICombatable
 			// constructor. A step that carries the enemy past the waypoint (a speed times deltaTime
 			// larger than the window) also counts as arriving.
 			if(Mathf.Abs(this.transform.position.x - this.currentTargetPosition.x) < this.MIN_REACH_DISTANCE || Mathf.Sign(v.x - this.currentTargetPosition.x) != side) {
-				StartCoroutine(self_.PatrolWait());
+				StartCoroutine(PatrolWait());
 			}
 		}
 		// The first sighting only raises the alert. Alert sets the state to NONE, so chase begins
@@ -120,7 +118,7 @@ public class EnemyController : EnemyBase, ICombatable
 		if(IsPlayerWithinRange(viewRange)) {
 			if(!playerSeen) {
 				playerSeen = true;
-				self_.Alert();
+				Alert();
 			} else {
 				EnterChase();
 			}
@@ -163,7 +161,6 @@ public class EnemyController : EnemyBase, ICombatable
 		isChaseWaiting = false;
 	}
 	private void ChaseUpdate() {
-		EnemyController self_ = this;
 		playerLastSeenPosition = (Vector2) player.transform.position;
 		currentTargetPosition = (Vector2) player.transform.position;
 		UpdateDirection();
@@ -183,7 +180,7 @@ public class EnemyController : EnemyBase, ICombatable
 					DebugMessage("Player is Approaching. Lets wait for him.");
 					chaseWaitUsed = true;
 					if(TakeTheChance((float) this.chaseWaitChance) && IsPlayerApproaching()) {
-						StartCoroutine(self_.ChaseWait());
+						StartCoroutine(ChaseWait());
 						return;
 					}
 				} else if(IsPlayerWithinRange(this.attackRange + new Vector2(this.evadeRange, 0)) && IsPlayerAttacking() && TakeTheChance(this.attackStepBackChance)) {
@@ -202,7 +199,7 @@ public class EnemyController : EnemyBase, ICombatable
 			StopAllCoroutines();
 			isChaseWaiting = false;
 			currentTargetPosition = playerLastSeenPosition;
-			self_.EnterSearch();
+			EnterSearch();
 		}
 	}
 	private void EnterSearch() {
@@ -212,14 +209,13 @@ public class EnemyController : EnemyBase, ICombatable
 		currentState = EnemyController.EnemyState.SEARCH;
 	}
 	private void SearchUpdate() {
-		EnemyController self_ = this;
 		if(!isSearchWaiting) {
 			Vector3 v = this.transform.position;
 			float side = Mathf.Sign(v.x - this.currentTargetPosition.x);
 			v.x = this.transform.position.x + this.currentSpeed * UnityEngine.Time.deltaTime;
 			this.transform.position = v;
 			if(Mathf.Abs(this.transform.position.x - this.currentTargetPosition.x) < this.MIN_REACH_DISTANCE || Mathf.Sign(v.x - this.currentTargetPosition.x) != side) {
-				StartCoroutine(self_.SearchWait());
+				StartCoroutine(SearchWait());
 			}
 		}
 		if(IsPlayerWithinRange(viewRange)) {
@@ -237,16 +233,14 @@ public class EnemyController : EnemyBase, ICombatable
 		EnterPatrol();
 	}
 	public virtual void EnterAttack() {
-		EnemyController self_ = this;
 		DebugMessage("Enter Attack");
 		SetSpeed(0);
 		// NONE stops Update from driving movement. After this the attack cycle advances only
 		// through animation callbacks: AttackDone, StepBackDone and HitDone.
 		currentState = EnemyController.EnemyState.NONE;
-		self_.Attack();
+		Attack();
 	}
 	private void Attack() {
-		EnemyController self_ = this;
 		DebugMessage("Attack");
 		// While a step back is in progress, Attack does nothing. StepBackDone clears the flag and
 		// calls Attack again.
@@ -256,11 +250,11 @@ public class EnemyController : EnemyBase, ICombatable
 				if(IsPlayerAttacking() && TakeTheChance(this.attackStepBackChance)) {
 					isSteppingBack = true;
 					enemyAnimation.StepBack();
-				} else if(self_.IsPlayerTooClose()) {
+				} else if(IsPlayerTooClose()) {
 					isSteppingBack = true;
 					enemyAnimation.StepBack();
 				} else {
-					self_.DoAttack();
+					DoAttack();
 				}
 			} else {
 				EnterChase();
@@ -282,28 +276,24 @@ public class EnemyController : EnemyBase, ICombatable
 		audioController.PlayAttackSword();
 	}
 	public virtual void AttackPaused() {
-		EnemyController self_ = this;
-		StartCoroutine(self_.CoAttackPaused());
+		StartCoroutine(CoAttackPaused());
 	}
 	private IEnumerator CoAttackPaused() {
 		yield return new WaitForSeconds(attackPauseWaitTime);
 		enemyAnimation.AttackResume();
 	}
 	public virtual void AttackDone() {
-		EnemyController self_ = this;
 		if(IsPlayerWithinRange(attackRange) && IsPlayerAttacking() && TakeTheChance(this.attackStepBackChance)) {
 			isSteppingBack = true;
 			enemyAnimation.StepBack();
 		} else {
-			self_.Attack();
+			Attack();
 		}
 	}
 	public virtual void StartStepBack() {
-		EnemyController self_ = this;
-		StartCoroutine(self_.CoStepBack(stepBackAmount, stepBackDuration));
+		StartCoroutine(CoStepBack(stepBackAmount, stepBackDuration));
 	}
 	private IEnumerator CoStepBack(float amount, float duration) {
-		EnemyController self_ = this;
 		DebugMessage("Step Back");
 		// The speed is set so that amount is covered in duration. For example, 1 unit over 0.5 s
 		// moves 2 units per second. The loop stops on distance, so the last frame may overshoot
@@ -311,7 +301,7 @@ public class EnemyController : EnemyBase, ICombatable
 		float delta = amount / duration;
 		float currentPosition = this.transform.position.x;
 		// A left-facing enemy retreats toward +x, and a right-facing one toward -x.
-		if(self_.GetDirection() == EnemyController.EnemyDirection.LEFT) {
+		if(GetDirection() == EnemyController.EnemyDirection.LEFT) {
 			while(this.transform.position.x < currentPosition + amount) {
 				Vector3 v = this.transform.position;
 				v.x = this.transform.position.x + delta * UnityEngine.Time.deltaTime;
@@ -328,10 +318,9 @@ public class EnemyController : EnemyBase, ICombatable
 		}
 	}
 	public virtual void StepBackDone() {
-		EnemyController self_ = this;
 		DebugMessage("Step Back is Done");
 		isSteppingBack = false;
-		self_.Attack();
+		Attack();
 	}
 	public virtual void WasHit(GameObject opponent, int damage, bool isHeavy) {
 		if(!isDead && !isGone) {
@@ -527,20 +516,19 @@ public class EnemyController : EnemyBase, ICombatable
 		StartCoroutine(DoDisplacement(amount, duration, inReverse, wasHit));
 	}
 	public virtual IEnumerator DoDisplacement(float amount, float duration, bool inReverse, bool wasHit) {
-		EnemyController self_ = this;
 		float delta = amount / duration;
 		float currentPosition = this.transform.position.x;
 		float initialTime = UnityEngine.Time.time;
 		// When not reversed, a left-facing enemy is pushed toward -x, which is forward, as in an
 		// attack lunge. Reverse pushes the other way. This loop is time-bound, unlike CoStepBack.
-		if((self_.GetDirection() == EnemyController.EnemyDirection.RIGHT && inReverse) || (self_.GetDirection() == EnemyController.EnemyDirection.LEFT && !inReverse)) {
+		if((GetDirection() == EnemyController.EnemyDirection.RIGHT && inReverse) || (GetDirection() == EnemyController.EnemyDirection.LEFT && !inReverse)) {
 			while(UnityEngine.Time.time < initialTime + duration) {
 				Vector3 v = this.transform.position;
 				v.x = this.transform.position.x - delta * UnityEngine.Time.deltaTime;
 				this.transform.position = v;
 				yield return 0;
 			}
-		} else if((self_.GetDirection() == EnemyController.EnemyDirection.RIGHT && !inReverse) || (self_.GetDirection() == EnemyController.EnemyDirection.LEFT && inReverse)) {
+		} else if((GetDirection() == EnemyController.EnemyDirection.RIGHT && !inReverse) || (GetDirection() == EnemyController.EnemyDirection.LEFT && inReverse)) {
 			while(UnityEngine.Time.time < initialTime + duration) {
 				Vector3 v1 = this.transform.position;
 				v1.x = this.transform.position.x + delta * UnityEngine.Time.deltaTime;
