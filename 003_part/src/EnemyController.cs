@@ -62,7 +62,7 @@ public class EnemyController : EnemyBase, ICombatable
 	}
 	public virtual void Start() {
 		enemyHealthSprite = (EnemyHealth) GetComponentInChildren(typeof(EnemyHealth));
-		if((UnityEngine.Object) enemyHealthSprite != (UnityEngine.Object) null) {
+		if(enemyHealthSprite != null) {
 			enemyHealthSprite.Show(false);
 			enemyHealthSprite.SetMaxHealth(health);
 		}
@@ -95,7 +95,7 @@ public class EnemyController : EnemyBase, ICombatable
 		} else {
 			currentWaypoint = 0;
 		}
-		this.currentTargetPosition = (Vector2) this.waypoints[currentWaypoint].transform.position;
+		this.currentTargetPosition = this.waypoints[currentWaypoint].transform.position;
 		this.SetSpeed(this.patrolSpeed);
 		this.UpdateDirection();
 		currentState = EnemyController.EnemyState.PATROL;
@@ -161,8 +161,8 @@ public class EnemyController : EnemyBase, ICombatable
 		isChaseWaiting = false;
 	}
 	private void ChaseUpdate() {
-		playerLastSeenPosition = (Vector2) player.transform.position;
-		currentTargetPosition = (Vector2) player.transform.position;
+		playerLastSeenPosition = player.transform.position;
+		currentTargetPosition = player.transform.position;
 		UpdateDirection();
 		if(IsPlayerWithinRange(viewRange)) {
 			if(IsPlayerWithinRange(attackRange)) {
@@ -179,7 +179,7 @@ public class EnemyController : EnemyBase, ICombatable
 				if(!chaseWaitUsed) {
 					DebugMessage("Player is Approaching. Lets wait for him.");
 					chaseWaitUsed = true;
-					if(TakeTheChance((float) this.chaseWaitChance) && IsPlayerApproaching()) {
+					if(TakeTheChance(this.chaseWaitChance) && IsPlayerApproaching()) {
 						StartCoroutine(ChaseWait());
 						return;
 					}
@@ -349,7 +349,7 @@ public class EnemyController : EnemyBase, ICombatable
 			} else {
 				audioController.PlayDamageHeavy();
 			}
-			if((UnityEngine.Object) enemyHealthSprite != (UnityEngine.Object) null) {
+			if(enemyHealthSprite != null) {
 				enemyHealthSprite.SetCurrentHealth(health);
 			}
 			// isHit blocks a second hit animation and knockback until HitDone. Damage still
@@ -389,7 +389,7 @@ public class EnemyController : EnemyBase, ICombatable
 		audioController.PlayDeathAndDisappear();
 		// The 1 s delay lets the death audio and animation play before the object is deactivated.
 		StartCoroutine(WaitToDisappear(1f));
-		if((UnityEngine.Object) enemyHealthSprite != (UnityEngine.Object) null) {
+		if(enemyHealthSprite != null) {
 			enemyHealthSprite.Show(false);
 		}
 	}
@@ -398,16 +398,16 @@ public class EnemyController : EnemyBase, ICombatable
 		// With both a message and a function set, the message is sent as the argument. With only a
 		// function set, it is called with no argument. Without a destination or function, nothing
 		// is sent.
-		if(!string.IsNullOrEmpty(broadcastMessage) && !string.IsNullOrEmpty(broadcastFunction) && (bool) broadcastDestination) {
+		if(!string.IsNullOrEmpty(broadcastMessage) && !string.IsNullOrEmpty(broadcastFunction) && broadcastDestination) {
 			broadcastDestination.BroadcastMessage(broadcastFunction, broadcastMessage);
-		} else if(!string.IsNullOrEmpty(broadcastFunction) && (bool) broadcastDestination) {
+		} else if(!string.IsNullOrEmpty(broadcastFunction) && broadcastDestination) {
 			broadcastDestination.BroadcastMessage(broadcastFunction);
 		}
 		this.gameObject.SetActive(false);
 	}
 	public override void EnemyIsLocked(bool locked) {
 		// A dead enemy keeps its health bar hidden even when locked on.
-		if(!isDead && (UnityEngine.Object) this.enemyHealthSprite != (UnityEngine.Object) null) {
+		if(!isDead && this.enemyHealthSprite != null) {
 			this.enemyHealthSprite.Show(locked);
 		}
 	}
