@@ -310,9 +310,9 @@ public class EnemyController : EnemyBase, ICombatable
 			}
 		} else {
 			while(this.transform.position.x > currentPosition - amount) {
-				Vector3 v1 = this.transform.position;
-				v1.x = this.transform.position.x - delta * UnityEngine.Time.deltaTime;
-				this.transform.position = v1;
+				Vector3 v = this.transform.position;
+				v.x = this.transform.position.x - delta * UnityEngine.Time.deltaTime;
+				this.transform.position = v;
 				yield return 0;
 			}
 		}
@@ -530,9 +530,9 @@ public class EnemyController : EnemyBase, ICombatable
 			}
 		} else if((GetDirection() == EnemyController.EnemyDirection.RIGHT && !inReverse) || (GetDirection() == EnemyController.EnemyDirection.LEFT && inReverse)) {
 			while(UnityEngine.Time.time < initialTime + duration) {
-				Vector3 v1 = this.transform.position;
-				v1.x = this.transform.position.x + delta * UnityEngine.Time.deltaTime;
-				this.transform.position = v1;
+				Vector3 v = this.transform.position;
+				v.x = this.transform.position.x + delta * UnityEngine.Time.deltaTime;
+				this.transform.position = v;
 				yield return 0;
 			}
 		}
