@@ -10,10 +10,10 @@ public class SwordComponent : MonoBehaviour
 	public virtual void OnTriggerEnter2D(Collider2D other)
 	{
 		// The blade ignores its own owner and its paired weapon.
-		if ((UnityEngine.Object)((Component)other).gameObject != (UnityEngine.Object)controller && (UnityEngine.Object)((Component)other).gameObject != (UnityEngine.Object)myWeapon)
+		if (other.gameObject != controller && other.gameObject != myWeapon)
 		{
 			// An enemy blade passes through anything belonging to another enemy.
-			if (((Component)this).tag == "Enemy" && (UnityEngine.Object)((EnemyController)((Component)other).GetComponentInParent(typeof(EnemyController))) != (UnityEngine.Object)null)
+			if (tag == "Enemy" && (EnemyController)other.GetComponentInParent(typeof(EnemyController)) != null)
 			{
 				return;
 			}
@@ -22,7 +22,7 @@ public class SwordComponent : MonoBehaviour
 			if (other.tag == "Weapon" && (ICombatable)other.GetComponentInParent(typeof(ICombatable)) != null)
 			{
 				((ICombatable)other.GetComponentInParent(typeof(ICombatable))).HitOpponent(controller.gameObject);
-				((CameraShake)((Component)Camera.main).GetComponent(typeof(CameraShake))).DoShake(0.2f);
+				((CameraShake)Camera.main.GetComponent(typeof(CameraShake))).DoShake(0.2f);
 			}
 		}
 	}
