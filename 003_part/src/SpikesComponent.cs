@@ -10,9 +10,9 @@ public class SpikesComponent : MonoBehaviour
 	{
 		// The collider's parent must exist and be tagged "Player". The damage goes to the
 		// KnightHit above the collider.
-		if (other.transform.parent != null && ((Component)other.transform.parent).tag == "Player" && (UnityEngine.Object)((KnightHit)((Component)other.transform).GetComponentInParent(typeof(KnightHit))) != (UnityEngine.Object)null)
+		if (other.transform.parent != null && other.transform.parent.tag == "Player" && (KnightHit)other.transform.GetComponentInParent(typeof(KnightHit)) != null)
 		{
-			((KnightHit)((Component)other.transform).GetComponentInParent(typeof(KnightHit))).Damage(damage);
+			((KnightHit)other.transform.GetComponentInParent(typeof(KnightHit))).Damage(damage);
 		}
 	}
 }
