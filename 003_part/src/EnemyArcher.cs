@@ -485,13 +485,13 @@ public class EnemyArcher : EnemyBase, ICombatable {
 	public virtual void SetTargetAwayFromPlayer() {
 		// The retreat target is one unit from the archer itself, not from the player, so it moves
 		// each frame and the archer keeps retreating while in close range.
-		float playerXOffset = transform.position.x;
+		float targetX = transform.position.x;
 		if(IsPlayerLeft()) {
-			playerXOffset += 1;
+			targetX += 1;
 		} else {
-			playerXOffset -= 1;
+			targetX -= 1;
 		} 
-        currentTargetPosition = new Vector3(playerXOffset, transform.position.y, transform.position.z);   
+        currentTargetPosition = new Vector3(targetX, transform.position.y, transform.position.z);   
 	}
 	
 	public virtual bool IsPlayerWithinRange(Vector2 range) {
