@@ -62,25 +62,24 @@ public class EnemyController : EnemyBase, ICombatable
 	}
 	public virtual void Start() {
 		enemyHealthSprite = (EnemyHealth) GetComponentInChildren(typeof(EnemyHealth));
-		if((UnityEngine.Object) enemyHealthSprite != (UnityEngine.Object) null) {
+		if(enemyHealthSprite != null) {
 			enemyHealthSprite.Show(false);
 			enemyHealthSprite.SetMaxHealth(health);
 		}
 	}
 	public virtual void Update() {
-		EnemyController self_ = this;
 		UpdateSpeed();
 		switch (currentState) {
 			case EnemyController.EnemyState.NONE:
 				break;
 			case EnemyController.EnemyState.PATROL:
-				self_.PatrolUpdate();
+				PatrolUpdate();
 				break;
 			case EnemyController.EnemyState.CHASE:
-				self_.ChaseUpdate();
+				ChaseUpdate();
 				break;
 			case EnemyController.EnemyState.SEARCH:
-				self_.SearchUpdate();
+				SearchUpdate();
 				break;
 		}
 	}
@@ -96,13 +95,12 @@ public class EnemyController : EnemyBase, ICombatable
 		} else {
 			currentWaypoint = 0;
 		}
-		this.currentTargetPosition = (Vector2) this.waypoints[currentWaypoint].transform.position;
+		this.currentTargetPosition = this.waypoints[currentWaypoint].transform.position;
 		this.SetSpeed(this.patrolSpeed);
 		this.UpdateDirection();
 		currentState = EnemyController.EnemyState.PATROL;
 	}
 	private void PatrolUpdate() {
-		EnemyController self_ = this;
 		if(!isPatrolWaiting) {
 			Vector3 v = this.transform.position;
 			float side = Mathf.Sign(v.x - this.currentTargetPosition.x);
@@ -112,7 +110,7 @@ public class EnemyController : EnemyBase, ICombatable
 			// constructor. A step that carries the enemy past the waypoint (a speed times deltaTime
 			// larger than the window) also counts as arriving.
 			if(Mathf.Abs(this.transform.position.x - this.currentTargetPosition.x) < this.MIN_REACH_DISTANCE || Mathf.Sign(v.x - this.currentTargetPosition.x) != side) {
-				StartCoroutine(self_.PatrolWait());
+				StartCoroutine(PatrolWait());
 			}
 		}
 		// The first sighting only raises the alert. Alert sets the state to NONE, so chase begins
@@ -120,7 +118,7 @@ public class EnemyController : EnemyBase, ICombatable
 		if(IsPlayerWithinRange(viewRange)) {
 			if(!playerSeen) {
 				playerSeen = true;
-				self_.Alert();
+				Alert();
 			} else {
 				EnterChase();
 			}
@@ -163,9 +161,8 @@ public class EnemyController : EnemyBase, ICombatable
 		isChaseWaiting = false;
 	}
 	private void ChaseUpdate() {
-		EnemyController self_ = this;
-		playerLastSeenPosition = (Vector2) player.transform.position;
-		currentTargetPosition = (Vector2) player.transform.position;
+		playerLastSeenPosition = player.transform.position;
+		currentTargetPosition = player.transform.position;
 		UpdateDirection();
 		if(IsPlayerWithinRange(viewRange)) {
 			if(IsPlayerWithinRange(attackRange)) {
@@ -182,8 +179,8 @@ public class EnemyController : EnemyBase, ICombatable
 				if(!chaseWaitUsed) {
 					DebugMessage("Player is Approaching. Lets wait for him.");
 					chaseWaitUsed = true;
-					if(TakeTheChance((float) this.chaseWaitChance) && IsPlayerApproaching()) {
-						StartCoroutine(self_.ChaseWait());
+					if(TakeTheChance(this.chaseWaitChance) && IsPlayerApproaching()) {
+						StartCoroutine(ChaseWait());
 						return;
 					}
 				} else if(IsPlayerWithinRange(this.attackRange + new Vector2(this.evadeRange, 0)) && IsPlayerAttacking() && TakeTheChance(this.attackStepBackChance)) {
@@ -202,7 +199,7 @@ public class EnemyController : EnemyBase, ICombatable
 			StopAllCoroutines();
 			isChaseWaiting = false;
 			currentTargetPosition = playerLastSeenPosition;
-			self_.EnterSearch();
+			EnterSearch();
 		}
 	}
 	private void EnterSearch() {
@@ -212,14 +209,13 @@ public class EnemyController : EnemyBase, ICombatable
 		currentState = EnemyController.EnemyState.SEARCH;
 	}
 	private void SearchUpdate() {
-		EnemyController self_ = this;
 		if(!isSearchWaiting) {
 			Vector3 v = this.transform.position;
 			float side = Mathf.Sign(v.x - this.currentTargetPosition.x);
 			v.x = this.transform.position.x + this.currentSpeed * UnityEngine.Time.deltaTime;
 			this.transform.position = v;
 			if(Mathf.Abs(this.transform.position.x - this.currentTargetPosition.x) < this.MIN_REACH_DISTANCE || Mathf.Sign(v.x - this.currentTargetPosition.x) != side) {
-				StartCoroutine(self_.SearchWait());
+				StartCoroutine(SearchWait());
 			}
 		}
 		if(IsPlayerWithinRange(viewRange)) {
@@ -237,16 +233,14 @@ public class EnemyController : EnemyBase, ICombatable
 		EnterPatrol();
 	}
 	public virtual void EnterAttack() {
-		EnemyController self_ = this;
 		DebugMessage("Enter Attack");
 		SetSpeed(0);
 		// NONE stops Update from driving movement. After this the attack cycle advances only
 		// through animation callbacks: AttackDone, StepBackDone and HitDone.
 		currentState = EnemyController.EnemyState.NONE;
-		self_.Attack();
+		Attack();
 	}
 	private void Attack() {
-		EnemyController self_ = this;
 		DebugMessage("Attack");
 		// While a step back is in progress, Attack does nothing. StepBackDone clears the flag and
 		// calls Attack again.
@@ -256,11 +250,11 @@ public class EnemyController : EnemyBase, ICombatable
 				if(IsPlayerAttacking() && TakeTheChance(this.attackStepBackChance)) {
 					isSteppingBack = true;
 					enemyAnimation.StepBack();
-				} else if(self_.IsPlayerTooClose()) {
+				} else if(IsPlayerTooClose()) {
 					isSteppingBack = true;
 					enemyAnimation.StepBack();
 				} else {
-					self_.DoAttack();
+					DoAttack();
 				}
 			} else {
 				EnterChase();
@@ -282,28 +276,24 @@ public class EnemyController : EnemyBase, ICombatable
 		audioController.PlayAttackSword();
 	}
 	public virtual void AttackPaused() {
-		EnemyController self_ = this;
-		StartCoroutine(self_.CoAttackPaused());
+		StartCoroutine(CoAttackPaused());
 	}
 	private IEnumerator CoAttackPaused() {
 		yield return new WaitForSeconds(attackPauseWaitTime);
 		enemyAnimation.AttackResume();
 	}
 	public virtual void AttackDone() {
-		EnemyController self_ = this;
 		if(IsPlayerWithinRange(attackRange) && IsPlayerAttacking() && TakeTheChance(this.attackStepBackChance)) {
 			isSteppingBack = true;
 			enemyAnimation.StepBack();
 		} else {
-			self_.Attack();
+			Attack();
 		}
 	}
 	public virtual void StartStepBack() {
-		EnemyController self_ = this;
-		StartCoroutine(self_.CoStepBack(stepBackAmount, stepBackDuration));
+		StartCoroutine(CoStepBack(stepBackAmount, stepBackDuration));
 	}
 	private IEnumerator CoStepBack(float amount, float duration) {
-		EnemyController self_ = this;
 		DebugMessage("Step Back");
 		// The speed is set so that amount is covered in duration. For example, 1 unit over 0.5 s
 		// moves 2 units per second. The loop stops on distance, so the last frame may overshoot
@@ -311,7 +301,7 @@ public class EnemyController : EnemyBase, ICombatable
 		float delta = amount / duration;
 		float currentPosition = this.transform.position.x;
 		// A left-facing enemy retreats toward +x, and a right-facing one toward -x.
-		if(self_.GetDirection() == EnemyController.EnemyDirection.LEFT) {
+		if(GetDirection() == EnemyController.EnemyDirection.LEFT) {
 			while(this.transform.position.x < currentPosition + amount) {
 				Vector3 v = this.transform.position;
 				v.x = this.transform.position.x + delta * UnityEngine.Time.deltaTime;
@@ -320,18 +310,17 @@ public class EnemyController : EnemyBase, ICombatable
 			}
 		} else {
 			while(this.transform.position.x > currentPosition - amount) {
-				Vector3 v1 = this.transform.position;
-				v1.x = this.transform.position.x - delta * UnityEngine.Time.deltaTime;
-				this.transform.position = v1;
+				Vector3 v = this.transform.position;
+				v.x = this.transform.position.x - delta * UnityEngine.Time.deltaTime;
+				this.transform.position = v;
 				yield return 0;
 			}
 		}
 	}
 	public virtual void StepBackDone() {
-		EnemyController self_ = this;
 		DebugMessage("Step Back is Done");
 		isSteppingBack = false;
-		self_.Attack();
+		Attack();
 	}
 	public virtual void WasHit(GameObject opponent, int damage, bool isHeavy) {
 		if(!isDead && !isGone) {
@@ -360,7 +349,7 @@ public class EnemyController : EnemyBase, ICombatable
 			} else {
 				audioController.PlayDamageHeavy();
 			}
-			if((UnityEngine.Object) enemyHealthSprite != (UnityEngine.Object) null) {
+			if(enemyHealthSprite != null) {
 				enemyHealthSprite.SetCurrentHealth(health);
 			}
 			// isHit blocks a second hit animation and knockback until HitDone. Damage still
@@ -400,7 +389,7 @@ public class EnemyController : EnemyBase, ICombatable
 		audioController.PlayDeathAndDisappear();
 		// The 1 s delay lets the death audio and animation play before the object is deactivated.
 		StartCoroutine(WaitToDisappear(1f));
-		if((UnityEngine.Object) enemyHealthSprite != (UnityEngine.Object) null) {
+		if(enemyHealthSprite != null) {
 			enemyHealthSprite.Show(false);
 		}
 	}
@@ -409,16 +398,16 @@ public class EnemyController : EnemyBase, ICombatable
 		// With both a message and a function set, the message is sent as the argument. With only a
 		// function set, it is called with no argument. Without a destination or function, nothing
 		// is sent.
-		if(!string.IsNullOrEmpty(broadcastMessage) && !string.IsNullOrEmpty(broadcastFunction) && (bool) broadcastDestination) {
+		if(!string.IsNullOrEmpty(broadcastMessage) && !string.IsNullOrEmpty(broadcastFunction) && broadcastDestination) {
 			broadcastDestination.BroadcastMessage(broadcastFunction, broadcastMessage);
-		} else if(!string.IsNullOrEmpty(broadcastFunction) && (bool) broadcastDestination) {
+		} else if(!string.IsNullOrEmpty(broadcastFunction) && broadcastDestination) {
 			broadcastDestination.BroadcastMessage(broadcastFunction);
 		}
 		this.gameObject.SetActive(false);
 	}
 	public override void EnemyIsLocked(bool locked) {
 		// A dead enemy keeps its health bar hidden even when locked on.
-		if(!isDead && (UnityEngine.Object) this.enemyHealthSprite != (UnityEngine.Object) null) {
+		if(!isDead && this.enemyHealthSprite != null) {
 			this.enemyHealthSprite.Show(locked);
 		}
 	}
@@ -527,24 +516,23 @@ public class EnemyController : EnemyBase, ICombatable
 		StartCoroutine(DoDisplacement(amount, duration, inReverse, wasHit));
 	}
 	public virtual IEnumerator DoDisplacement(float amount, float duration, bool inReverse, bool wasHit) {
-		EnemyController self_ = this;
 		float delta = amount / duration;
 		float currentPosition = this.transform.position.x;
 		float initialTime = UnityEngine.Time.time;
 		// When not reversed, a left-facing enemy is pushed toward -x, which is forward, as in an
 		// attack lunge. Reverse pushes the other way. This loop is time-bound, unlike CoStepBack.
-		if((self_.GetDirection() == EnemyController.EnemyDirection.RIGHT && inReverse) || (self_.GetDirection() == EnemyController.EnemyDirection.LEFT && !inReverse)) {
+		if((GetDirection() == EnemyController.EnemyDirection.RIGHT && inReverse) || (GetDirection() == EnemyController.EnemyDirection.LEFT && !inReverse)) {
 			while(UnityEngine.Time.time < initialTime + duration) {
 				Vector3 v = this.transform.position;
 				v.x = this.transform.position.x - delta * UnityEngine.Time.deltaTime;
 				this.transform.position = v;
 				yield return 0;
 			}
-		} else if((self_.GetDirection() == EnemyController.EnemyDirection.RIGHT && !inReverse) || (self_.GetDirection() == EnemyController.EnemyDirection.LEFT && inReverse)) {
+		} else if((GetDirection() == EnemyController.EnemyDirection.RIGHT && !inReverse) || (GetDirection() == EnemyController.EnemyDirection.LEFT && inReverse)) {
 			while(UnityEngine.Time.time < initialTime + duration) {
-				Vector3 v1 = this.transform.position;
-				v1.x = this.transform.position.x + delta * UnityEngine.Time.deltaTime;
-				this.transform.position = v1;
+				Vector3 v = this.transform.position;
+				v.x = this.transform.position.x + delta * UnityEngine.Time.deltaTime;
+				this.transform.position = v;
 				yield return 0;
 			}
 		}
