@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
-using System.Runtime.CompilerServices;
 using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public class KnightMovement : MonoBehaviour {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using System.Runtime.CompilerServices;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class KnightStairs : KnightBase {

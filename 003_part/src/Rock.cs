@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using System.Runtime.CompilerServices;
 
 [Serializable]
 public class Rock : MonoBehaviour {

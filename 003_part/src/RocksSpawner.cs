@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class RocksSpawner : MonoBehaviour
