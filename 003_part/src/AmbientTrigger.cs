@@ -22,7 +22,7 @@ public class AmbientTrigger : MonoBehaviour
 
 	public virtual void OnTriggerExit2D(Collider2D col)
 	{
-		if (ambientStarted && !(col.transform.position.y >= transform.position.y))
+		if (ambientStarted && col.transform.position.y < transform.position.y)
 		{
 			ambientStarted = false;
 			musicControl.StopThunderAmbient();

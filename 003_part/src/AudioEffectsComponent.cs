@@ -36,7 +36,7 @@ public class AudioEffectsComponent : UnityEngine.MonoBehaviour {
 	System.Collections.IEnumerator WaitForAudioToComplete() {
 		// Waits for the longer of the two clips. The main source must have a clip.
 		float length = audio.clip.length;
-		if (null != secondaryAudioSource && null != secondaryAudioSource.clip && !(secondaryAudioSource.clip.length <= length)) {
+		if (null != secondaryAudioSource && null != secondaryAudioSource.clip && secondaryAudioSource.clip.length > length) {
 			length = secondaryAudioSource.clip.length;
 		}
 		yield return new UnityEngine.WaitForSeconds(length);

@@ -100,7 +100,7 @@ public class Boss : BossBase {
 		attackTime = true;
 		// While a side change runs, isIdle is false. FinishedReposition(false) sets it back, and
 		// only then does the attack go ahead.
-		while (!(isIdle)) {
+		while (!isIdle) {
 			yield return null;
 		}
 		isIdle = false;
@@ -283,7 +283,7 @@ public class Boss : BossBase {
 			foreach (BossBody each in body) {
 				each.Reposition();
 			}
-			while (!(repositionDone)) {
+			while (!repositionDone) {
 				yield return null;
 			}
 			transform.position = leftPosition.transform.position;
@@ -293,7 +293,7 @@ public class Boss : BossBase {
 			foreach (BossBody each in body) {
 				each.Reposition();
 			}
-			while (!(repositionDone)) {
+			while (!repositionDone) {
 				yield return null;
 			}
 			transform.position = initialPosition;

@@ -100,7 +100,7 @@ public class KnightMovement : MonoBehaviour {
 						}
 						// This branch and the one for the right side need a strictly nonzero axis
 						// of opposite sign, so at most one of them runs per frame.
-						if (!(Input.GetAxis("Horizontal") >= 0)) {
+						if (Input.GetAxis("Horizontal") < 0) {
 							if (currentBehaviour == KnightBehaviour.CrouchFocus) {
 								currentBehaviour = KnightBehaviour.RollFocus;
 								playerController.Roll(KnightDirection.Left);
@@ -141,7 +141,7 @@ public class KnightMovement : MonoBehaviour {
 								currentDirection = KnightDirection.Left;
 							}
 						}
-						if (!(Input.GetAxis("Horizontal") <= 0)) {
+						if (Input.GetAxis("Horizontal") > 0) {
 							if (currentBehaviour == KnightBehaviour.CrouchFocus) {
 								currentBehaviour = KnightBehaviour.RollFocus;
 								playerController.Roll(KnightDirection.Right);
@@ -179,13 +179,13 @@ public class KnightMovement : MonoBehaviour {
 				// A climb starts only when vertical input points toward the next waypoint: up only
 				// while below it, down only while above it.
 				if (inStairs && !walkingStairs) {
-					if (!(Input.GetAxis("Vertical") <= 0)) {
-						if (!(transform.position.y >= stairs.nextWaypoint.position.y)) {
+					if (Input.GetAxis("Vertical") > 0) {
+						if (transform.position.y < stairs.nextWaypoint.position.y) {
 							walkingStairs = true;
 						}
 					}
-					if (!(Input.GetAxis("Vertical") >= 0)) {
-						if (!(transform.position.y <= stairs.nextWaypoint.position.y)) {
+					if (Input.GetAxis("Vertical") < 0) {
+						if (transform.position.y > stairs.nextWaypoint.position.y) {
 							walkingStairs = true;
 						}
 					}
@@ -202,7 +202,7 @@ public class KnightMovement : MonoBehaviour {
 					if (Input.GetAxis("Vertical") == 0) {
 						currentBehaviour = KnightBehaviour.Idle;
 					}
-					if (!(Input.GetAxis("Vertical") <= 0)) {
+					if (Input.GetAxis("Vertical") > 0) {
 						destStairs = GetStairsDestination(true);
 						currentDirection = GetStairsDirection();
 						transform.position = Vector3.MoveTowards(transform.position, destStairs, currentSpeed * Time.deltaTime);
@@ -214,7 +214,7 @@ public class KnightMovement : MonoBehaviour {
 						}
 						audioController.PlayStairsUpSounds();
 					}
-					if (!(Input.GetAxis("Vertical") >= 0)) {
+					if (Input.GetAxis("Vertical") < 0) {
 						destStairs = GetStairsDestination(false);
 						currentDirection = GetStairsDirection();
 						transform.position = Vector3.MoveTowards(transform.position, destStairs, currentSpeed * Time.deltaTime);
@@ -247,12 +247,12 @@ public class KnightMovement : MonoBehaviour {
 		Vector3 destStairs = currentPosition;
 		{
 			if (RuntimeServices.ToBool(movingUp)) {
-				if (!(transform.position.y >= stairs.nextWaypoint.position.y)) {
+				if (transform.position.y < stairs.nextWaypoint.position.y) {
 					destStairs = stairs.nextWaypoint.position;
 				}
 			}
 			else {
-				if (!(transform.position.y <= stairs.nextWaypoint.position.y)) {
+				if (transform.position.y > stairs.nextWaypoint.position.y) {
 					destStairs = stairs.nextWaypoint.position;
 				}
 			}
@@ -267,7 +267,7 @@ public class KnightMovement : MonoBehaviour {
 	{
 		KnightDirection destDirection = KnightDirection.Left;
 		{
-			if (!(transform.position.x >= destStairs.x)) {
+			if (transform.position.x < destStairs.x) {
 				destDirection = KnightDirection.Right;
 			}
 		}

@@ -126,7 +126,7 @@ public class KnightMovements : KnightBase {
 		anim.SetDirection(fromDirection);
 		// Slides only if the knight stood still for less than stopMinDuration. For example, with
 		// stopMinDuration 0.2, standing 0.1 s gives a slide and 0.3 s gives a plain turn.
-		if (!(stopDuration >= stopMinDuration)) {
+		if (stopDuration < stopMinDuration) {
 			anim.TurnAroundSlide();
 			StartCoroutine(DoDisplacement(fromDirection, turnSlideAmount, turnSlideDuration, false));
 			StartCoroutine(WaitForSlideToFinish(fromDirection, toDirection));

@@ -66,7 +66,7 @@ public class KnightStairs : KnightBase {
 	{
 		bool isOnBottom = false;
 		{
-			if (!(transform.position.y >= stairs.nextWaypoint.position.y)) {
+			if (transform.position.y < stairs.nextWaypoint.position.y) {
 				isOnBottom = true;
 			}
 		}
@@ -77,7 +77,7 @@ public class KnightStairs : KnightBase {
 	{
 		bool isOnTop = false;
 		{
-			if (!(transform.position.y <= stairs.nextWaypoint.position.y)) {
+			if (transform.position.y > stairs.nextWaypoint.position.y) {
 				isOnTop = true;
 			}
 		}
@@ -92,12 +92,12 @@ public class KnightStairs : KnightBase {
 		Vector3 destination = currentPosition;
 		{
 			if (movingUp) {
-				if (!(transform.position.y >= stairs.nextWaypoint.position.y)) {
+				if (transform.position.y < stairs.nextWaypoint.position.y) {
 					destination = stairs.nextWaypoint.position;
 				}
 			}
 			else {
-				if (!(transform.position.y <= stairs.nextWaypoint.position.y)) {
+				if (transform.position.y > stairs.nextWaypoint.position.y) {
 					destination = stairs.nextWaypoint.position;
 				}
 			}
@@ -109,7 +109,7 @@ public class KnightStairs : KnightBase {
 	{
 		KnightDirection destDirection = KnightDirection.Left;
 		{
-			if (!(transform.position.x >= destStairs.x)) {
+			if (transform.position.x < destStairs.x) {
 				destDirection = KnightDirection.Right;
 			}
 		}

@@ -158,7 +158,7 @@ public class MusicControlEnding : MonoBehaviour {
 		
 		newSource.clip = newSound;
 		newSource.Play();
-		newSource.loop = !(loopTime == -1);
+		newSource.loop = loopTime != -1;
 		
 		if (!fadeIn)
 			newSource.volume = volume;

@@ -57,7 +57,7 @@ public class RocksSpawner : MonoBehaviour
 				float gapEnd = 0;
 				float gapStart = 0;
 				// For each placed rock, take its wider side, up to the nearest rock or edge.
-				if (!(leftGap <= rightGap))
+				if (leftGap > rightGap)
 				{
 					gapStart = leftLimit;
 					gapEnd = position;
@@ -69,7 +69,7 @@ public class RocksSpawner : MonoBehaviour
 				}
 				// With limits 0..10 and a rock at 3, the gaps are 3 and 7. The 3..10 side wins, so
 				// with minDistance 2 the next x is drawn from 5..8.
-				if (!(gapEnd - gapStart <= largestGap))
+				if (gapEnd - gapStart > largestGap)
 				{
 					largestGap = gapEnd - gapStart;
 					rangeMax = gapEnd - minDistance;
@@ -112,18 +112,18 @@ public class RocksSpawner : MonoBehaviour
 		for (int i = 0; i < spawnPositions.Count; i++)
 		{
 			float other = RuntimeServices.UnboxSingle(spawnPositions[i]);
-			if (!(other == position))
+			if (other != position)
 			{
 				if (right)
 				{
-					if (!(other <= position) && !(other - position >= distance))
+					if (other > position && other - position < distance)
 					{
 						limit = other;
 						distance = other - position;
 					}
 					continue;
 				}
-				if (!(other >= position) && !(position - other >= distance))
+				if (other < position && position - other < distance)
 				{
 					limit = other;
 					distance = position - other;

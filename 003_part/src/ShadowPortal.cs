@@ -91,7 +91,7 @@ public class ShadowPortal : MonoBehaviour, ICombatable
 	public virtual void WasHit(GameObject opponent, int damage, bool isHeavy)
 	{
 		healthCurrent -= damage;
-		if (!(healthCurrent >= 0))
+		if (healthCurrent < 0)
 		{
 			// Stops spawning. isSummoned stays true until DisappearDone.
 			StopAllCoroutines();
